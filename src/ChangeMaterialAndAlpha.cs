@@ -1,0 +1,76 @@
+using UnityEngine;
+
+/// <summary>
+/// Puts currentMaterial on every renderer, eases its color toward nextMaterial's over changeTime
+/// seconds, then swaps in nextMaterial.
+/// </summary>
+public class ChangeMaterialAndAlpha : MonoBehaviour, IActivable
+{
+	public Renderer[] rends;
+
+	public Material currentMaterial;
+
+	public Material nextMaterial;
+
+	public int currentQueue;
+
+	public int nextQueue;
+
+	private Color initCurrentColor;
+
+	public float changeTime = 1f;
+
+	private float currentTime;
+
+	private float currentDeltaTime;
+
+	private void Awake()
+	{
+		this.currentMaterial.renderQueue = this.currentQueue;
+		this.nextMaterial.renderQueue = this.nextQueue;
+		// Update changes the shared material's color, so the starting color is saved here for
+		// OnDestroy.
+		this.initCurrentColor = this.currentMaterial.color;
+	}
+
+	private void OnDestroy()
+	{
+		this.currentMaterial.color = this.initCurrentColor;
+	}
+
+	private void Update()
+	{
+		this.currentTime += Time.deltaTime;
+		// currentTime is not reset on activation, so a later activation swaps to nextMaterial on
+		// its first frame.
+		if (this.currentTime >= this.changeTime)
+		{
+			base.enabled = false;
+			Renderer[] array = this.rends;
+			for (int i = 0; i < array.Length; i++)
+			{
+				Renderer renderer = array[i];
+				renderer.material = this.nextMaterial;
+			}
+		}
+		else
+		{
+			this.currentMaterial.color = Utiles.MoveColorTowards(this.currentMaterial.color, this.nextMaterial.color, this.changeTime);
+		}
+	}
+
+	public void OnActivatorEnter()
+	{
+		base.enabled = true;
+		Renderer[] array = this.rends;
+		for (int i = 0; i < array.Length; i++)
+		{
+			Renderer renderer = array[i];
+			renderer.material = this.currentMaterial;
+		}
+	}
+
+	public void OnActivatorRestart()
+	{
+	}
+}

@@ -1,0 +1,15 @@
+using System.Net.Sockets;
+
+namespace ExitGames.Client.Photon.Chat
+{
+	/// <summary>
+	/// Mirrors the global CustomAuthenticationType member for member, with None again 255.
+	/// </summary>
+	public enum CustomAuthenticationType : byte
+	{
+		Custom,
+		Steam,
+		Facebook,
+		None = 255
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks an object with a number that other scripts can read.
+/// </summary>
+public class IdentifyObject : MonoBehaviour
+{
+	public int id;
+}
