@@ -1,0 +1,101 @@
+using System;
+using System.Globalization;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+// The player's typed commands. An input command (touch, key) runs one frame so that the game sees it.
+public static class Commands
+{
+    public static bool Run(string line)
+    {
+        string[] w = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+        if (w.Length == 0)
+            return true;
+        try
+        {
+            switch (w[0])
+            {
+                case "quit":
+                    return false;
+                case "frames":
+                    Frames(w.Length > 1 ? int.Parse(w[1]) : 1);
+                    break;
+                case "touch":
+                    Touch(w[1] == "left", w[2] == "down");
+                    break;
+                case "key":
+                    Key(w[1], w[2] == "down");
+                    break;
+                case "tilt":
+                    Input.acceleration = new Vector3(Float(w[1]), Float(w[2]), Float(w[3]));
+                    break;
+                case "click":
+                    Click(string.Join(" ", w, 1, w.Length - 1));
+                    break;
+                case "look":
+                    Look();
+                    break;
+                default:
+                    Console.WriteLine("Unknown command: " + w[0]);
+                    break;
+            }
+        }
+        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException)
+        {
+            Console.WriteLine("Bad command: " + line);
+        }
+        return true;
+    }
+
+    public static void Frames(int n)
+    {
+        for (int i = 0; i < n; i++)
+            Engine.Step();
+    }
+
+    private static float Float(string s)
+    {
+        return float.Parse(s, CultureInfo.InvariantCulture);
+    }
+
+    // The left half of the screen is finger 0, the right half finger 1.
+    public static void Touch(bool left, bool down)
+    {
+        Vector2 at = new Vector2(Screen.width * (left ? 0.25f : 0.75f), Screen.height * 0.5f);
+        Input.SetTouch(left ? 0 : 1, at, down ? TouchPhase.Began : TouchPhase.Ended);
+        Engine.Step();
+    }
+
+    public static void Key(string name, bool down)
+    {
+        KeyCode key;
+        if (Enum.TryParse(name, true, out key))
+            Input.SetKey(key, down);
+        else
+            Input.SetAxis(name, down ? 1f : 0f);
+        Engine.Step();
+    }
+
+    // A tap on an NGUI button: NGUI's camera sends OnClick to the object tapped.
+    public static bool Click(string name)
+    {
+        GameObject go = GameObject.Find(name);
+        if (go == null)
+        {
+            Console.WriteLine("No active object named " + name);
+            return false;
+        }
+        go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        return true;
+    }
+
+    public static void Look()
+    {
+        Console.WriteLine("scene: " + SceneManager.GetActiveScene().name + "  frame: " + Time.frameCount + "  time: " + Time.time.ToString("F2", CultureInfo.InvariantCulture));
+        if (GameState.isStopped)
+            Console.WriteLine("game: Stopped");
+        else
+            Console.WriteLine("game: " + typeof(GameState).GetField("state", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(UnityEngine.Object.FindObjectOfType<GameState>()));
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for NGUI's UITexture: a widget showing a texture (NGUI is absent).
+using UnityEngine;
+
+public class UITexture : UIWidget
+{
+	[SerializeField]
+	Texture mTexture;
+
+	public Texture mainTexture
+	{
+		get { return mTexture; }
+		set { mTexture = value; }
+	}
+}

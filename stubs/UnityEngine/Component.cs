@@ -1,0 +1,151 @@
+// Stand-in for UnityEngine.Component, the base of everything attached to a GameObject (Unity is absent).
+using System;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        [NonSerialized]
+        internal GameObject gameObjectValue;
+
+        public GameObject gameObject
+        {
+            get { return gameObjectValue; }
+        }
+
+        public Transform transform
+        {
+            get { return gameObjectValue.transform; }
+        }
+
+        public override string name
+        {
+            get { return gameObjectValue.name; }
+            set { gameObjectValue.name = value; }
+        }
+
+        public string tag
+        {
+            get { return gameObjectValue.tag; }
+            set { gameObjectValue.tag = value; }
+        }
+
+        public bool CompareTag(string t)
+        {
+            return gameObjectValue.tag == t;
+        }
+
+        public Component GetComponent(Type type)
+        {
+            return gameObjectValue.GetComponent(type);
+        }
+
+        public T GetComponent<T>()
+        {
+            return gameObjectValue.GetComponent<T>();
+        }
+
+        public Component GetComponent(string type)
+        {
+            return gameObjectValue.GetComponent(type);
+        }
+
+        public T[] GetComponents<T>()
+        {
+            return gameObjectValue.GetComponents<T>();
+        }
+
+        public Component[] GetComponents(Type type)
+        {
+            return gameObjectValue.GetComponents(type);
+        }
+
+        public T GetComponentInChildren<T>()
+        {
+            return gameObjectValue.GetComponentInChildren<T>();
+        }
+
+        public T GetComponentInChildren<T>(bool includeInactive)
+        {
+            return gameObjectValue.GetComponentInChildren<T>(includeInactive);
+        }
+
+        public Component GetComponentInChildren(Type type)
+        {
+            return gameObjectValue.GetComponentInChildren(type);
+        }
+
+        public T[] GetComponentsInChildren<T>()
+        {
+            return gameObjectValue.GetComponentsInChildren<T>();
+        }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            return gameObjectValue.GetComponentsInChildren<T>(includeInactive);
+        }
+
+        public T GetComponentInParent<T>()
+        {
+            return gameObjectValue.GetComponentInParent<T>();
+        }
+
+        public T[] GetComponentsInParent<T>()
+        {
+            return gameObjectValue.GetComponentsInParent<T>();
+        }
+
+        public void SendMessage(string methodName)
+        {
+            gameObjectValue.SendMessage(methodName);
+        }
+
+        public void SendMessage(string methodName, object value)
+        {
+            gameObjectValue.SendMessage(methodName, value);
+        }
+
+        public void SendMessage(string methodName, SendMessageOptions options)
+        {
+            gameObjectValue.SendMessage(methodName, options);
+        }
+
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            gameObjectValue.SendMessage(methodName, value, options);
+        }
+
+        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            gameObjectValue.SendMessageUpwards(methodName, value, options);
+        }
+
+        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            gameObjectValue.BroadcastMessage(methodName, parameter, options);
+        }
+    }
+
+    public class Behaviour : Component
+    {
+        [NonSerialized]
+        internal bool enabledValue = true;
+
+        public bool enabled
+        {
+            get { return enabledValue; }
+            set
+            {
+                if (enabledValue == value)
+                    return;
+                enabledValue = value;
+                Engine.EnabledChanged(this);
+            }
+        }
+
+        public bool isActiveAndEnabled
+        {
+            get { return enabledValue && gameObjectValue.activeInHierarchy; }
+        }
+    }
+}

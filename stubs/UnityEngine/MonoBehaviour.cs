@@ -1,0 +1,156 @@
+// Stand-in for UnityEngine.MonoBehaviour, the base of the game's scripts: coroutines and Invoke (Unity is absent).
+using System;
+using System.Collections;
+
+namespace UnityEngine
+{
+    public class MonoBehaviour : Behaviour
+    {
+        [NonSerialized]
+        internal bool awoken;
+        [NonSerialized]
+        internal bool started;
+        [NonSerialized]
+        internal bool onEnableSent;
+
+        public bool useGUILayout = true;
+
+        public static void print(object message)
+        {
+            Debug.Log(message);
+        }
+
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            return Coroutines.Start(this, routine);
+        }
+
+        public Coroutine StartCoroutine(string methodName)
+        {
+            return StartCoroutine(methodName, null);
+        }
+
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            object r = Messages.Invoke(this, methodName, value);
+            return r is IEnumerator ? Coroutines.Start(this, (IEnumerator)r, methodName) : null;
+        }
+
+        public void StopCoroutine(IEnumerator routine)
+        {
+            Coroutines.Stop(this, routine, null, null);
+        }
+
+        public void StopCoroutine(Coroutine routine)
+        {
+            Coroutines.Stop(this, null, routine, null);
+        }
+
+        public void StopCoroutine(string methodName)
+        {
+            Coroutines.Stop(this, null, null, methodName);
+        }
+
+        public void StopAllCoroutines()
+        {
+            Coroutines.StopAll(this);
+        }
+
+        public void Invoke(string methodName, float time)
+        {
+            Invokes.Add(this, methodName, time, -1f);
+        }
+
+        public void InvokeRepeating(string methodName, float time, float repeatRate)
+        {
+            Invokes.Add(this, methodName, time, repeatRate);
+        }
+
+        public void CancelInvoke()
+        {
+            Invokes.Cancel(this, null);
+        }
+
+        public void CancelInvoke(string methodName)
+        {
+            Invokes.Cancel(this, methodName);
+        }
+
+        public bool IsInvoking()
+        {
+            return Invokes.IsInvoking(this, null);
+        }
+
+        public bool IsInvoking(string methodName)
+        {
+            return Invokes.IsInvoking(this, methodName);
+        }
+    }
+
+    public class YieldInstruction
+    {
+    }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal MonoBehaviour owner;
+        internal string methodName;
+        internal readonly System.Collections.Generic.List<IEnumerator> stack = new System.Collections.Generic.List<IEnumerator>();
+        internal object waitingOn;
+        internal float waitUntil;
+        internal int waitFrame;
+        internal bool done;
+    }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal float seconds;
+
+        public WaitForSeconds(float seconds)
+        {
+            this.seconds = seconds;
+        }
+    }
+
+    public sealed class WaitForFixedUpdate : YieldInstruction
+    {
+    }
+
+    public sealed class WaitForEndOfFrame : YieldInstruction
+    {
+    }
+
+    public abstract class CustomYieldInstruction : IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+
+        public object Current
+        {
+            get { return null; }
+        }
+
+        public bool MoveNext()
+        {
+            return keepWaiting;
+        }
+
+        public void Reset()
+        {
+        }
+    }
+
+    public class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        private readonly float until;
+
+        public WaitForSecondsRealtime(float time)
+        {
+            until = Time.realtimeSinceStartup + time;
+        }
+
+        public override bool keepWaiting
+        {
+            get { return Time.realtimeSinceStartup < until; }
+        }
+    }
+}
