@@ -38,7 +38,7 @@ public class Boat : MonoBehaviour {
 
     private void LateUpdate() {
         
-        Vector3 pos = position;
+        Vector3 pos = this.position;
 
         float dist = movSpeed * Time.deltaTime;
 

@@ -19,6 +19,11 @@ public class GraphicController : MonoBehaviour {
         BackgroundTransitionInside,
     }
 
+    public enum GraphicLayer
+    {
+        Inside = 22, Outside = 27
+    }
+
     /// <summary>
     /// Takes a pooled copy of a random graphic module, places it at this anchor, and passes the
     /// base sorting layer on to the module.

@@ -11,6 +11,10 @@ public class Platform : MonoBehaviour {
 		Outside = 0, Inside = 2
 	}
 	
+	public enum PlatformLayer{
+		Inside = 9, Outside = 14
+	}
+	
 	/// <summary>
 	/// Platform lists keyed by int.
 	/// </summary>
@@ -115,6 +119,44 @@ public class Platform : MonoBehaviour {
 		}else{
 			return float.MinValue;
 		}
+	}
+	
+	public static Platform GetPlatformPlane(Vector3 screenFrom, Vector3 screenTo, out Vector2 hit){
+		hit = Vector2.zero;
+		if(platformLists == null)return null;
+		Vector2 r = screenTo - screenFrom;
+		foreach(List<Platform> list in platformLists.Values){
+			foreach(Platform p in list){
+				if(!p.activated)continue;
+				Vector2 q = p.originPoint2D;
+				Vector2 s = (Vector2)p.endPoint2D - q;
+				Vector2 d = q - (Vector2)screenFrom;
+				float cross = r.x * s.y - r.y * s.x;
+				if(cross == 0)continue;
+				float t = (d.x * s.y - d.y * s.x) / cross;
+				float u = (d.x * r.y - d.y * r.x) / cross;
+				if(t >= 0 && t <= 1 && u >= 0 && u <= 1){
+					hit = (Vector2)screenFrom + r * t;
+					return p;
+				}
+			}
+		}
+		return null;
+	}
+	
+	void OnEnable(){
+		if(platformLists == null)
+			platformLists = new Dictionary<int, List<Platform>>();
+		foreach(int part in levelPart){
+			if(!platformLists.ContainsKey(part))
+				platformLists[part] = new List<Platform>();
+			platformLists[part].Add(this);
+		}
+	}
+	
+	void OnDisable(){
+		foreach(int part in levelPart)
+			platformLists[part].Remove(this);
 	}
 	
 	void Awake(){

@@ -14,7 +14,8 @@ namespace UnityEngine
             public int transitionName;
         }
 
-        // Play-time state, made afresh for a copy (its owner is not the copy).
+        // Play-time state, made afresh for a copy (its owner is not the copy). It comes alive when the engine
+        // enables the animator or when a script touches it first, whichever is sooner.
         private class Runtime
         {
             public Animator owner;
@@ -22,6 +23,7 @@ namespace UnityEngine
             public RuntimeAnimatorController built;
             public Layer[] layers = new Layer[0];
             public readonly Dictionary<int, float> parameters = new Dictionary<int, float>();
+            public readonly HashSet<int> triggers = new HashSet<int>();
             public readonly Dictionary<StateMachineBehaviour, StateMachineBehaviour> behaviours = new Dictionary<StateMachineBehaviour, StateMachineBehaviour>();
             public readonly Vector3[] ikPosition = new Vector3[4];
             public readonly Quaternion[] ikRotation = new Quaternion[4];
@@ -42,6 +44,11 @@ namespace UnityEngine
                     runtime = new Runtime { owner = this };
                 if (runtime.built != controller)
                     Build(runtime);
+                if (!runtime.live && isActiveAndEnabled)
+                {
+                    runtime.live = true;
+                    Restart();
+                }
                 return runtime;
             }
         }
@@ -94,6 +101,7 @@ namespace UnityEngine
         {
             Runtime r = Run;
             r.parameters.Clear();
+            r.triggers.Clear();
             if (controller == null)
                 return;
             foreach (KeyValuePair<int, float> p in controller.defaults)
@@ -105,11 +113,8 @@ namespace UnityEngine
         void IEngineEnable.EngineEnable(bool on)
         {
             Runtime r = Run;
-            if (r.live == on)
-                return;
-            r.live = on;
-            if (on)
-                Restart();
+            if (!on)
+                r.live = false;
         }
 
         void IEngineUpdate.EngineUpdate()
@@ -136,9 +141,8 @@ namespace UnityEngine
                     AnimatorTransition t = l.transitionLeft > 0f ? null : Ready(l);
                     if (t != null)
                     {
-                        if (t.hasParameter && t.mode == AnimatorConditionMode.If)
-                            r.parameters.Remove(t.parameter);
-                        Switch(i, t.to, 0f, t.duration * l.state.length, t.userNameHash);
+                        r.triggers.Remove(t.parameter);
+                        Switch(i, t.to, 0f, t.duration, t.userNameHash);
                     }
                 }
                 if (l.state == null)
@@ -164,7 +168,7 @@ namespace UnityEngine
                         return t;
                     continue;
                 }
-                float v = GetFloat(t.parameter);
+                float v = Run.triggers.Contains(t.parameter) ? 1f : GetFloat(t.parameter);
                 bool ok = t.mode == AnimatorConditionMode.If ? v != 0f
                     : t.mode == AnimatorConditionMode.IfNot ? v == 0f
                     : t.mode == AnimatorConditionMode.Greater ? v > t.threshold
@@ -312,6 +316,15 @@ namespace UnityEngine
             return null;
         }
 
+        public T[] GetBehaviours<T>() where T : StateMachineBehaviour
+        {
+            List<T> found = new List<T>();
+            foreach (StateMachineBehaviour b in Run.behaviours.Values)
+                if (b is T)
+                    found.Add((T)b);
+            return found.ToArray();
+        }
+
         public void SetFloat(string name, float value)
         {
             SetFloat(StringToHash(name), value);
@@ -376,22 +389,22 @@ namespace UnityEngine
 
         public void SetTrigger(string name)
         {
-            SetFloat(StringToHash(name), 1f);
+            SetTrigger(StringToHash(name));
         }
 
         public void SetTrigger(int id)
         {
-            SetFloat(id, 1f);
+            Run.triggers.Add(id);
         }
 
         public void ResetTrigger(string name)
         {
-            SetFloat(StringToHash(name), 0f);
+            ResetTrigger(StringToHash(name));
         }
 
         public void ResetTrigger(int id)
         {
-            SetFloat(id, 0f);
+            Run.triggers.Remove(id);
         }
 
         public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition)

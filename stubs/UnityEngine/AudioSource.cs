@@ -5,7 +5,8 @@ namespace UnityEngine
 {
     public class AudioSource : Behaviour, IEngineUpdate, IEngineEnable
     {
-        // Play-time state, made afresh for a copy (its owner is not the copy).
+        // Play-time state, made afresh for a copy (its owner is not the copy). It comes alive when the engine
+        // enables the source or when a script touches it first, whichever is sooner.
         private class Runtime
         {
             public AudioSource owner;
@@ -28,6 +29,12 @@ namespace UnityEngine
             {
                 if (runtime == null || runtime.owner != this)
                     runtime = new Runtime { owner = this };
+                if (!runtime.live && isActiveAndEnabled)
+                {
+                    runtime.live = true;
+                    if (playOnAwake)
+                        Play();
+                }
                 return runtime;
             }
         }
@@ -44,13 +51,11 @@ namespace UnityEngine
         void IEngineEnable.EngineEnable(bool on)
         {
             Runtime r = Run;
-            if (r.live == on)
-                return;
-            r.live = on;
             if (!on)
+            {
+                r.live = false;
                 Stop();
-            else if (playOnAwake)
-                Play();
+            }
         }
 
         void IEngineUpdate.EngineUpdate()

@@ -40,7 +40,8 @@ namespace UnityEngine
         public float startSpeed = 5f;
         public float startLifetime = 5f;
 
-        // Play-time state, made afresh for a copy (its owner is not the copy).
+        // Play-time state, made afresh for a copy (its owner is not the copy). It comes alive when the engine
+        // activates the system or when a script touches it first, whichever is sooner.
         private class Runtime
         {
             public ParticleSystem owner;
@@ -56,6 +57,12 @@ namespace UnityEngine
             {
                 if (runtime == null || runtime.owner != this)
                     runtime = new Runtime { owner = this };
+                if (!runtime.live && gameObject.activeInHierarchy)
+                {
+                    runtime.live = true;
+                    if (playOnAwake)
+                        Play();
+                }
                 return runtime;
             }
         }
@@ -88,13 +95,9 @@ namespace UnityEngine
         void IEngineEnable.EngineEnable(bool on)
         {
             Runtime r = Run;
-            if (r.live == on)
-                return;
-            r.live = on;
-            if (on && playOnAwake)
-                Play();
-            else if (!on)
+            if (!on)
             {
+                r.live = false;
                 Stop();
                 r.aliveUntil = 0f;
             }

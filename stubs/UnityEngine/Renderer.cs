@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.Renderer and its kinds: they hold materials and draw nothing (Unity is absent).
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -59,10 +58,6 @@ namespace UnityEngine
     }
 
     public class MeshRenderer : Renderer
-    {
-    }
-
-    public class SkinnedMeshRenderer : Renderer
     {
     }
 }

@@ -32,7 +32,7 @@ namespace UnityEngine
             return s;
         }
 
-        // From null is any state. Without a parameter the transition waits only for the exit time.
+        // From null is any state. Without a parameter the transition waits only for the exit time; the duration is in seconds.
         internal AnimatorTransition AddTransition(AnimatorState from, AnimatorState to, string parameter, AnimatorConditionMode mode = AnimatorConditionMode.If, float threshold = 0f, float exitTime = -1f, float duration = 0f)
         {
             AnimatorTransition t = new AnimatorTransition

@@ -1,0 +1,7 @@
+public class Config
+{
+    public enum BackgroundType
+    {
+        Cave = 2
+    }
+}
