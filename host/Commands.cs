@@ -97,5 +97,7 @@ public static class Commands
             Console.WriteLine("game: Stopped");
         else
             Console.WriteLine("game: " + typeof(GameState).GetField("state", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(UnityEngine.Object.FindObjectOfType<GameState>()));
+        foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
+            Console.WriteLine("label " + label.name + ": " + label.text);
     }
 }

@@ -40,10 +40,12 @@ public static partial class Scenes
         Make("Main Camera").AddComponent<Camera>().tag = "MainCamera";
     }
 
+    // The main scene: each part of it is built by its own file (Scenes.*.cs).
     public static void BuildMain()
     {
-        Make("Main Camera").AddComponent<Camera>().tag = "MainCamera";
+        BuildRun();
         BuildLoadingScreen();
+        BuildSettings();
     }
 
     // The loading screen's panels fade in and out; the end of each fade calls LoadingScreen back, as
