@@ -36,6 +36,9 @@ public static class Commands
                 case "look":
                     Look();
                     break;
+                case "friend":
+                    Remote.Run(w);
+                    break;
                 default:
                     Console.WriteLine("Unknown command: " + w[0]);
                     break;
@@ -97,6 +100,17 @@ public static class Commands
             Console.WriteLine("game: Stopped");
         else
             Console.WriteLine("game: " + typeof(GameState).GetField("state", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(UnityEngine.Object.FindObjectOfType<GameState>()));
+        PlayerDot player = PlayerDot.instance;
+        if (player != null)
+        {
+            MonoBehaviour state = Array.Find(player.GetComponents<MonoBehaviour>(), s => s is IPlayerState && s.enabled);
+            Vector3 p = player.transform.position;
+            Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "player: ({0:F2}, {1:F2}, {2:F2})  state: {3}{4}  onGround: {5}", p.x, p.y, p.z, state == null ? "none" : state.GetType().Name, PlayerDot.IsInmune ? " (rolling)" : "", player.onGround));
+        }
+        PlayerScore score = UnityEngine.Object.FindObjectOfType<PlayerScore>();
+        if (score != null)
+            Console.WriteLine("score: " + (int)PlayerScore.Score + "  coins: " + score.prize);
+        Modules.LookTraps();
         foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
             Console.WriteLine("label " + label.name + ": " + label.text);
     }

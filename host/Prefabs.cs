@@ -18,6 +18,8 @@ public static partial class Prefabs
         Resources.Register("PrizeSoundPrefab", () => Sound("PrizeSoundPrefab", 0.5f).gameObject);
         Resources.Register("CollapsableSoundController", () => Sound("CollapsableSoundController", 1f).gameObject);
         Resources.Register("Theme Sounds", ThemeSounds);
+        Scenes.RegisterTutorial();
+        Resources.Register("PrizeGraphics", Modules.PrizeGraphics);
     }
 
     public static AudioClip Clip(string name, float length = 1f)

@@ -12,6 +12,8 @@ public static class Program
         for (int i = 0; i + 1 < args.Length; i++)
             if (args[i] == "--prefs")
                 prefs = args[i + 1];
+            else if (args[i] == "--facebook")
+                Facebook.Unity.FB.accountName = args[i + 1];
         Game.Boot(prefs);
         Console.WriteLine("Started. Commands: frames N, touch left|right down|up, key NAME down|up, tilt X Y Z, click OBJECT, look, quit");
         string line;

@@ -44,8 +44,10 @@ public static partial class Scenes
     public static void BuildMain()
     {
         BuildRun();
+        Modules.TrapRig();
         BuildLoadingScreen();
         BuildSettings();
+        BuildTutorial();
     }
 
     // The loading screen's panels fade in and out; the end of each fade calls LoadingScreen back, as

@@ -17,11 +17,12 @@ public class CombinedMechanism : MechanismBase, IRespawn {
 		// positions[0] is the start and each moveTransform adds one stop, so currentPosition
 		// begins at 1, the first target.
 		positions = new Vector3[moveTransforms.Length + 1];
-		positions[0] = transform.position;
+		// Stops are kept in the parent's space, so they move with the module.
+		positions[0] = transform.localPosition;
 
 		for (int i = 0; i < moveTransforms.Length; i++)
 		{
-			positions[i + 1] = moveTransforms[i].position;
+			positions[i + 1] = transform.parent.InverseTransformPoint(moveTransforms[i].position);
 		}
 
 		Respawn.AddToRespawnList(this);
@@ -31,14 +32,14 @@ public class CombinedMechanism : MechanismBase, IRespawn {
 	{
 		if (!move) return;
 
-		transform.position = Vector3.MoveTowards(transform.position, positions[currentPosition], moveSpeed * Time.deltaTime);
+		transform.localPosition = Vector3.MoveTowards(transform.localPosition, positions[currentPosition], moveSpeed * Time.deltaTime);
 
 		// On arrival it snaps into place, re-arms the linked mechanisms from their new spots and
 		// waits one second before checking limits again.
-		if ((transform.position - positions[currentPosition]).sqrMagnitude <= 0)
+		if ((transform.localPosition - positions[currentPosition]).sqrMagnitude <= 0)
 		{
 			delay = 1;
-			transform.position = positions[currentPosition];
+			transform.localPosition = positions[currentPosition];
 
 			foreach (Mechanism m in mechanisms)
 			{
@@ -97,7 +98,7 @@ public class CombinedMechanism : MechanismBase, IRespawn {
 	public void OnRespawn()
 	{
 		currentPosition = 1;
-		transform.position = positions[0];
+		transform.localPosition = positions[0];
 		move = false;
 		
 		if (soundController)

@@ -11,7 +11,9 @@ public class EstalactitaController : MonoBehaviour, IActivable, IRespawn {
     Rigidbody rig;
     MeshCollider meshCollider;
     BoxCollider boxCollider;
-    Vector3 originalPosition;
+    // Kept in the parent's space, so the place moves with the module it is in.
+    Vector3 originalLocal;
+    Vector3 originalPosition { get { return transform.parent.TransformPoint(originalLocal); } set { originalLocal = transform.parent.InverseTransformPoint(value); } }
     Vector3 originalRotation;
 
     private void Awake() {

@@ -13,10 +13,10 @@ public class Mechanism : MechanismBase {
 	public Transform endTransform;
 	public float pauseAfterSeconds = 0.25f;
 
-	[HideInInspector]
-	public Vector3 startPosition;
-	[HideInInspector]
-	public Vector3 endPosition;
+	// Kept in the parent's space, so the limits move with the module the piece is in.
+	private Vector3 startLocal, endLocal;
+	public Vector3 startPosition { get { return transform.parent.TransformPoint(startLocal); } set { startLocal = transform.parent.InverseTransformPoint(value); } }
+	public Vector3 endPosition { get { return transform.parent.TransformPoint(endLocal); } set { endLocal = transform.parent.InverseTransformPoint(value); } }
 
 	public bool isAtLimit = false;
 	public bool hasPlatform = false;

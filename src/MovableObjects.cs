@@ -10,8 +10,10 @@ public class MovableObjects : MonoBehaviour, IRespawn
     public bool respawnable = false;
 
     private int currentPos = 0;
-    private Vector3 startPosition;
-    private Vector3 initialPosition;
+    // Kept in the parent's space, so the places move with the module the object is in.
+    private Vector3 startLocal, initialLocal;
+    private Vector3 startPosition { get { return transform.parent.TransformPoint(startLocal); } set { startLocal = transform.parent.InverseTransformPoint(value); } }
+    private Vector3 initialPosition { get { return transform.parent.TransformPoint(initialLocal); } set { initialLocal = transform.parent.InverseTransformPoint(value); } }
     private Quaternion startRotation;
     private Quaternion initialRotation;
     private float distance;

@@ -146,6 +146,7 @@ public class PlayerDot : Photon.MonoBehaviour, IPlayerState {
 
     void Start() {
         cam = Camera.main;
+        lastFeet2D = cam.WorldToScreenPoint(transform.position);
     }
 
     void FixedUpdate() {
@@ -223,7 +224,10 @@ public class PlayerDot : Photon.MonoBehaviour, IPlayerState {
     }
 
     bool UseEnergy(EnergyBar.EnergyAction action) {
-        return energy == null || energy.UseEnergy(action);
+        // Without a bar the ground actions are free and the air ones (dash, double jump) are not there.
+        if (energy == null)
+            return action == EnergyBar.EnergyAction.Roll || action == EnergyBar.EnergyAction.RollJump;
+        return energy.UseEnergy(action);
     }
 
     void Jump(Vector3 velocity) {

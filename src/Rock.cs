@@ -6,7 +6,9 @@ public class Rock : MonoBehaviour, IActivable, IRespawn {
 	public float repositionFall = -25;
 	public bool isActivable = true;
 
-	private Vector3 originalPosition;
+	// Kept in the parent's space, so the place moves with the module it is in.
+	private Vector3 originalLocal;
+	private Vector3 originalPosition { get { return transform.parent.TransformPoint(originalLocal); } set { originalLocal = transform.parent.InverseTransformPoint(value); } }
 	private Vector3 originalRotation;
 	private Rigidbody rig;
 	private Transform pushArea;

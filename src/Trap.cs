@@ -33,8 +33,10 @@ public class Trap : MonoBehaviour, IActivable
 	public AudioClip CloseGroundClip;
 
 	// Hide these
-	private Vector3 initialPosition;
-	private Vector3 currentTarget;
+	// Kept in the parent's space, so the trap's places move with the module it is in.
+	private Vector3 initialLocal, targetLocal;
+	private Vector3 initialPosition { get { return transform.parent ? transform.parent.TransformPoint(initialLocal) : initialLocal; } set { initialLocal = transform.parent ? transform.parent.InverseTransformPoint(value) : value; } }
+	private Vector3 currentTarget { get { return transform.parent ? transform.parent.TransformPoint(targetLocal) : targetLocal; } set { targetLocal = transform.parent ? transform.parent.InverseTransformPoint(value) : value; } }
 	private float currentSpeed;
 	private float currentDelay;
 	private bool activated;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
@@ -47,9 +48,19 @@ public abstract class EngineTest : IDisposable
                     f.SetValue(null, launch[f]);
             }
             if (!hasReadonly && type.TypeInitializer != null)
-                type.TypeInitializer.Invoke(null, null);
+                Rerun(type.TypeInitializer);
         }
         PlayerPrefs.FilePath = prefsPath;
+    }
+
+    // Reflection runs a type initializer only once, so the call to it is emitted.
+    private static void Rerun(ConstructorInfo typeInitializer)
+    {
+        DynamicMethod call = new DynamicMethod("Rerun", null, Type.EmptyTypes, typeInitializer.Module, true);
+        ILGenerator il = call.GetILGenerator();
+        il.Emit(OpCodes.Call, typeInitializer);
+        il.Emit(OpCodes.Ret);
+        call.Invoke(null, null);
     }
 
     protected static void Frames(int n)

@@ -24,6 +24,8 @@ namespace UnityEngine
             public Layer[] layers = new Layer[0];
             public readonly Dictionary<int, float> parameters = new Dictionary<int, float>();
             public readonly HashSet<int> triggers = new HashSet<int>();
+            // The behaviours made for this animator: a controller given again gets the same ones back.
+            public readonly Dictionary<StateMachineBehaviour, StateMachineBehaviour> made = new Dictionary<StateMachineBehaviour, StateMachineBehaviour>();
             public readonly Dictionary<StateMachineBehaviour, StateMachineBehaviour> behaviours = new Dictionary<StateMachineBehaviour, StateMachineBehaviour>();
             public readonly Vector3[] ikPosition = new Vector3[4];
             public readonly Quaternion[] ikRotation = new Quaternion[4];
@@ -92,7 +94,7 @@ namespace UnityEngine
                 foreach (AnimatorState s in controller.layers[i].states)
                     foreach (StateMachineBehaviour b in s.behaviours)
                         if (!r.behaviours.ContainsKey(b))
-                            r.behaviours[b] = Instantiate(b);
+                            r.behaviours[b] = r.made.ContainsKey(b) ? r.made[b] : r.made[b] = Instantiate(b);
             }
         }
 

@@ -36,6 +36,23 @@ namespace UnityEngine
         private static HashSet<(Collider, Collider, bool)> touching = new HashSet<(Collider, Collider, bool)>();
         private static readonly Dictionary<Collider, Rigidbody> bodyOf = new Dictionary<Collider, Rigidbody>();
         private static readonly Dictionary<Collider, Bounds> boundsOf = new Dictionary<Collider, Bounds>();
+        // The project's layer collision matrix: the pairs of layers whose colliders pass through each other.
+        private static HashSet<int> ignoredLayers = new HashSet<int>();
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            int key = Mathf.Min(layer1, layer2) * 32 + Mathf.Max(layer1, layer2);
+            if (ignore)
+                ignoredLayers.Add(key);
+            else
+                ignoredLayers.Remove(key);
+        }
+
+        internal static bool Ignored(Collider a, Collider b)
+        {
+            int la = a.gameObject.layer, lb = b.gameObject.layer;
+            return ignoredLayers.Contains(Mathf.Min(la, lb) * 32 + Mathf.Max(la, lb));
+        }
 
         internal static List<Collider> LiveColliders()
         {
@@ -177,7 +194,7 @@ namespace UnityEngine
                     Bounds a = boundsOf[own];
                     foreach (Collider other in all)
                     {
-                        if (other.isTrigger || bodyOf[other] == rb)
+                        if (other.isTrigger || bodyOf[other] == rb || Ignored(own, other))
                             continue;
                         Bounds b = boundsOf[other];
                         Vector3 overlap = Vector3.Min(a.max - b.min, b.max - a.min);
@@ -225,7 +242,7 @@ namespace UnityEngine
                 foreach (Collider b in all)
                 {
                     Rigidbody rb = bodyOf[b];
-                    if (ra == rb)
+                    if (ra == rb || Ignored(a, b))
                         continue;
                     bool trigger = a.isTrigger || b.isTrigger;
                     if (!trigger && ra.isKinematic && (rb == null || rb.isKinematic))

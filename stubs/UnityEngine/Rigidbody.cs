@@ -61,7 +61,7 @@ namespace UnityEngine
                 foreach (Collider other in all)
                 {
                     RaycastHit hit;
-                    if (other.attachedRigidbody == this || !Physics.Cast(a.center, a.extents, dir, other, maxDistance, out hit))
+                    if (other.attachedRigidbody == this || Physics.Ignored(own, other) || !Physics.Cast(a.center, a.extents, dir, other, maxDistance, out hit))
                         continue;
                     RaycastHit before;
                     if (!hits.TryGetValue(other, out before) || hit.distance < before.distance)

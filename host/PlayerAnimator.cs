@@ -1,0 +1,51 @@
+using UnityEngine;
+
+// The animator controllers: the player's, whose states carry the game's StateMachineBehaviours and
+// whose transitions follow the parameters PlayerDot and the state components write, and the plain
+// ones of the spawn capsule and the hearts.
+public static class PlayerAnimator
+{
+    public static RuntimeAnimatorController Build()
+    {
+        RuntimeAnimatorController c = new RuntimeAnimatorController { name = "Player" };
+        ParticlesBehaviour particles = Behaviour<ParticlesBehaviour>();
+        CustomState custom = Behaviour<CustomState>();
+        AnimatorState grounded = c.AddState(0, "Grounded", 1f, particles, Behaviour<TransitionToGround>());
+        AnimatorState airborne = c.AddState(0, "Airborne", 1f, particles);
+        AnimatorState roll = c.AddState(0, "Roll", 0.6f, particles, Behaviour<RollBehaviour>(), Behaviour<RollCharacterSoundBehaviour>());
+        AnimatorState dead = c.AddState(0, "Dead", 1f);
+        c.AddTransition(grounded, airborne, "OnGround", AnimatorConditionMode.IfNot);
+        c.AddTransition(airborne, grounded, "OnGround", AnimatorConditionMode.If, duration: 0.1f);
+        c.AddTransition(roll, grounded, null, exitTime: 1f, duration: 0.1f);
+        c.AddTransition(dead, grounded, null, exitTime: 1f);
+        Custom(c, grounded, "Slide", particles, custom, Behaviour<SlideCharacterSoundBehaviour>());
+        Custom(c, grounded, "Climb", custom, Behaviour<ClimbCharacterSoundBehaviour>());
+        Custom(c, grounded, "PushPull", custom);
+        Custom(c, grounded, "Touch", custom);
+        Custom(c, grounded, "Fall", custom);
+        return c;
+    }
+
+    // A state of the "Custom States" machine, entered from any state while its parameter is on and left
+    // for the ground through the transition named TransitionToGround.
+    private static void Custom(RuntimeAnimatorController c, AnimatorState grounded, string name, params StateMachineBehaviour[] behaviours)
+    {
+        AnimatorState s = c.AddState(0, "Custom States." + name, 1f, behaviours);
+        c.AddTransition(null, s, name);
+        c.AddTransition(s, grounded, name, AnimatorConditionMode.IfNot, duration: 0.2f).userNameHash = PlayerDot.HashPara.ttg;
+    }
+
+    // A controller whose states are only played by name (the capsule's Start and End, the hearts' HeartIdle).
+    public static RuntimeAnimatorController Plain(string name, params string[] states)
+    {
+        RuntimeAnimatorController c = new RuntimeAnimatorController { name = name };
+        foreach (string s in states)
+            c.AddState(0, s, 1f);
+        return c;
+    }
+
+    private static T Behaviour<T>() where T : StateMachineBehaviour
+    {
+        return ScriptableObject.CreateInstance<T>();
+    }
+}

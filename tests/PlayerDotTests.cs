@@ -1,0 +1,79 @@
+using UnityEngine;
+using Xunit;
+
+// PlayerDot's rules, driven through PlayerController on the run's scene.
+public class PlayerDotTests : RunTest
+{
+    [Fact]
+    public void ItLandsOnThePlatformLineBelowIt()
+    {
+        StartRun();
+        Player.Reposition(SpawnPlatform().transform.position + new Vector3(1f, 3.5f, 0f));
+        Frames(1);
+        Assert.False(Player.onGround);
+        Assert.True(Until(() => Player.onGround, 120));
+        Assert.Same(SpawnPlatform(), Player.platform);
+        Frames(2);
+        Assert.Equal(0f, Player.transform.position.y, 3);
+    }
+
+    [Fact]
+    public void ItJumpsOnlyFromTheGroundOrWithinTheGraceTime()
+    {
+        StartRun(() => GlobalConfig.SaveAutoJump(false));
+        Assert.True(Until(() => Player.onGround, 60));
+        Tap(false);
+        Assert.True(Player.rig.velocity.y > 0f);
+        Assert.True(Until(() => Player.rig.velocity.y < 0f, 120));
+        Tap(false);
+        Assert.True(Player.rig.velocity.y < 0f);
+        // Off the platform's end, a press within the grace time still jumps.
+        Assert.True(Until(() => Player.onGround, 120));
+        Assert.True(Until(() => !Player.onGround, 120));
+        Tap(false);
+        Assert.True(Player.rig.velocity.y > 0f);
+    }
+
+    [Fact]
+    public void ARollMakesItImmuneToAllButFalling()
+    {
+        StartRun();
+        Assert.True(Until(() => Player.onGround, 60));
+        Tap(true);
+        Assert.True(PlayerDot.IsInmune);
+        Assert.True(Player.capsule.height < Player.capsuleHeight);
+        Respawn.respawnInstance.PlayerKilled(false);
+        Assert.True(Player.activate);
+        Assert.True(Until(() => !PlayerDot.IsInmune, 60));
+        Assert.Equal(Player.capsuleHeight, Player.capsule.height);
+        Respawn.respawnInstance.PlayerKilled(false);
+        Assert.False(Player.activate);
+    }
+
+    [Fact]
+    public void NothingMovesWhileItIsInactive()
+    {
+        StartRun();
+        Assert.True(Until(() => Player.onGround, 60));
+        Player.activate = false;
+        Vector3 at = Player.transform.position;
+        Commands.Touch(false, true);
+        Frames(30);
+        Assert.Equal(at, Player.transform.position);
+    }
+
+    [Fact]
+    public void APlatformIsFoundWhereAScreenSegmentCrossesItsLine()
+    {
+        LoadMain();
+        Camera cam = Camera.main;
+        Platform spawn = SpawnPlatform();
+        Vector3 line = spawn.transform.position + Vector3.up * 0.5f, past = spawn.lineEnd.position + Vector3.right;
+        Vector2 hit;
+        Assert.Same(spawn, Platform.GetPlatformPlane(cam.WorldToScreenPoint(line + Vector3.up), cam.WorldToScreenPoint(line + Vector3.down), out hit));
+        Assert.True((hit - (Vector2)cam.WorldToScreenPoint(line)).magnitude < 0.5f);
+        Assert.Null(Platform.GetPlatformPlane(cam.WorldToScreenPoint(past + Vector3.up), cam.WorldToScreenPoint(past + Vector3.down), out hit));
+        spawn.SetActive(false);
+        Assert.Null(Platform.GetPlatformPlane(cam.WorldToScreenPoint(line + Vector3.up), cam.WorldToScreenPoint(line + Vector3.down), out hit));
+    }
+}

@@ -1,0 +1,249 @@
+using System;
+using System.Linq;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// The main scene as the host builds it, with the tutorial done: the run starts from the Play button. The
+// sector deals only the modules of the player's moves and obstacles: a player who only runs would die
+// in the trap modules, which have tests of their own.
+public abstract class RunTest : EngineTest
+{
+    protected static PlayerDot Player
+    {
+        get { return PlayerDot.instance; }
+    }
+
+    // The enabled state component of the player, the one PlayerController moves; none for the step
+    // between a state that turned itself off and the controller's next one.
+    protected static string State
+    {
+        get
+        {
+            MonoBehaviour state = Array.Find(Player.GetComponents<MonoBehaviour>(), s => s is IPlayerState && s.enabled);
+            return state == null ? "none" : state.GetType().Name;
+        }
+    }
+
+    protected static void LoadMain(Action prefs = null)
+    {
+        GlobalConfig.SaveTutorial(false);
+        if (prefs != null)
+            prefs();
+        Game.Register();
+        SceneManager.LoadNow(1);
+        SectorController sector = Object.FindObjectOfType<LevelGenerator>().sector;
+        sector.moduleGroups = Array.FindAll(sector.moduleGroups, g => g.name == "Moves" || g.name == "Obstacles");
+        Frames(1);
+    }
+
+    // A tap on Play; the run starts once the capsule has opened, and the scripts it enables start.
+    protected static void StartRun(Action prefs = null)
+    {
+        LoadMain(prefs);
+        Assert.True(Commands.Click("Play"));
+        Assert.True(Until(() => !GameState.isStopped, 120));
+        Frames(1);
+    }
+
+    // Runs frames until done holds, at most the given number.
+    protected static bool Until(Func<bool> done, int frames)
+    {
+        for (int i = 0; i < frames && !done(); i++)
+            Frames(1);
+        return done();
+    }
+
+    // A finger down on one half of the screen for a few frames, then up.
+    protected static void Tap(bool left)
+    {
+        Commands.Touch(left, true);
+        Frames(2);
+        Commands.Touch(left, false);
+    }
+
+    protected static Platform SpawnPlatform()
+    {
+        return GameObject.Find("Spawn Area").GetComponentInChildren<Platform>();
+    }
+
+    protected static ModuleController[] ActiveModules()
+    {
+        return Object.FindObjectsOfType<ModuleController>();
+    }
+}
+
+public class RunTests : RunTest
+{
+    [Fact]
+    public void PlayOpensTheCapsuleThenStartsTheRun()
+    {
+        LoadMain();
+        Commands.Click("Play");
+        Frames(2);
+        Assert.True(Object.FindObjectOfType<SpawnCapsule>().capsule.GetCurrentAnimatorStateInfo(0).IsName("End"));
+        Assert.True(GameState.isStopped);
+        Assert.True(Until(() => !GameState.isStopped, 120));
+        Assert.True(Player.GetComponent<PlayerController>().enabled);
+        Assert.Single(ActiveModules());
+        Assert.Null(GameObject.Find("Main Menu"));
+    }
+
+    [Fact]
+    public void TheRightHalfJumpsAndTheLeftHalfRolls()
+    {
+        StartRun(() => GlobalConfig.SaveAutoJump(false));
+        Assert.True(Until(() => Player.onGround, 60));
+        float x = Player.transform.position.x;
+        Commands.Touch(false, true);
+        Frames(5);
+        Assert.False(Player.onGround);
+        Assert.True(Player.rig.velocity.y > 0f);
+        Assert.True(Player.transform.position.x > x);
+        Commands.Touch(false, false);
+        Assert.True(Until(() => Player.onGround, 120));
+        Tap(true);
+        Assert.True(PlayerDot.IsInmune);
+        Assert.True(Player.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Roll"));
+    }
+
+    [Fact]
+    public void AutoJumpJumpsAtThePlatformsEnd()
+    {
+        StartRun();
+        Assert.True(Until(() => Player.transform.position.x > SpawnPlatform().lineEnd.position.x, 200));
+        Frames(5);
+        Assert.True(Player.transform.position.y > 0.2f);
+    }
+
+    // Every state is on the generated track: the player only runs (and rolls once) while the modules
+    // take it through them.
+    [Fact]
+    public void EveryStateIsReachedOnTheTrack()
+    {
+        StartRun();
+        HashSet<string> seen = new HashSet<string>();
+        Assert.True(Until(() => Player.onGround, 60));
+        Tap(true);
+        if (PlayerDot.IsInmune)
+            seen.Add("Roll");
+        string[] all = { "Climb", "Fall", "PlayerDot", "PushPull", "Roll", "Slide", "TouchState" };
+        Until(() => { seen.Add(State); return seen.IsSupersetOf(all); }, 4000);
+        Assert.Subset(seen, new HashSet<string>(all));
+        Assert.False(GameState.isStopped);
+    }
+
+    [Fact]
+    public void EnteringAModuleSpawnsTheNextAndPoolsTheOneTwoBehind()
+    {
+        StartRun();
+        Assert.True(Until(() => ActiveModules().Length == 2, 200));
+        ModuleController first = ActiveModules()[0];
+        Assert.True(Until(() => !first.gameObject.activeSelf, 3000));
+        Assert.Equal(3, ActiveModules().Length);
+        Transform rig = Camera.main.transform.parent;
+        Assert.InRange(rig.position.x - Player.transform.position.x, 2f, 6f);
+        SectorController sector = Object.FindObjectOfType<SectorController>();
+        Assert.All(ActiveModules(), m => Assert.Contains(sector.moduleGroups, g => g.modulesEasy.Any(e => m.name == e.name + "(Clone)")));
+    }
+
+    [Fact]
+    public void TheThemeAndItsMusicFollowTheSelectedModel()
+    {
+        StartRun(() => GlobalConfig.SaveSelectedModel(7));
+        Assert.Equal(1, LevelGenerator.theme);
+        Assert.Equal("Celtic3", ModelSelectorSystem.GetModelName());
+        Assert.True(Until(() => ActiveModules().Length == 2, 200));
+        Frames(150);
+        AudioSource music = Object.FindObjectOfType<ThemeSoundsController>().GetComponent<AudioSource>();
+        Assert.Equal("Celtic Outside", music.clip.name);
+        Assert.True(music.isPlaying);
+        Assert.Equal("Celtic Background", Object.FindObjectOfType<BackgroundSoundController>().GetComponent<AudioSource>().clip.name);
+        Assert.True(((Vector4)(Camera.main.backgroundColor - Color.yellow)).sqrMagnitude < 1e-4f);
+    }
+
+    [Fact]
+    public void TheFloatingOriginBringsEverythingBackNearZero()
+    {
+        StartRun();
+        Vector3 spawn = Respawn.initialPosition;
+        Assert.True(Until(() => Player.transform.position.x > 90f, 4000));
+        Assert.True(Until(() => Player.transform.position.x < 10f, 300));
+        Assert.Equal(spawn.x - 100f, Respawn.initialPosition.x, 3);
+        Assert.InRange(Camera.main.transform.parent.position.x - Player.transform.position.x, 0f, 8f);
+        Assert.True(Until(() => Player.onGround, 200));
+    }
+
+    [Fact]
+    public void FallingOffTheTrackOpensTheDeathScreen()
+    {
+        StartRun(() => GlobalConfig.SaveAutoJump(false));
+        Assert.Null(GameObject.Find("Death Screen"));
+        Assert.True(Until(() => !Player.activate, 400));
+        Assert.True(Player.transform.position.y < -8f);
+        Assert.NotNull(GameObject.Find("Death Screen"));
+        Assert.Equal(0f, Time.timeScale);
+    }
+
+    [Fact]
+    public void TheSectorPicksTheDifficultysModulesInTheSeedsOrder()
+    {
+        LoadMain(() =>
+        {
+            GlobalConfig.SaveDifficulty(3);
+            Trollpants.CloudOnce.CloudVariables.UnlockedDifficulty = 3;
+        });
+        Assert.Equal(3, PlayerScore.Speed);
+        string[] first = Pick(4), again = Pick(4), other = Pick(1);
+        Assert.Equal(first, again);
+        Assert.NotEqual(first, other);
+        Assert.All(first, name => Assert.EndsWith(" 3(Clone)", name));
+        Assert.Equal(4, first.Take(4).Distinct().Count());
+        // Each pick draws from the seed again, so a seed whose draw steps the difficulty down does so
+        // for every module.
+        Assert.All(Pick(7), name => Assert.EndsWith(" 1(Clone)", name));
+    }
+
+    private static string[] Pick(int seed)
+    {
+        LevelGenerator level = Object.FindObjectOfType<LevelGenerator>();
+        Utiles.seed = seed;
+        SectorController sector = Object.Instantiate(level.sector);
+        sector.Init(level.graphics[0]);
+        return Enumerable.Range(0, 6).Select(i => sector.InitNextModule(Vector3.right * 30f * i).name).ToArray();
+    }
+
+    [Fact]
+    public void AModuleSpawnsTheNextOnceOnThePlayersEntry()
+    {
+        StartRun();
+        ModuleController first = ActiveModules()[0];
+        GameObject entry = first.GetComponentInChildren<CurrentModule>().gameObject;
+        Messages.Send(entry, "OnTriggerEnter", Object.FindObjectOfType<FloatingOrigin>().GetComponent<Collider>());
+        Assert.Single(ActiveModules());
+        Messages.Send(entry, "OnTriggerEnter", Player.capsule);
+        ModuleController next = ActiveModules().Single(m => m != first);
+        Assert.Equal(first.endPoint.position, next.transform.position);
+        Assert.Equal(first.gameObject.GetInstanceID(), ModuleController.moduleID);
+        Assert.Equal(next.gameObject.GetInstanceID(), ModuleController.nextModuleID);
+        Messages.Send(entry, "OnTriggerEnter", Player.capsule);
+        Assert.Equal(2, ActiveModules().Length);
+    }
+
+    [Fact]
+    public void RespawnKillsAnActivePlayerFallenBelowTheCamera()
+    {
+        StartRun();
+        Transform rig = Camera.main.transform.parent;
+        Player.activate = false;
+        Player.Reposition(rig.position + Vector3.down * 12f);
+        Frames(2);
+        Assert.Null(GameObject.Find("Death Screen"));
+        Player.activate = true;
+        Frames(1);
+        Assert.False(Player.activate);
+        Assert.NotNull(GameObject.Find("Death Screen"));
+    }
+}
