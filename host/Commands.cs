@@ -24,6 +24,9 @@ public static class Commands
                 case "touch":
                     Touch(w[1] == "left", w[2] == "down");
                     break;
+                case "drag":
+                    Drag(w[1] == "left", Float(w[2]), Float(w[3]));
+                    break;
                 case "key":
                     Key(w[1], w[2] == "down");
                     break;
@@ -32,6 +35,9 @@ public static class Commands
                     break;
                 case "click":
                     Click(string.Join(" ", w, 1, w.Length - 1));
+                    break;
+                case "slide":
+                    Slide(string.Join(" ", w, 1, w.Length - 2), Float(w[w.Length - 1]));
                     break;
                 case "look":
                     Look();
@@ -70,6 +76,15 @@ public static class Commands
         Engine.Step();
     }
 
+    // The finger down on that half of the screen moves by dx, dy pixels.
+    public static void Drag(bool left, float dx, float dy)
+    {
+        int finger = left ? 0 : 1;
+        Touch touch = Array.Find(Input.touches, t => t.fingerId == finger);
+        Input.SetTouch(finger, touch.position + new Vector2(dx, dy), TouchPhase.Moved);
+        Engine.Step();
+    }
+
     public static void Key(string name, bool down)
     {
         KeyCode key;
@@ -91,6 +106,17 @@ public static class Commands
         }
         go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
         return true;
+    }
+
+    // A finger dragging the named NGUI slider's thumb to a value between 0 and 1.
+    public static void Slide(string name, float value)
+    {
+        GameObject go = GameObject.Find(name);
+        UISlider slider = go == null ? null : go.GetComponent<UISlider>();
+        if (slider == null)
+            Console.WriteLine("No active slider named " + name);
+        else
+            slider.value = value;
     }
 
     public static void Look()

@@ -32,8 +32,9 @@ public static partial class Modules
         UnityEngine.Object.FindObjectOfType<PlayerDot>().gameObject.AddComponent<AutoPlayerController>().enabled = false;
     }
 
-    // The bridge rises over the gap when the player steps in and drops away once it is crossed; the
-    // house past it turns warm and see-through while the player is inside.
+    // The bridge rises over the gap while the player runs through its trigger and turns on at the end of
+    // its move; once crossed it drops away for good, and the house past it turns warm and see-through
+    // while the player is inside.
     private static ModuleController Bridge(int d, AudioMaterial surface)
     {
         ModuleController m = Module("Bridge", d, 0f);
@@ -78,7 +79,7 @@ public static partial class Modules
         layer.nextLayer = "PlatformsB1";
         layer.objects = new[] { bridge.gameObject };
         layer.respawnable = true;
-        drop.gameObject.AddComponent<NotifyIRespawn>().respawnableObjects = new[] { raise.gameObject };
+        drop.gameObject.AddComponent<NotifyIRespawn>().respawnableObjects = new[] { drop.gameObject };
 
         ObjectMover house = Mover(t, "House Trigger", new Vector3(25f, 1.5f, 0f), new Vector3(6f, 3f, 4f), 10f);
         house.canReturn = true;
@@ -113,18 +114,17 @@ public static partial class Modules
     }
 
     // The trap trigger starts the spikes, arms the stalactite, sends the boulder rolling back along the
-    // track and the snake along the wall, and brings the wind; the stalactite drops from the trigger
-    // before it.
+    // track and the snake behind it, and brings the wind; the stalactite drops from its own trigger.
     private static ModuleController Spikes(int d, AudioMaterial surface)
     {
         ModuleController m = Module("Spikes", d, 0f);
         Transform t = m.transform;
         Platform ground = Line(t, 2f, Length, 0f, surface, true);
-        TrapController traps = TrapController(t, "Traps", 3f);
+        TrapController traps = Controller(t, "Traps", 3f);
         Transform box = traps.trapContainer.transform;
 
         Trap spikes = Scenes.Add<Trap>("Spikes", box);
-        spikes.transform.position = new Vector3(10f, -1f, 0f);
+        spikes.transform.localPosition = new Vector3(10f, -1f, 0f);
         spikes.target = Child("Spikes Top", t, new Vector3(10f, 0.2f, 0f));
         spikes.moveSpeed = 4f;
         spikes.returnSpeed = 2f;
@@ -145,26 +145,28 @@ public static partial class Modules
         hang.isKinematic = true;
         hang.constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
         EstalactitaController fall = stalactite.gameObject.AddComponent<EstalactitaController>();
-        Line(stalactite, -0.5f, 0.5f, 1f, surface);
+        Line(stalactite, -0.5f, 0.5f, 1f, surface).name = "Stalactite Top";
         NotifyIActivable release = Mover(t, "Stalactite Trigger", new Vector3(14f, 1f, 0f), new Vector3(1f, 4f, 4f), 0f).gameObject.AddComponent<NotifyIActivable>();
         release.activables = new GameObject[0];
         release.iActivables = new MonoBehaviour[] { fall };
         release.respawn = true;
-        CollisionSound thud = ground.gameObject.AddComponent<CollisionSound>();
+        CollisionSound thud = stalactite.gameObject.AddComponent<CollisionSound>();
         thud.clips = Clips("thud");
-        PlaySoundOnCollision land = ground.gameObject.AddComponent<PlaySoundOnCollision>();
+        PlaySoundOnCollision land = stalactite.gameObject.AddComponent<PlaySoundOnCollision>();
         land.soundController = thud;
-        land.objectsToHit = new Collider[] { stalactite.GetComponent<BoxCollider>() };
+        land.objectsToHit = new Collider[] { ground.GetComponent<BoxCollider>() };
 
         GameObject boulder = Scenes.Make("Boulder", box);
-        boulder.transform.position = new Vector3(28f, 0.8f, 0f);
+        boulder.transform.localPosition = new Vector3(28f, 0.8f, 0f);
         boulder.layer = Layers.Activator;
         boulder.AddComponent<SphereCollider>().radius = 0.8f;
         boulder.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
         RollingBoulder roll = boulder.AddComponent<RollingBoulder>();
         roll.speed = new Vector3(-6f, 0f, 0f);
         roll.enabled = false;
-        boulder.AddComponent<KillOnTouch>().kill = false;
+        KillOnTouch crush = boulder.AddComponent<KillOnTouch>();
+        crush.kill = false;
+        crush.ignoreInmunity = true;
         boulder.AddComponent<RepositionOnDeath>().local = true;
         boulder.AddComponent<ResetRigidbody>();
         Transform shadow = Scenery(t, "Boulder Shadow", new Vector3(28f, 0.05f, 0f), Color.black).transform;
@@ -190,7 +192,7 @@ public static partial class Modules
         planks.pushableObjects = new[] { plank };
 
         SnakeSpawner snake = Scenes.Add<SnakeSpawner>("Snake", box);
-        snake.transform.position = new Vector3(16f, 0f, 4f);
+        snake.transform.localPosition = new Vector3(16f, 0f, 4f);
         snake.transform.localScale = new Vector3(10f, 1f, 1f);
         snake.start = Child("Start", snake.transform, new Vector3(-1f, 0f, 0f));
         snake.end = Child("End", snake.transform, new Vector3(1f, 0f, 0f));
@@ -234,7 +236,7 @@ public static partial class Modules
         ModuleController m = Module("Cave", d, 0f);
         Transform t = m.transform;
         Line(t, 2f, Length, 0f, surface, true);
-        TrapController traps = TrapController(t, "Cave Traps", 3f);
+        TrapController traps = Controller(t, "Cave Traps", 3f);
         Transform box = traps.trapContainer.transform;
 
         MoveTowards crusher = Solid(box, "Crusher", new Vector3(7f, 7f, 0f), new Vector3(2f, 1f, 2f), Layers.Ground).AddComponent<MoveTowards>();
@@ -314,7 +316,7 @@ public static partial class Modules
         door.enabled = false;
         CounterUseOfAcelerometer tilt = Zone(t, "Tilt Area", new Vector3(27f, 1.5f, 0f), new Vector3(6f, 3f, 4f)).AddComponent<CounterUseOfAcelerometer>();
         tilt.activables = new[] { door.gameObject };
-        tilt.maxUse = 1f;
+        tilt.maxUse = 0.5f;
         tilt.enabled = false;
         return Finish(Delays(m, traps, 2f, 0f, 0f, 0.5f, 0.5f, 0f, 0f, 0f, 0f, 3f));
     }
@@ -374,15 +376,15 @@ public static partial class Modules
     }
 
     // The glow stone underfoot, the mud that slows, the platform that collapses behind the player, the
-    // platform that tilts under the player's weight, the raft that sinks and carries the player, and
-    // the low roof the player rolls under.
+    // platform that tilts under the player's weight, the raft that sinks and carries the player, the
+    // switch that rolls the player, the pulsing crystal, and a ghost whose AlphaController nothing calls.
     private static ModuleController Platforms(int d, AudioMaterial surface)
     {
         ModuleController m = Module("Platforms", d, -0.3f);
         Transform t = m.transform;
         Platform stone = Line(t, 2f, 8f, 0f, surface, true);
         ActivateGlow glow = stone.gameObject.AddComponent<ActivateGlow>();
-        glow.glowingCenter = Scenery(stone.transform, "Glow Stone", new Vector3(0f, 0f, 1f), new Color(0.5f, 0.5f, 0.5f, 1f)).transform;
+        glow.glowingCenter = Scenery(stone.transform, "Glow Stone", new Vector3(0f, 0f, 1f), Grey).transform;
         glow.glowSpeed = 2f;
         glow.enabled = false;
         Zone(t, "Mud", new Vector3(5f, 1f, 0f), new Vector3(4f, 2f, 2f)).AddComponent<PlayerStopper>().velocityMultiplier = 0.5f;
@@ -429,7 +431,7 @@ public static partial class Modules
         water.AddComponent<PlaySoundOnTriggerEnter>().soundController = splash;
 
         Line(t, 20f, Length, -0.3f, surface);
-        Zone(t, "Low Roof", new Vector3(22f, 1f, 0f), new Vector3(0.5f, 2f, 2f)).AddComponent<RollSwitcher>().roll = true;
+        Zone(t, "Roll Switch", new Vector3(22f, 1f, 0f), new Vector3(0.5f, 2f, 2f)).AddComponent<RollSwitcher>().roll = true;
         ColorEffect crystal = Scenery(t, "Crystal", new Vector3(24f, 2f, 1.5f), Color.cyan).gameObject.AddComponent<ColorEffect>();
         crystal.initialColor = Color.cyan;
         crystal.finalColor = Color.blue;
@@ -449,7 +451,7 @@ public static partial class Modules
         Transform t = m.transform;
         Line(t, 2f, Length, 0f, surface);
 
-        Platform seat = Line(t, 6f, 9f, 2.5f, surface);
+        Platform seat = Line(t, 10f, 13f, 2.5f, surface);
         seat.name = "Swing";
         HangingPlatform swing = seat.gameObject.AddComponent<HangingPlatform>();
         swing.rig = seat.gameObject.AddComponent<Rigidbody>();
@@ -457,14 +459,14 @@ public static partial class Modules
         swing.rig.constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
         swing.ground = Zone(seat.transform, "Swing Seat", new Vector3(0f, 0.75f, 0f), new Vector3(3f, 0.5f, 2f)).AddComponent<IdentifyTrigger>();
         swing.ground.gameObject.AddComponent<DeltaForce>();
-        swing.area = Zone(t, "Swing Area", new Vector3(9f, 2f, 0f), new Vector3(8f, 4f, 4f)).AddComponent<IdentifyTrigger>();
-        swing.vinePivotRig = Scenery(t, "Vine", new Vector3(7.5f, 5f, 0.5f), Color.green).gameObject.AddComponent<Rigidbody>();
+        swing.area = Zone(t, "Swing Area", new Vector3(13f, 2f, 0f), new Vector3(10f, 4f, 4f)).AddComponent<IdentifyTrigger>();
+        swing.vinePivotRig = Scenery(t, "Vine", new Vector3(11.5f, 5f, 0.5f), Color.green).gameObject.AddComponent<Rigidbody>();
         swing.vinePivotRig.isKinematic = true;
-        swing.maximumPositionX = Child("Vine Limit", t, new Vector3(12f, 5f, 0f));
+        swing.maximumPositionX = Child("Vine Limit", t, new Vector3(16f, 5f, 0f));
         swing.vinePivotRig.gameObject.AddComponent<ResetRigidbody>();
         seat.gameObject.AddComponent<RepositionOnDeath>().local = true;
 
-        Platform limb = Line(t, 15f, 18f, 1.5f, surface);
+        Platform limb = Line(t, 19f, 22f, 2.5f, surface);
         limb.name = "Branch";
         BranchPlatform branch = limb.gameObject.AddComponent<BranchPlatform>();
         branch.anim = limb.gameObject.AddComponent<Animator>();
@@ -473,9 +475,9 @@ public static partial class Modules
         branch.jump = Zone(limb.transform, "Branch Area", new Vector3(0f, 1.5f, 0f), new Vector3(3f, 2f, 2f)).AddComponent<IdentifyTrigger>();
 
         TubeConection tubes = Scenes.Add<TubeConection>("Tubes", t);
-        tubes.point1 = Scenery(t, "Front Tube", new Vector3(21f, 4f, -3f), Grey).transform;
-        tubes.point2 = Scenery(t, "Back Tube", new Vector3(22f, 4f, 3f), Grey).transform;
-        tubes.killCollider = Zone(t, "Steam", new Vector3(22f, 1f, 0f), new Vector3(1f, 2f, 2f)).GetComponent<BoxCollider>();
+        tubes.point1 = Scenery(t, "Front Tube", new Vector3(23f, 4f, -3f), Grey).transform;
+        tubes.point2 = Scenery(t, "Back Tube", new Vector3(24f, 4f, 3f), Grey).transform;
+        tubes.killCollider = Zone(t, "Steam", new Vector3(24f, 1f, 0f), new Vector3(1f, 2f, 2f)).GetComponent<BoxCollider>();
         tubes.killCollider.gameObject.AddComponent<KillOnTouch>();
         tubes.particle = Particles("Steam Puffs", tubes.killCollider.transform);
         tubes.VaporClip = Prefabs.Clip("Vapor", 2f);
@@ -483,14 +485,14 @@ public static partial class Modules
         valve.runtimeAnimatorController = PlayerAnimator.Plain("Valve", "Shake");
         tubes.tubesAnimations = new[] { valve };
 
-        LoopArea tunnel = Zone(t, "Tunnel", new Vector3(26f, 1f, 0f), new Vector3(0.5f, 4f, 4f)).AddComponent<LoopArea>();
-        tunnel.loopPosition = Child("Tunnel Exit", t, new Vector3(28f, 1f, 0f));
+        LoopArea tunnel = Zone(t, "Tunnel", new Vector3(27f, 1f, 0f), new Vector3(0.5f, 4f, 4f)).AddComponent<LoopArea>();
+        tunnel.loopPosition = Child("Tunnel Exit", t, new Vector3(29f, 1f, 0f));
         return Finish(m);
     }
 
     // A TrapController whose trigger (as its "Create trigger" button makes it) starts every trap under
     // its container; one trap per child of the container.
-    private static TrapController TrapController(Transform parent, string name, float triggerAt)
+    private static TrapController Controller(Transform parent, string name, float triggerAt)
     {
         TrapController traps = Scenes.Add<TrapController>(name, parent);
         traps.trapContainer = Scenes.Make("Trap Container", traps.transform);

@@ -52,6 +52,7 @@ public static partial class Modules
             Group("Moves", d => Slide(d, surface), d => Climb(d, surface)),
             Group("Obstacles", d => Crate(d, surface), d => WallAndFall(d, surface)),
             Traps(surface),
+            Group("Falls", d => FallShaft(d, surface, FallCoin())),
         };
         return sector;
     }
@@ -135,6 +136,8 @@ public static partial class Modules
         ModuleController m = Scenes.Add<ModuleController>(name + " " + difficulty);
         m.endPoint = Child("End Point", m.transform, new Vector3(Length, endHeight, 0f));
         Child("Background", m.transform, Vector3.forward * 10f).gameObject.AddComponent<GraphicController>();
+        // Where a revive puts the player once the module is entered: on its first platform.
+        Child("CheckPoint", m.transform, new Vector3(3f, 0.05f, 0f)).gameObject.AddComponent<CheckPoint>();
         return m;
     }
 

@@ -19,6 +19,7 @@ public static partial class Prefabs
         Resources.Register("CollapsableSoundController", () => Sound("CollapsableSoundController", 1f).gameObject);
         Resources.Register("Theme Sounds", ThemeSounds);
         Scenes.RegisterTutorial();
+        Scenes.RegisterScenery();
         Resources.Register("PrizeGraphics", Modules.PrizeGraphics);
     }
 

@@ -10,10 +10,12 @@ public static partial class Scenes
     public static void BuildMatch()
     {
         BuildRun();
+        BuildPrize();
         Object.DestroyImmediate(Built<PlayerDot>().gameObject);
         Object.DestroyImmediate(GameObject.Find("Play"));
         BuildLoadingScreen();
         BuildSettings();
+        BuildScenery();
         BuildNotifications();
         BuildNetwork();
         BuildRaceParts();
@@ -31,7 +33,7 @@ public static partial class Scenes
         Button("Continue", death.multiplayerResult.transform.parent, death, "Continue");
         PlayerScore score = Built<PlayerScore>();
         score.otherPlayerScoreTexts = new[] { Label("Other Distance", score.scoreTexts[0].transform.parent) };
-        Button("Facebook Logout", GameObject.Find("Config Menu").transform, menu, "FBLogOut");
+        Button("Facebook Logout", menu.configTweener.tweenTarget.transform, menu, "FBLogOut");
     }
 
     // A script the other builders made, active or not.

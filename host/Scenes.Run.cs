@@ -20,6 +20,7 @@ public static partial class Scenes
         BuildLevel(rig, surface);
         Transform ui = Make("UI Root").transform;
         RunnerGeneralUIController menu = BuildMenu(ui, capsule, rig.GetComponent<CameraRotateAround>());
+        BuildCharacters(menu, rig.GetComponent<CameraRotateAround>());
         BuildHud(ui, GameObject.Find("Main Menu").transform);
         BuildPause(ui);
         BuildDeathScreen(ui, menu);
@@ -34,9 +35,11 @@ public static partial class Scenes
         follow.offset = new Vector3(4f, 2f, 0f);
         follow.followSpeed = 5f;
         follow.transform.position = PlayerStart + follow.offset;
-        follow.gameObject.AddComponent<CameraRotateAround>();
+        follow.gameObject.AddComponent<CameraRotateAround>().container = Modules.Child("Camera Pivot", null, PlayerStart);
+        follow.gameObject.AddComponent<CameraShake>();
         Camera main = Add<Camera>("Main Camera", follow.transform);
         main.tag = "MainCamera";
+        main.gameObject.AddComponent<Depth>();
         main.transform.localPosition = new Vector3(0f, 0f, -20f);
         Camera climb = Add<Camera>("Climb Camera", follow.transform);
         climb.transform.localPosition = main.transform.localPosition;
@@ -94,23 +97,16 @@ public static partial class Scenes
         return dot;
     }
 
-    // A blank model for each CharacterModel; the model brings the animator controller with it.
+    // A blank model for each CharacterModel the game keeps (Scenes.Characters.cs), in its slot; the other
+    // slots are empty. The model brings the animator controller with it.
     private static GameObject[] Models(RuntimeAnimatorController controller)
     {
         GameObject[] models = new GameObject[15];
         for (int i = 0; i < models.Length; i++)
         {
             ModelSelectorSystem.CharacterModel model = (ModelSelectorSystem.CharacterModel)i;
-            models[i] = Engine.BuildAsset(() =>
-            {
-                LookTransform look = Add<LookTransform>("Model " + model);
-                look.model = model;
-                look.transforms = new[] { look.transform, look.transform, look.transform, look.transform, look.transform, look.transform };
-                look.avatar = new Avatar();
-                look.anim = controller;
-                look.rendAndMats = new LookTransform.RenderersAndMaterials[0];
-                return look.gameObject;
-            });
+            if (Kept(model))
+                models[i] = Engine.BuildAsset(() => BlankModel(model, controller));
         }
         return models;
     }
@@ -180,12 +176,13 @@ public static partial class Scenes
         menu.modelsHideGroup = Group("Models Hide Group", t, main, models);
         menu.configTween = menu.configMenuTween = config.GetComponent<TweenAlpha>();
         menu.configTweener = Shows(config, t, Direction.Toggle);
-        menu.autoJumpToggle = Add<UIToggle>("Auto Jump", main.transform);
+        menu.autoJumpToggle = Add<UIToggle>("Auto Jump", config.transform);
         menu.autoJumpToggle.onChange.Add(new EventDelegate(menu, "AutoJump"));
         UIButton play = Button("Play", main.transform, menu, "StartGame");
         play.onClick.Add(new EventDelegate(rotate, "OnPlay"));
         Label("Play Label", play.transform).text = "Play";
         Button("Config", main.transform, menu, "ToggleConfig");
+        menu.multiplayerButton = Button("Multiplayer", main.transform, menu, "LoadMultiplayer");
         return menu;
     }
 
@@ -215,6 +212,17 @@ public static partial class Scenes
         score.tweener = Shows(Panel("Difficulty Locked", menu, false), difficulty.transform);
         score.maxDistanceTransform = Make("Best Distance").transform;
         score.maxScoreText = Add<Text>("Best Distance Text", score.maxDistanceTransform);
+        BuildCloud(menu);
+    }
+
+    // The cloud buttons of the menu: sign in or out, and the leaderboard and achievements overlays.
+    private static void BuildCloud(Transform menu)
+    {
+        ConnectWithCloud cloud = Add<ConnectWithCloud>("Cloud", menu);
+        cloud.connect = Button("Connect", menu, cloud, "Connect").gameObject;
+        cloud.disconnect = Button("Disconnect", menu, cloud, "Disconnect").gameObject;
+        cloud.scoreboard = Button("Leaderboards", menu, cloud, "ShowLeaderboards");
+        cloud.achievements = Button("Achievements", menu, cloud, "ShowAchievements");
     }
 
     // The pause button and menu, the countdown before the run resumes, and the yes/no alert.
@@ -275,6 +283,16 @@ public static partial class Scenes
         death.adsButton = Button("Revive With Ad", buttons.transform, death, "RespawnWithAds");
         death.cashButton = Button("Revive With Coins", buttons.transform, death, "RespawnWithCoins");
         Button("Give Up", buttons.transform, death, "CancelRespawn");
+        // The offer's countdown: a bar that empties once the buttons have shown; when it is empty the
+        // offer is given up.
+        UIPlayTween countdown = Shows(Panel("Offer Countdown", buttons.transform, false), t);
+        countdown.resetOnPlay = true;
+        TweenAlpha bar = countdown.tweenTarget.GetComponent<TweenAlpha>();
+        bar.from = 1f;
+        bar.to = 0f;
+        bar.duration = 5f;
+        bar.onFinished.Add(new EventDelegate(death, "CancelRespawn"));
+        death.hideButtons.onFinished.Add(new EventDelegate(countdown, "Play"));
         death.deathWaitTime = 1f;
         death.respawnWaitTime = 3f;
         death.heartsCam = Add<Camera>("Hearts Camera", screen.transform);
@@ -289,6 +307,7 @@ public static partial class Scenes
         death.fadeTween = Shows(Panel("Death Fade", ui, false), t);
         death.clouds = Make("Clouds", ui);
         death.clouds.SetActive(false);
+        Built<PlayerScore>().scoreTexts = new[] { Built<PlayerScore>().scoreTexts[0], Label("Final Score Label", final.transform) };
     }
 
     // A panel that fades in and out, shown or hidden at the start.

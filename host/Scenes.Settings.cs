@@ -1,31 +1,43 @@
 using UnityEngine;
 using UnityEngine.Audio;
 
-// The main scene's config menu: sound sliders, language toggles and the FPS counter.
+// The main scene's settings, inside the config panel the menu's Config button shows: sound sliders,
+// auto jump, landscape orientation (kept shown on Android), the FPS counter's toggle and the language
+// toggles. The sound settings start, and hand the saved volumes to the mixer, when the panel first opens;
+// ChangeLocale and the FPS counter sit outside it, so that they start with the scene.
 public static partial class Scenes
 {
     public static readonly string[] Languages = { "English", "French", "German", "Italian", "Portuguese", "Spanish", "Japanese", "Russian" };
 
     private static void BuildSettings()
     {
-        Transform menu = Make("Config Menu").transform;
-        BuildSound(menu);
-        ChangeLocale locale = Add<ChangeLocale>("Locale", menu);
+        RunnerGeneralUIController menu = Built<RunnerGeneralUIController>();
+        Transform panel = menu.configTweener.tweenTarget.transform;
+        Transform ui = menu.transform.parent;
+        BuildSound(panel);
+        Label("Auto Jump Label", menu.autoJumpToggle.transform).text = "Auto jump";
+        UIButton orientation = Button("Orientation", panel, menu, "SwitchLandscapeOrientation");
+        Label("Orientation Label", orientation.transform).text = "Turn the screen";
+        SetActiveOS android = orientation.gameObject.AddComponent<SetActiveOS>();
+        android.android = android.setActive = true;
+        ChangeLocale locale = Add<ChangeLocale>("Locale", ui);
         foreach (string language in Languages)
-            LanguageToggle(language, locale, menu);
-        BuildFPSCounter(menu);
+            LanguageToggle(language, locale, panel);
+        BuildFPSCounter(ui, panel);
     }
 
-    private static void BuildSound(Transform menu)
+    private static void BuildSound(Transform panel)
     {
-        SoundPlayingController sound = Add<SoundPlayingController>("Sound Settings", menu);
+        SoundPlayingController sound = Add<SoundPlayingController>("Sound Settings", panel);
         sound.MasterMixer = Prefabs.Mixer;
         sound.UnmuteSnapshot = sound.MasterMixer.AddSnapshot("Unmute");
         sound.MuteSnapshot = sound.MasterMixer.AddSnapshot("Mute");
-        sound.toggleSFX = SoundToggle("Sfx Toggle", menu);
-        sound.toggleMusic = SoundToggle("Music Toggle", menu);
-        sound.sliderSFX = Slider("Sfx Slider", menu, new EventDelegate(sound, "SetSfxVolume"));
-        sound.sliderMusic = Slider("Music Slider", menu, new EventDelegate(sound, "SetMusicVolume"));
+        sound.toggleSFX = SoundToggle("Sfx Toggle", panel);
+        sound.toggleMusic = SoundToggle("Music Toggle", panel);
+        sound.sliderSFX = Slider("Sfx Slider", panel, new EventDelegate(sound, "SetSfxVolume"));
+        sound.sliderMusic = Slider("Music Slider", panel, new EventDelegate(sound, "SetMusicVolume"));
+        Label("Sfx Label", sound.sliderSFX.transform).text = "Effects";
+        Label("Music Label", sound.sliderMusic.transform).text = "Music";
     }
 
     private static ToggleImage SoundToggle(string name, Transform parent)
@@ -67,9 +79,11 @@ public static partial class Scenes
         button.AddComponent<UIButton>().onClick.Add(change);
     }
 
-    private static void BuildFPSCounter(Transform menu)
+    // The counter's display shows while GlobalConfig says so; the config panel's toggle and three quick
+    // taps on the hidden button in the corner switch it.
+    private static void BuildFPSCounter(Transform ui, Transform panel)
     {
-        FPSCounter counter = Add<FPSCounter>("FPS Counter");
+        FPSCounter counter = Add<FPSCounter>("FPS Counter", ui);
         GameObject display = Make("FPS Display", counter.transform);
         counter.background = Add<UITexture>("FPS Background", display.transform);
         counter.fps = Label("FPS", display.transform);
@@ -77,9 +91,7 @@ public static partial class Scenes
         for (int i = 0; i < counter.textures.Length; i++)
             counter.textures[i] = Add<UITexture>("FPS Bar " + i, display.transform);
         counter.fpsDisplayers = new[] { display };
-        UIButton toggle = Add<UIButton>("FPS Toggle", menu);
-        toggle.onClick.Add(new EventDelegate(counter, "ToggleFPS"));
-        counter.hiddenButton = Add<UIButton>("FPS Hidden Button", counter.transform);
-        counter.hiddenButton.onClick.Add(new EventDelegate(counter, "RevealFPS"));
+        Label("FPS Toggle Label", Button("FPS Toggle", panel, counter, "ToggleFPS").transform).text = "Show FPS";
+        counter.hiddenButton = Button("FPS Hidden Button", counter.transform, counter, "RevealFPS");
     }
 }

@@ -44,9 +44,11 @@ public static partial class Scenes
     public static void BuildMain()
     {
         BuildRun();
+        BuildPrize();
         Modules.TrapRig();
         BuildLoadingScreen();
         BuildSettings();
+        BuildScenery();
         BuildTutorial();
     }
 

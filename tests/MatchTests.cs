@@ -117,6 +117,8 @@ public class MatchTests : EngineTest, IDisposable
         Frames(2);
         Assert.Contains("FB.Mobile.AppInvite", Log());
 
+        Assert.True(Commands.Click("Config"));
+        Frames(40);
         Assert.True(Commands.Click("Facebook Logout"));
         Assert.False(FB.IsLoggedIn);
     }
@@ -133,7 +135,7 @@ public class MatchTests : EngineTest, IDisposable
         Assert.NotNull(PlayerDot.instance);
 
         // The master sends Ready with the seed both sides build the level from, and closes the room.
-        Assert.NotNull(Remote.Join(3));
+        Assert.NotNull(Remote.Join(2));
         PhotonRemote.Call ready = PhotonRemote.sent.FindLast(c => c.method == "Ready");
         Assert.Equal(Utiles.seed, (int)ready.args[0]);
         Assert.False(PhotonNetwork.room.open);
@@ -146,7 +148,7 @@ public class MatchTests : EngineTest, IDisposable
         // The ghost follows what the second player streams, with its model, its score and its name.
         GameObject ghost = Remote.Player();
         Assert.Same(PlayerDot.other.gameObject, ghost);
-        Assert.Equal("Mayan4", ghost.GetComponent<ModelSelectorSystem>().currentModel.name);
+        Assert.Equal("Mayan3", ghost.GetComponent<ModelSelectorSystem>().currentModel.name);
         Remote.Stream(new Vector3(20f, 1f, 0f), 12f);
         Frames(120);
         Assert.True(Vector3.Distance(new Vector3(20f, 1f, 0f), ghost.transform.position) < 0.1f);

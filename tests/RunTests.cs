@@ -168,10 +168,10 @@ public class RunTests : RunTest
     public void TheFloatingOriginBringsEverythingBackNearZero()
     {
         StartRun();
-        Vector3 spawn = Respawn.initialPosition;
         Assert.True(Until(() => Player.transform.position.x > 90f, 4000));
         Assert.True(Until(() => Player.transform.position.x < 10f, 300));
-        Assert.Equal(spawn.x - 100f, Respawn.initialPosition.x, 3);
+        // The respawn point is the checkpoint of the module last entered, moved back with it.
+        Assert.InRange(Player.transform.position.x - Respawn.initialPosition.x, 0f, 40f);
         Assert.InRange(Camera.main.transform.parent.position.x - Player.transform.position.x, 0f, 8f);
         Assert.True(Until(() => Player.onGround, 200));
     }

@@ -1,0 +1,51 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// The scenery behind the track: boats from the "Boat 1".."Boat 4" pools sail along the river, only
+// appearing out of view, and go back to their pool past its end; the player's steps raise the dust of
+// the platform's material.
+public class SceneryTests : RunTest
+{
+    private static Boat[] Boats()
+    {
+        return Object.FindObjectsOfType<Boat>().Where(b => b.transform.parent.name == "Boat Spawner").ToArray();
+    }
+
+    [Fact]
+    public void BoatsSailAlongTheRiverAndGoBackToTheirPool()
+    {
+        LoadMain();
+        Frames(70);
+        Boat[] boats = Boats();
+        Assert.NotEmpty(boats);
+        Assert.All(boats, b => Assert.Matches("^Boat [1-4]", b.name));
+        Camera cam = Camera.main;
+        Assert.All(boats, b => Assert.False(new Rect(0, 0, Screen.width, Screen.height).Contains(cam.WorldToScreenPoint(b.transform.position))));
+        Transform spawner = GameObject.Find("Boat Spawner").transform;
+        Boat first = boats[0];
+        float x = spawner.InverseTransformPoint(first.transform.position).x;
+        Frames(60);
+        Assert.True(spawner.InverseTransformPoint(first.transform.position).x > x);
+        Assert.True(Until(() => !first.gameObject.activeSelf, 60 * 200));
+    }
+
+    [Fact]
+    public void RunningRaisesThePlatformsDustAndLandingABurst()
+    {
+        StartRun();
+        Assert.True(Until(() => Player.onGround && Player.platform != null, 120));
+        Frames(10);
+        GameObject run = GameObject.Find("Run Dust(Clone)");
+        Assert.NotNull(run);
+        Assert.True(run.GetComponent<ParticleSystem>().emission.enabled);
+        Assert.True(Until(() => !Player.onGround, 600));
+        Assert.True(Until(() => Player.onGround, 600));
+        Frames(1);
+        ParticleSystem land = GameObject.Find("Land Dust(Clone)").GetComponent<ParticleSystem>();
+        Assert.True(land.isPlaying);
+        Assert.True((land.transform.position - Player.transform.position).magnitude < 0.5f);
+    }
+}

@@ -1,0 +1,294 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// The traps and level events of the host's Traps modules: each kind met on the run, what a revive puts
+// back, and the rules they rest on.
+public class TrapModuleTests : RunTest
+{
+    private static ModuleController Prefab(string name)
+    {
+        return Object.FindObjectOfType<LevelGenerator>().sector.moduleGroups.SelectMany(g => g.modulesEasy).First(m => m.name == name + " 0");
+    }
+
+    // The main scene with the tutorial done, its sector as the host builds it.
+    private static void Load()
+    {
+        GlobalConfig.SaveTutorial(false);
+        Game.Register();
+        SceneManager.LoadNow(1);
+        Frames(1);
+    }
+
+    // A run whose level is made of the named module only.
+    private static ModuleController RunInto(string name)
+    {
+        Load();
+        ModuleSeed only = ScriptableObject.CreateInstance<ModuleSeed>();
+        only.modulesEasy = only.modulesMedium = only.modulesAdvanced = only.modulesExpert = new[] { Prefab(name) };
+        Object.FindObjectOfType<LevelGenerator>().sector.moduleGroups = new[] { only, only };
+        Assert.True(Commands.Click("Play"));
+        Assert.True(Until(() => !GameState.isStopped, 120));
+        return ActiveModules().Single();
+    }
+
+    // The named module taken from the pool and placed away from the player, as the sector places one.
+    private static ModuleController Place(string name)
+    {
+        Load();
+        ModuleController m = LevelGenerator.pool.GetObject(Prefab(name).gameObject).GetComponent<ModuleController>();
+        m.Init(new Vector3(300f, 0f, 0f), Object.FindObjectOfType<LevelGenerator>().graphics[0], 0);
+        return m;
+    }
+
+    private static T Part<T>(ModuleController m, string name) where T : Component
+    {
+        return m.GetComponentsInChildren<T>(true).First(c => c.name == name);
+    }
+
+    // Game time, which runs at the difficulty's time scale.
+    private static void Seconds(float s)
+    {
+        float end = Time.time + s - 0.001f;
+        while (Time.time < end)
+            Frames(1);
+    }
+
+    private static void Enter(Component area)
+    {
+        Messages.Send(area.gameObject, "OnTriggerEnter", Player.capsule);
+    }
+
+    [Fact]
+    public void TheBridgeRisesAheadOfThePlayerAndDropsBehindAndTheHouseWallFadesWhileInside()
+    {
+        ModuleController m = RunInto("Bridge");
+        Platform bridge = Part<Platform>(m, "Bridge");
+        Renderer front = Part<Renderer>(m, "House Front");
+        float low = bridge.transform.position.y;
+        Assert.False(bridge.activated);
+        Assert.True(Until(() => bridge.activated, 200));
+        Assert.Equal(low + 3f, bridge.transform.position.y, 3);
+        Assert.True(Player.transform.position.x < bridge.lineOrigin.position.x);
+        Assert.True(Until(() => !bridge.activated, 300));
+        Assert.True(Player.transform.position.x > bridge.lineEnd.position.x);
+        Assert.True(Until(() => front.sharedMaterial.name == "House Glass", 200));
+        Assert.True(Until(() => front.sharedMaterial.name == "House Front", 200));
+        Assert.True(Player.activate);
+    }
+
+    [Fact]
+    public void TheTrapTriggerRaisesTheSpikesThatKillThePlayerRunningOn()
+    {
+        ModuleController m = RunInto("Spikes");
+        Trap spikes = Part<Trap>(m, "Spikes");
+        float down = spikes.transform.position.y;
+        Assert.False(spikes.enabled);
+        Assert.True(Until(() => spikes.enabled, 200));
+        Assert.True(Until(() => !Player.activate, 200));
+        Assert.True(spikes.transform.position.y > down + 0.5f);
+        Assert.InRange(Player.transform.position.x - spikes.transform.position.x, -1.5f, 1.5f);
+    }
+
+    [Fact]
+    public void TiltingThePhoneInTheCaveCountsUpAndOpensTheSecretDoor()
+    {
+        ModuleController m = RunInto("Cave");
+        CounterUseOfAcelerometer counter = Part<CounterUseOfAcelerometer>(m, "Tilt Area");
+        MoveTowards door = Part<MoveTowards>(m, "Secret Door");
+        float shut = door.transform.position.y;
+        Assert.True(Until(() => counter.enabled, 500));
+        Commands.Run("tilt 0.6 0.3 0");
+        Frames(2);
+        Assert.False(door.enabled);
+        Commands.Run("tilt 0 0 -1");
+        Frames(2);
+        Assert.True(door.enabled);
+        Assert.False(counter.enabled);
+        Seconds(0.5f);
+        Assert.True(door.transform.position.y > shut + 0.5f);
+        Assert.True(Player.activate);
+    }
+
+    [Fact]
+    public void TheLeverPushedToItsEndOpensTheDoorAndIsLiftedAwayAndTheSwitchPlateLowersTheBridge()
+    {
+        ModuleController m = RunInto("Machines");
+        Mechanism lever = Part<Mechanism>(m, "Lever");
+        Mechanism door = Part<Mechanism>(m, "Door");
+        Mechanism bars = Part<Mechanism>(m, "Bars");
+        Transform lift = Part<Transform>(m, "Lift");
+        Platform bridge = Part<Platform>(m, "Bars Bridge");
+        float down = lift.position.y;
+        Assert.True(Until(() => State == "PushPull", 300));
+        Assert.True(Until(() => lever.isAtLimit, 300));
+        Assert.True((door.transform.position - door.endPosition).sqrMagnitude < 1e-4f);
+        Assert.True(Until(() => State == "PlayerDot", 200));
+        Assert.True(Until(() => lift.position.y == down + 4f, 200));
+        Assert.False(bridge.activated);
+        Assert.True(Until(() => bridge.activated, 300));
+        Assert.True(Until(() => (bars.transform.position - bars.endPosition).sqrMagnitude < 1e-6f, 100));
+        Assert.True(Until(() => Player.transform.position.x > bridge.lineEnd.position.x, 200));
+        Assert.True(Player.activate);
+    }
+
+    [Fact]
+    public void TheSwingMovesOnlyWithThePhonesTiltAndPastItsLimitTheVineLetsGo()
+    {
+        ModuleController m = RunInto("Swing");
+        HangingPlatform swing = Part<HangingPlatform>(m, "Swing");
+        Vector3 at = swing.transform.position;
+        Assert.True(Until(() => Player.transform.position.x > at.x - 2f, 300));
+        Frames(10);
+        Assert.Equal(at, swing.transform.position);
+        Commands.Run("tilt 0.5 0 0");
+        Frames(30);
+        Assert.True(swing.transform.position.x > at.x + 1f);
+        Assert.True(swing.vinePivotRig.isKinematic);
+        Assert.True(Until(() => !swing.vinePivotRig.isKinematic, 200));
+    }
+
+    // The stalactite the trap trigger armed falls from its own trigger onto the player and stays there
+    // as a platform; the revive puts it and the spikes back.
+    [Fact]
+    public void AReviveHangsTheStalactiteAndLowersTheSpikesAgain()
+    {
+        ModuleController m = Place("Spikes");
+        EstalactitaController stalactite = Part<EstalactitaController>(m, "Stalactite");
+        Trap spikes = Part<Trap>(m, "Spikes");
+        Platform rest = stalactite.GetComponentInChildren<Platform>();
+        Vector3 top = stalactite.transform.position, home = spikes.transform.position;
+        Player.Reposition(new Vector3(top.x, 0.05f, 0f));
+        Enter(Part<ObjectMover>(m, "Trap Trigger"));
+        Enter(Part<ObjectMover>(m, "Stalactite Trigger"));
+        Assert.True(Until(() => !Player.activate, 200));
+        Assert.True(stalactite.transform.position.y < top.y - 1f);
+        Assert.True(rest.activated);
+        Assert.True(spikes.transform.position.y > home.y);
+
+        Player.respawn.OnStop();
+        Assert.Equal(top, stalactite.transform.position);
+        Assert.False(rest.activated);
+        Assert.True(stalactite.GetComponent<Rigidbody>().isKinematic);
+        Assert.Equal(home, spikes.transform.position);
+        Assert.False(spikes.enabled);
+        Assert.Equal(Respawn.initialPosition, Player.transform.position);
+    }
+
+    // Start, return, cancel, start again and end, on the bridge's trigger let return.
+    [Fact]
+    public void AMoverMovesWhileEnteredReturnsAndCancelsOnExitAndEndsOnceItsTimeIsFull()
+    {
+        ModuleController m = Place("Bridge");
+        ObjectMover mover = Part<ObjectMover>(m, "Bridge Trigger");
+        Platform bridge = Part<Platform>(m, "Bridge");
+        ParticleSystem dust = Part<ParticleSystem>(m, "Bridge Dust");
+        mover.canReturn = true;
+        float low = bridge.transform.position.y;
+
+        Enter(mover);
+        Assert.True(dust.isPlaying);
+        Seconds(0.5f);
+        Assert.InRange(bridge.transform.position.y, low + 1f, low + 2f);
+        Messages.Send(mover.gameObject, "OnTriggerExit", Player.capsule);
+        Seconds(0.25f);
+        Assert.True(mover.enabled);
+        Assert.True(bridge.transform.position.y < low + 1.2f);
+        Seconds(0.5f);
+        Assert.False(mover.enabled);
+        Assert.Equal(low, bridge.transform.position.y, 3);
+        Assert.False(bridge.activated);
+
+        Enter(mover);
+        Seconds(0.9f);
+        Assert.False(bridge.activated);
+        Seconds(0.2f);
+        Assert.Equal(low + 3f, bridge.transform.position.y, 3);
+        Assert.True(bridge.activated);
+        Assert.False(mover.gameObject.activeSelf);
+    }
+
+    // Each trap starts after its own delay; a restart cancels the ones still waiting and puts back only
+    // the ones started.
+    [Fact]
+    public void TheTrapControllerStartsEachTrapAfterItsDelayAndARestartCancelsTheWaiting()
+    {
+        ModuleController m = Place("Spikes");
+        TrapController traps = Part<TrapController>(m, "Traps");
+        Trap spikes = Part<Trap>(m, "Spikes");
+        RollingBoulder boulder = Part<RollingBoulder>(m, "Boulder");
+        SnakePart head = Part<SnakePart>(m, "Snake Head");
+        Assert.Equal(new[] { 0f, 0f, 2f, 0.5f, 0.5f }, traps.traps.Select(t => t.delay));
+
+        traps.OnActivatorEnter();
+        Assert.True(spikes.enabled);
+        Assert.False(head.enabled);
+        Seconds(0.6f);
+        Assert.True(head.enabled);
+        Assert.False(boulder.enabled);
+        traps.OnActivatorRestart();
+        Assert.False(spikes.enabled);
+        Seconds(2f);
+        Assert.False(boulder.enabled);
+        Assert.True(head.enabled);
+
+        traps.OnActivatorEnter();
+        Seconds(2.1f);
+        Assert.True(boulder.enabled);
+    }
+
+    [Fact]
+    public void ACollapsablePlatformFallsOnTheEntryItCountsToAndARespawnCountsAgain()
+    {
+        ModuleController m = Place("Platforms");
+        CollapsablePlatform collapse = Part<CollapsablePlatform>(m, "Collapse Trigger");
+        Rigidbody rig = collapse.GetComponentInParent<Rigidbody>();
+        GameObject pillar = Part<Transform>(m, "Pillar").gameObject;
+        collapse.activationCount = 2;
+        collapse.OnRespawn();
+
+        Enter(collapse);
+        Seconds(1f);
+        Assert.True(rig.isKinematic);
+        Enter(collapse);
+        Seconds(0.25f);
+        Assert.True(rig.isKinematic);
+        Seconds(0.1f);
+        Assert.False(rig.isKinematic);
+        Assert.True(pillar.activeSelf);
+        Seconds(0.2f);
+        Assert.False(pillar.activeSelf);
+
+        collapse.OnRespawn();
+        Assert.True(rig.isKinematic);
+        Assert.True(pillar.activeSelf);
+        Enter(collapse);
+        Seconds(1f);
+        Assert.True(rig.isKinematic);
+    }
+
+    // The spikes spare a rolling player; the boulder ignores that, but only once the trap has armed it.
+    [Fact]
+    public void KillOnTouchSparesARollingPlayerUnlessItIgnoresImmunity()
+    {
+        ModuleController m = Place("Spikes");
+        KillOnTouch spikes = Part<KillOnTouch>(m, "Spikes Hit");
+        KillOnTouch boulder = Part<KillOnTouch>(m, "Boulder");
+        Collision hit = new Collision { other = Player.capsule };
+
+        Player.Roll(true);
+        Enter(spikes);
+        Assert.True(Player.activate);
+        Player.Roll(false);
+        Messages.Send(boulder.gameObject, "OnCollisionEnter", hit);
+        Assert.True(Player.activate);
+
+        boulder.OnActivatorEnter();
+        Player.Roll(true);
+        Messages.Send(boulder.gameObject, "OnCollisionEnter", hit);
+        Assert.False(Player.activate);
+    }
+}
