@@ -138,6 +138,7 @@ public static class Commands
             Console.WriteLine("score: " + (int)PlayerScore.Score + "  coins: " + score.prize);
         Modules.LookTraps();
         foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
-            Console.WriteLine("label " + label.name + ": " + label.text);
+            if (label.alpha > 0f)
+                Console.WriteLine("label " + label.name + ": " + label.text);
     }
 }
