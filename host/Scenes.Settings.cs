@@ -3,8 +3,8 @@ using UnityEngine.Audio;
 
 // The main scene's settings, inside the config panel the menu's Config button shows: sound sliders,
 // auto jump, landscape orientation (kept shown on Android), the FPS counter's toggle and the language
-// toggles. The sound settings start, and hand the saved volumes to the mixer, when the panel first opens;
-// ChangeLocale and the FPS counter sit outside it, so that they start with the scene.
+// toggles. The sound settings (with their on/off icons), ChangeLocale and the FPS counter sit outside it,
+// so that they start with the scene: the saved volumes reach the mixer and the saved language the labels.
 public static partial class Scenes
 {
     public static readonly string[] Languages = { "English", "French", "German", "Italian", "Portuguese", "Spanish", "Japanese", "Russian" };
@@ -14,7 +14,7 @@ public static partial class Scenes
         RunnerGeneralUIController menu = Built<RunnerGeneralUIController>();
         Transform panel = menu.configTweener.tweenTarget.transform;
         Transform ui = menu.transform.parent;
-        BuildSound(panel);
+        BuildSound(panel, ui);
         Label("Auto Jump Label", menu.autoJumpToggle.transform).text = "Auto jump";
         UIButton orientation = Button("Orientation", panel, menu, "SwitchLandscapeOrientation");
         Label("Orientation Label", orientation.transform).text = "Turn the screen";
@@ -26,14 +26,14 @@ public static partial class Scenes
         BuildFPSCounter(ui, panel);
     }
 
-    private static void BuildSound(Transform panel)
+    private static void BuildSound(Transform panel, Transform ui)
     {
-        SoundPlayingController sound = Add<SoundPlayingController>("Sound Settings", panel);
+        SoundPlayingController sound = Add<SoundPlayingController>("Sound Settings", ui);
         sound.MasterMixer = Prefabs.Mixer;
         sound.UnmuteSnapshot = sound.MasterMixer.AddSnapshot("Unmute");
         sound.MuteSnapshot = sound.MasterMixer.AddSnapshot("Mute");
-        sound.toggleSFX = SoundToggle("Sfx Toggle", panel);
-        sound.toggleMusic = SoundToggle("Music Toggle", panel);
+        sound.toggleSFX = SoundToggle("Sfx Toggle", sound.transform);
+        sound.toggleMusic = SoundToggle("Music Toggle", sound.transform);
         sound.sliderSFX = Slider("Sfx Slider", panel, new EventDelegate(sound, "SetSfxVolume"));
         sound.sliderMusic = Slider("Music Slider", panel, new EventDelegate(sound, "SetMusicVolume"));
         Label("Sfx Label", sound.sliderSFX.transform).text = "Effects";

@@ -205,9 +205,17 @@ public class MatchTests : EngineTest, IDisposable
         Frames(90);
         Assert.Equal("You win!", Result);
         Assert.True(Achievements.WinAMatch.IsUnlocked);
+        int coins = Trollpants.CloudOnce.CloudVariables.Coins;
+        NetworkManager before = Scenes.Built<NetworkManager>();
         Assert.True(Commands.Click("Continue"));
         Assert.Equal(new[] { "1", "0" }, Record("200"));
         Assert.False(PhotonNetwork.connected);
+
+        // The winner's short prize spin pays, then the match scene comes back.
+        Frames(600);
+        Assert.InRange(Trollpants.CloudOnce.CloudVariables.Coins - coins, 25, 49);
+        Assert.True(before == null);
+        Assert.Equal("KiduRunnerMatch", SceneManager.GetActiveScene().name);
     }
 
     // Dying first while ahead shows "winning"; the friend passing by then turns it into a loss, and

@@ -31,16 +31,17 @@ public class SettingsTests : RunTest
         Assert.NotNull(GameObject.Find("FPS Display"));
         Assert.True(GlobalConfig.GetOrientationRight());
         Assert.False(Player.autoJump);
-        OpenConfig();
-        Assert.False(GameObject.Find("Auto Jump").GetComponent<UIToggle>().value);
-        SoundPlayingController sound = Object.FindObjectOfType<SoundPlayingController>();
-        Assert.Equal(0.2f, sound.sliderSFX.value);
-        Assert.Equal(0f, sound.sliderMusic.value);
+        // The saved volumes reach the mixer at start, before the panel opens.
         float db;
         Assert.True(Prefabs.Mixer.GetFloat("SfxVol", out db));
         Assert.Equal(-14f, db, 3);
         Assert.True(Prefabs.Mixer.GetFloat("MusicVol", out db));
         Assert.Equal(-80f, db);
+        OpenConfig();
+        Assert.False(GameObject.Find("Auto Jump").GetComponent<UIToggle>().value);
+        SoundPlayingController sound = Object.FindObjectOfType<SoundPlayingController>();
+        Assert.Equal(0.2f, sound.sliderSFX.value);
+        Assert.Equal(0f, sound.sliderMusic.value);
         Assert.False(sound.toggleMusic.on);
         Assert.True(Commands.Click("Orientation"));
         Assert.Equal(ScreenOrientation.LandscapeLeft, Screen.orientation);
