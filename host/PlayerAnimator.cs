@@ -5,7 +5,8 @@ using UnityEngine;
 // ones of the spawn capsule and the hearts.
 public static class PlayerAnimator
 {
-    public static RuntimeAnimatorController Build()
+    // The race's copies go without the idle, whose behaviour the remote side's PlayerDot never sets up.
+    public static RuntimeAnimatorController Build(bool idle = true)
     {
         RuntimeAnimatorController c = new RuntimeAnimatorController { name = "Player" };
         ParticlesBehaviour particles = Behaviour<ParticlesBehaviour>();
@@ -23,7 +24,31 @@ public static class PlayerAnimator
         Custom(c, grounded, "PushPull", custom);
         Custom(c, grounded, "Touch", custom);
         Custom(c, grounded, "Fall", custom);
+        if (idle)
+            Idle(c, grounded, airborne);
+        // The base layer runs the IK pass PlayerIK answers.
+        c.layers[0].ikPass = true;
         return c;
+    }
+
+    // Standing still (the player waiting in the capsule) enters the "Idle" machine, whose behaviour picks
+    // one of its idle variations by IdleInt; each plays once and goes back to the ground, from where the
+    // next stillness picks another. Running ends it.
+    private static void Idle(RuntimeAnimatorController c, AnimatorState grounded, AnimatorState airborne)
+    {
+        IdleBehaviour idle = Behaviour<IdleBehaviour>();
+        idle.numberOfStates = 3;
+        AnimatorState wait = c.AddState(0, "Idle.Idle", 1f, idle);
+        c.AddTransition(grounded, wait, "Forward", AnimatorConditionMode.Less, 0.1f);
+        c.AddTransition(airborne, wait, "Forward", AnimatorConditionMode.Less, 0.1f);
+        c.AddTransition(wait, grounded, "Forward", AnimatorConditionMode.Greater, 0.1f, duration: 0.2f);
+        for (int i = 1; i <= idle.numberOfStates; i++)
+        {
+            AnimatorState variation = c.AddState(0, "Idle.Idle " + i, 2f, idle);
+            c.AddTransition(wait, variation, "IdleInt", AnimatorConditionMode.Equals, i);
+            c.AddTransition(variation, grounded, "Forward", AnimatorConditionMode.Greater, 0.1f, duration: 0.2f);
+            c.AddTransition(variation, grounded, null, exitTime: 1f, duration: 0.2f);
+        }
     }
 
     // A state of the "Custom States" machine, entered from any state while its parameter is on and left

@@ -18,7 +18,7 @@ public static partial class Prefabs
     // falls only when PlayerDot runs it, so the other side's copy stays where the stream puts it.
     private static GameObject NetworkPlayer()
     {
-        GameObject go = Scenes.BuildPlayer(Modules.Surface(), null).gameObject;
+        GameObject go = Scenes.BuildPlayer(Modules.Surface(), null, false).gameObject;
         go.name = "NetworkPlayerPrefab";
         go.GetComponent<Rigidbody>().useGravity = false;
         PhotonView view = go.AddComponent<PhotonView>();

@@ -22,6 +22,7 @@ public static partial class Scenes
         RunnerGeneralUIController menu = BuildMenu(ui, capsule, rig.GetComponent<CameraRotateAround>());
         BuildCharacters(menu, rig.GetComponent<CameraRotateAround>());
         BuildHud(ui, GameObject.Find("Main Menu").transform);
+        BuildEnergy(Built<RunnerTutorialUI>());
         BuildPause(ui);
         BuildDeathScreen(ui, menu);
     }
@@ -56,7 +57,7 @@ public static partial class Scenes
 
     // The player: PlayerDot is the state it starts in; the other states are off until PlayerController
     // turns one on.
-    public static PlayerDot BuildPlayer(AudioMaterial surface, Camera climbCamera)
+    public static PlayerDot BuildPlayer(AudioMaterial surface, Camera climbCamera, bool idle = true)
     {
         GameObject go = Make("Player");
         go.layer = Layers.Player;
@@ -65,7 +66,7 @@ public static partial class Scenes
         CapsuleCollider capsule = go.AddComponent<CapsuleCollider>();
         capsule.center = Vector3.up;
         capsule.radius = 0.4f;
-        RuntimeAnimatorController controller = PlayerAnimator.Build();
+        RuntimeAnimatorController controller = PlayerAnimator.Build(idle);
         go.AddComponent<Animator>().runtimeAnimatorController = controller;
         go.AddComponent<AudioSource>();
         ModelSelectorSystem models = go.AddComponent<ModelSelectorSystem>();
@@ -93,6 +94,11 @@ public static partial class Scenes
         respawn.RESPAWN_FALL = -8f;
         respawn.deathPrefab = Engine.BuildAsset(() => Make("Death Effect"));
         go.AddComponent<ScaleInterpolator>();
+        PlayerIK ik = go.AddComponent<PlayerIK>();
+        ik.leftHand = Modules.Child("Left Hand Target", go.transform, new Vector3(-0.3f, 1.1f, 0f));
+        ik.rightHand = Modules.Child("Right Hand Target", go.transform, new Vector3(0.3f, 1.1f, 0f));
+        ik.leftFoot = Modules.Child("Left Foot Target", go.transform, new Vector3(-0.15f, 0f, 0f));
+        ik.rightFoot = Modules.Child("Right Foot Target", go.transform, new Vector3(0.15f, 0f, 0f));
         go.AddComponent<SoundCharacter>().soundsSet = surface;
         return dot;
     }
@@ -213,6 +219,34 @@ public static partial class Scenes
         score.maxDistanceTransform = Make("Best Distance").transform;
         score.maxScoreText = Add<Text>("Best Distance Text", score.maxDistanceTransform);
         BuildCloud(menu);
+    }
+
+    // The player's energy: rolls, roll jumps, dashes and double jumps spend it and it fills again a
+    // point at a time. The HUD's energy part shows a bar per point, coloured by how much is left, the
+    // count, and the load of the next point.
+    private static void BuildEnergy(RunnerTutorialUI hud)
+    {
+        EnergyBar bar = Built<PlayerDot>().gameObject.AddComponent<EnergyBar>();
+        bar.energyConsumption = new[] { 1, 1, 2, 2 };
+        bar.maxEnergy = 8;
+        bar.energyBarRechargeDelay = 4f;
+        bar.rechargeDelayAfterUse = 0.5f;
+        Transform part = hud.energyHUD.tweenTarget.transform;
+        EnergyUIController ui = Add<EnergyUIController>("Energy", hud.transform);
+        ui.energyIndicator = Add<UITexture>("Energy Load", part);
+        ui.energyLabel = Label("Energy Count", part);
+        ui.energyLabel.text = bar.maxEnergy.ToString();
+        ui.tweens = new UIPlayTween[bar.maxEnergy];
+        ui.barsColors = new UITexture[bar.maxEnergy];
+        for (int i = 0; i < bar.maxEnergy; i++)
+        {
+            GameObject point = Panel("Energy Bar " + (i + 1), part, true);
+            ui.tweens[i] = Shows(point, ui.transform);
+            ui.barsColors[i] = point.GetComponent<UITexture>();
+        }
+        ui.energyBarOverflow = Shows(Panel("Energy Overflow", part, false), ui.transform, Direction.Toggle);
+        ui.colors = new[] { Color.red, new Color(1f, 0.8f, 0.2f, 1f), Color.green };
+        ui.colorsIndex = new[] { 2, 5, 8 };
     }
 
     // The cloud buttons of the menu: sign in or out, and the leaderboard and achievements overlays.

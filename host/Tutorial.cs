@@ -10,12 +10,13 @@ public static partial class Scenes
     public const float SectionLength = 30f;
 
     // The sections in play order, and what the panel says in each.
-    public static readonly string[] TutorialSections = { "Tutorial Jump", "Tutorial Roll", "Tutorial Roll Jump" };
+    public static readonly string[] TutorialSections = { "Tutorial Jump", "Tutorial Roll", "Tutorial Roll Jump", "Tutorial Double Jump" };
     public static readonly string[] TutorialCombos =
     {
         "Jump: when time slows, tap the right side",
         "Roll under the bar: when time slows, tap the left side",
         "Roll, then jump while rolling: tap the left side, then the right side",
+        "Double jump: jump, then tap the right side again in the air",
     };
 
     public static void RegisterTutorial()
@@ -43,6 +44,16 @@ public static partial class Scenes
             Modules.Line(s, 14f, SectionLength, 2f, Modules.Surface());
             s.GetComponent<TutorialController>().endPointPass.localPosition = new Vector3(SectionLength, 2f, 0f);
             return Pass(s, new Vector3(SectionLength - 2f, 3f, 0f), new Vector3(2f, 1f, 2f));
+        }));
+        // The platform lies above a jump's reach: only the double jump, prompted in the air above the
+        // ground's reach, lands on it; the pass lies along it.
+        Resources.Register(TutorialSections[3], () => Section(3, s =>
+        {
+            Modules.Area(s, "Action Jump", new Vector3(8f, 0f, 0f), new Vector3(4f, 0.3f, 2f));
+            Modules.Area(s, "Action DoubleJump", new Vector3(13f, 4f, 0f), new Vector3(6f, 3f, 2f));
+            Modules.Line(s, 12f, SectionLength, 4.5f, Modules.Surface());
+            s.GetComponent<TutorialController>().endPointPass.localPosition = new Vector3(SectionLength, 4.5f, 0f);
+            return Pass(s, new Vector3(SectionLength - 2f, 5.5f, 0f), new Vector3(2f, 1f, 2f));
         }));
     }
 

@@ -25,6 +25,9 @@ public class PlayerDotTests : RunTest
         Tap(false);
         Assert.True(Player.rig.velocity.y > 0f);
         Assert.True(Until(() => Player.rig.velocity.y < 0f, 120));
+        // Past the grace time only the energy's double jump lifts it: with the energy spent, a press is refused.
+        EnergyBar energy = Player.GetComponent<EnergyBar>();
+        while (energy.UseEnergy(EnergyBar.EnergyAction.Roll)) { }
         Tap(false);
         Assert.True(Player.rig.velocity.y < 0f);
         // Off the platform's end, a press within the grace time still jumps.
@@ -32,6 +35,37 @@ public class PlayerDotTests : RunTest
         Assert.True(Until(() => !Player.onGround, 120));
         Tap(false);
         Assert.True(Player.rig.velocity.y > 0f);
+    }
+
+    [Fact]
+    public void TheEnergyPaysForOneDoubleJumpInTheAirAndFillsAgain()
+    {
+        StartRun(() => GlobalConfig.SaveAutoJump(false));
+        UILabel count = GameObject.Find("Energy Count").GetComponent<UILabel>();
+        Assert.True(Until(() => Player.onGround, 60));
+        Tap(false);
+        Assert.True(Until(() => Player.rig.velocity.y < 0f, 120));
+        Tap(false);
+        Assert.True(Player.rig.velocity.y > 0f);
+        Assert.Equal("6", count.text);
+        Assert.True(Until(() => Player.rig.velocity.y < 0f, 120));
+        Tap(false);
+        Assert.True(Player.rig.velocity.y < 0f);
+        Assert.True(Until(() => count.text == "8", 300));
+    }
+
+    [Fact]
+    public void StandingInTheCapsuleItPlaysRandomIdlesAndItsIKFollowsItsTargets()
+    {
+        LoadMain();
+        Animator anim = Player.GetComponent<Animator>();
+        int first = 0;
+        Assert.True(Until(() => (first = (int)anim.GetFloat("IdleInt")) > 0 && anim.GetCurrentAnimatorStateInfo(0).IsName("Base Layer.Idle.Idle " + first), 120));
+        Assert.True(Until(() => (int)anim.GetFloat("IdleInt") == 0, 300));
+        Assert.True(Until(() => (int)anim.GetFloat("IdleInt") > 0, 120));
+        Assert.NotEqual(first, (int)anim.GetFloat("IdleInt"));
+        Assert.Equal(Player.transform.Find("Left Foot Target").position, anim.GetIKPosition(AvatarIKGoal.LeftFoot));
+        Assert.Equal(Player.transform.Find("Right Hand Target").position, anim.GetIKPosition(AvatarIKGoal.RightHand));
     }
 
     [Fact]

@@ -319,7 +319,7 @@ public class ScoreTests : RunTest
         Assert.False(Shown("Distance HUD"));
         Assert.False(Shown("Coins HUD"));
         TutorialPlayerController tutorial = Player.GetComponent<TutorialPlayerController>();
-        foreach (bool left in new[] { false, true, true, false })
+        foreach (bool left in new[] { false, true, true, false, false, false })
         {
             GameObject prompt = (left ? tutorial.leftAction : tutorial.rightAction)[0].tweenTarget;
             Assert.True(Until(() => prompt.activeInHierarchy && prompt.GetComponent<UITexture>().alpha > 0.5f, 900));

@@ -63,6 +63,7 @@ public class TutorialTests : EngineTest
         Pass(0, false);
         Pass(1, true);
         Pass(2, true, false);
+        Pass(3, false, false);
     }
 
     [Fact]

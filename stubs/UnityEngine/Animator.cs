@@ -414,6 +414,11 @@ namespace UnityEngine
             Run.ikPosition[(int)goal] = goalPosition;
         }
 
+        public Vector3 GetIKPosition(AvatarIKGoal goal)
+        {
+            return Run.ikPosition[(int)goal];
+        }
+
         public void SetIKPositionWeight(AvatarIKGoal goal, float value)
         {
             Run.ikPositionWeight[(int)goal] = value;
