@@ -45,11 +45,6 @@ namespace UnityEngine
             return gameObjectValue.GetComponent<T>();
         }
 
-        public Component GetComponent(string type)
-        {
-            return gameObjectValue.GetComponent(type);
-        }
-
         public T[] GetComponents<T>()
         {
             return gameObjectValue.GetComponents<T>();
@@ -90,11 +85,6 @@ namespace UnityEngine
             return gameObjectValue.GetComponentInParent<T>();
         }
 
-        public T[] GetComponentsInParent<T>()
-        {
-            return gameObjectValue.GetComponentsInParent<T>();
-        }
-
         public void SendMessage(string methodName)
         {
             gameObjectValue.SendMessage(methodName);
@@ -113,11 +103,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             gameObjectValue.SendMessage(methodName, value, options);
-        }
-
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            gameObjectValue.SendMessageUpwards(methodName, value, options);
         }
 
         public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)

@@ -73,7 +73,7 @@ namespace UnityEngine
             object r = Invoke(target, name, value);
             IEnumerator routine = r as IEnumerator;
             if (routine != null)
-                Coroutines.Start(target, routine, name);
+                Coroutines.Start(target, routine);
         }
 
         internal static bool Send(GameObject go, string name, object value)
@@ -161,7 +161,7 @@ namespace UnityEngine
             running.Clear();
         }
 
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName = null)
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null)
                 return null;
@@ -170,18 +170,17 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            Coroutine co = new Coroutine { owner = owner, methodName = methodName };
+            Coroutine co = new Coroutine { owner = owner };
             co.stack.Add(routine);
             running.Add(co);
             Advance(co);
             return co;
         }
 
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine, Coroutine handle, string methodName)
+        internal static void Stop(MonoBehaviour owner, Coroutine handle)
         {
-            foreach (Coroutine co in running.ToArray())
-                if (co.owner == (object)owner && (co == handle || (routine != null && co.stack.Count > 0 && co.stack[0] == routine) || (methodName != null && co.methodName == methodName)))
-                    Finish(co);
+            if (handle != null && handle.owner == (object)owner)
+                Finish(handle);
         }
 
         internal static void StopAll(MonoBehaviour owner)

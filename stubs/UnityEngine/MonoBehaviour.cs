@@ -25,30 +25,9 @@ namespace UnityEngine
             return Coroutines.Start(this, routine);
         }
 
-        public Coroutine StartCoroutine(string methodName)
-        {
-            return StartCoroutine(methodName, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            object r = Messages.Invoke(this, methodName, value);
-            return r is IEnumerator ? Coroutines.Start(this, (IEnumerator)r, methodName) : null;
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Coroutines.Stop(this, routine, null, null);
-        }
-
         public void StopCoroutine(Coroutine routine)
         {
-            Coroutines.Stop(this, null, routine, null);
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            Coroutines.Stop(this, null, null, methodName);
+            Coroutines.Stop(this, routine);
         }
 
         public void StopAllCoroutines()
@@ -94,7 +73,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal string methodName;
         internal readonly System.Collections.Generic.List<IEnumerator> stack = new System.Collections.Generic.List<IEnumerator>();
         internal object waitingOn;
         internal float waitUntil;
