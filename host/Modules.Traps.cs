@@ -316,7 +316,7 @@ public static partial class Modules
         door.enabled = false;
         CounterUseOfAcelerometer tilt = Zone(t, "Tilt Area", new Vector3(27f, 1.5f, 0f), new Vector3(6f, 3f, 4f)).AddComponent<CounterUseOfAcelerometer>();
         tilt.activables = new[] { door.gameObject };
-        tilt.maxUse = 0.5f;
+        tilt.maxUse = 2f;
         tilt.enabled = false;
         return Finish(Delays(m, traps, 2f, 0f, 0f, 0.5f, 0.5f, 0f, 0f, 0f, 0f, 3f));
     }

@@ -1,9 +1,10 @@
 using UnityEngine;
 using UnityEngine.Audio;
 
-// The "Views" modules: one stretch of ground where the camera rises to show the scenery and comes back
-// down at the end, a waterfall to hear, a tilt area whose use brings the coins hidden behind the track
-// onto it and turns the sky to dusk, and a cave that quiets the sound while the player is inside.
+// The "Views" modules: one stretch of ground where the camera first comes close to the player, then rises
+// to show the scenery and comes back down at the end, a waterfall to hear, a tilt area whose use brings
+// the coins hidden behind the track onto it and turns the sky to dusk, and a cave that quiets the sound
+// while the player is inside.
 public static partial class Modules
 {
     public static void AddViews(LevelGenerator level, Material sky)
@@ -23,6 +24,11 @@ public static partial class Modules
         ModuleController m = Module("Views", d, 0f);
         Line(m.transform, 2f, Length, 0f, surface);
         Coin(m.transform, new Vector3(6f, 1f, 0f));
+        FollowArea close = Area(m.transform, "Untagged", new Vector3(5f, 2f, 0f), new Vector3(4f, 6f, 4f)).AddComponent<FollowArea>();
+        close.name = "Close Camera";
+        close.cameraFollow = true;
+        close.offset = new Vector3(2f, 1f, 8f);
+        close.speed = 20f;
         FollowArea(m.transform, "Camera Up", 8f, new Vector3(4f, 5f, 0f));
         FollowArea(m.transform, "Camera Down", 27f, new Vector3(4f, 2f, 0f));
         AmbientSoundController waterfall = Child("Waterfall", m.transform, new Vector3(12f, 4f, 8f)).gameObject.AddComponent<AmbientSoundController>();
@@ -30,7 +36,7 @@ public static partial class Modules
         waterfall.gameObject.AddComponent<StopSoundOnDisable>();
         CounterUseOfAcelerometer tilt = Area(m.transform, "Untagged", new Vector3(15f, 2f, 0f), new Vector3(14f, 4f, 4f)).AddComponent<CounterUseOfAcelerometer>();
         tilt.name = "Tilt Area";
-        tilt.maxUse = 0.3f;
+        tilt.maxUse = 1.2f;
         tilt.enabled = false;
         tilt.activables = new GameObject[3];
         SkyboxChanger2 dusk = Child("Sky", m.transform, Vector3.zero).gameObject.AddComponent<SkyboxChanger2>();

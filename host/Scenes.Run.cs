@@ -50,8 +50,18 @@ public static partial class Scenes
         AcelerometerCameraController tilt = main.gameObject.AddComponent<AcelerometerCameraController>();
         tilt.originCoordinates = Make("Origin Coordinates").transform;
         tilt.actualCoordinates = Make("Actual Coordinates", tilt.originCoordinates).transform;
-        tilt.scale = 1f;
+        tilt.scale = 4f;
         tilt.lerp = 1f;
+        // The intro flies the rig in from far ahead and back, down over the track's start, to the menu
+        // view. Its curve is the speed: up in half a second, held, down at 2 s. The rig stays within the
+        // 8 units above the player that Respawn allows; its turn downwards shows the track from high up.
+        FollowerTime intro = Add<FollowerTime>("Camera Intro");
+        intro.transform.position = follow.transform.position;
+        intro.cameraContainer = follow.transform;
+        intro.transitionPoints = new[] { Modules.Child("Intro Point", intro.transform, new Vector3(25f, 4f, -20f)), Modules.Child("Intro Point", intro.transform, new Vector3(6f, 2f, -6f)) };
+        intro.curve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 1f), new Keyframe(1.5f, 1f), new Keyframe(2f, 0f));
+        follow.transform.position += new Vector3(50f, 3f, -30f);
+        follow.transform.rotation = Quaternion.Euler(25f, -50f, 0f);
         return follow.transform;
     }
 

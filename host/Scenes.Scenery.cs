@@ -99,7 +99,7 @@ public static partial class Scenes
         warning.text = "Hold the phone straighter";
         warning.alpha = 0f;
         LimitIndicator limit = warning.gameObject.AddComponent<LimitIndicator>();
-        limit.alphaX = limit.alphaY = 30f / 180f;
+        limit.alphaX = limit.alphaY = 120f / 180f;
         UITexture edge = Add<UITexture>("Screen Limit", ui);
         edge.gameObject.AddComponent<Animator>().runtimeAnimatorController = PlayerAnimator.Plain("Screen Limit", "Limit");
         edge.gameObject.AddComponent<ScreenLimit>();
@@ -119,7 +119,7 @@ public static partial class Scenes
         kidu.paramNameY = "Y";
         kidu.subtitleIn = "SubtitleIn";
         kidu.subtitleOut = "SubtitleOut";
-        kidu.deadZone = 0.02f;
+        kidu.deadZone = 0.08f;
         kidu.deadZoneTimer = 1f;
         kidu.cam = view;
     }

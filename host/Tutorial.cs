@@ -10,13 +10,15 @@ public static partial class Scenes
     public const float SectionLength = 30f;
 
     // The sections in play order, and what the panel says in each.
-    public static readonly string[] TutorialSections = { "Tutorial Jump", "Tutorial Roll", "Tutorial Roll Jump", "Tutorial Double Jump" };
+    public static readonly string[] TutorialSections = { "Tutorial Jump", "Tutorial Roll", "Tutorial Roll Jump", "Tutorial Double Jump", "Tutorial Dash", "Tutorial Perspective" };
     public static readonly string[] TutorialCombos =
     {
         "Jump: when time slows, tap the right side",
         "Roll under the bar: when time slows, tap the left side",
         "Roll, then jump while rolling: tap the left side, then the right side",
         "Double jump: jump, then tap the right side again in the air",
+        "Dash: jump, then tap the left side in the air",
+        "Tilt the phone towards you: the far ground lines up with yours",
     };
 
     public static void RegisterTutorial()
@@ -55,13 +57,37 @@ public static partial class Scenes
             s.GetComponent<TutorialController>().endPointPass.localPosition = new Vector3(SectionLength, 4.5f, 0f);
             return Pass(s, new Vector3(SectionLength - 2f, 5.5f, 0f), new Vector3(2f, 1f, 2f));
         }));
+        // The platform starts past where a jump comes down to its height: only a dash, prompted in the
+        // air, reaches it.
+        Resources.Register(TutorialSections[4], () => Section(4, s =>
+        {
+            Modules.Area(s, "Action Jump", new Vector3(9.75f, 0f, 0f), new Vector3(1.5f, 0.3f, 2f));
+            Modules.Area(s, "Action Dash", new Vector3(12f, 2.25f, 0f), new Vector3(3f, 1.5f, 2f));
+            Modules.Line(s, 17f, SectionLength, 1.5f, Modules.Surface());
+            s.GetComponent<TutorialController>().endPointPass.localPosition = new Vector3(SectionLength, 1.5f, 0f);
+            return Pass(s, new Vector3(SectionLength - 2f, 3f, 0f), new Vector3(2f, 1f, 2f));
+        }));
+        // The ground ends at a gap. The far ground lies deeper and higher: seen straight it is above the
+        // player's feet, who falls to the low ground and on to the repeat; seen from below, with the
+        // phone tilted, it lines up with the feet and the player lands on it.
+        Resources.Register(TutorialSections[5], () => Section(5, s =>
+        {
+            Modules.Area(s, "Action Perspective", new Vector3(9f, 0f, 0f), new Vector3(6f, 0.3f, 2f));
+            Modules.Line(s, 14f, SectionLength, -4f, Modules.Surface());
+            Transform far = Modules.Child("Far Ground", s, new Vector3(0f, 0f, 20f));
+            Modules.Line(far, 6f, SectionLength, 4f, Modules.Surface());
+            TutorialController section = s.GetComponent<TutorialController>();
+            section.endPointRepeat.localPosition = new Vector3(SectionLength, -4f, 0f);
+            section.endPointPass.localPosition = new Vector3(SectionLength, 4f, 20f);
+            return Pass(s, new Vector3(SectionLength - 2f, 5f, 20f), new Vector3(2f, 1f, 2f));
+        }, 14f));
     }
 
-    private static GameObject Section(int index, System.Func<Transform, IdentifyTrigger> content)
+    private static GameObject Section(int index, System.Func<Transform, IdentifyTrigger> content, float ground = SectionLength)
     {
         TutorialController section = Add<TutorialController>(TutorialSections[index]);
         Transform t = section.transform;
-        Modules.Line(t, 0f, SectionLength, 0f, Modules.Surface());
+        Modules.Line(t, 0f, ground, 0f, Modules.Surface());
         section.endPointRepeat = Modules.Child("End Point Repeat", t, new Vector3(SectionLength, 0f, 0f));
         section.endPointPass = Modules.Child("End Point Pass", t, new Vector3(SectionLength, 0f, 0f));
         section.thisTutorial = TutorialSections[index];

@@ -116,6 +116,7 @@ public class PlayerDot : Photon.MonoBehaviour, IPlayerState {
     Camera cam;
     Vector3 capsuleCenter;
     bool rolling;
+    bool dashing;
     float rollEnd;
     bool doubleJumped;
     Vector3 lastFeet2D;
@@ -213,8 +214,11 @@ public class PlayerDot : Photon.MonoBehaviour, IPlayerState {
             }
             if (roll && !rolling && UseEnergy(EnergyBar.EnergyAction.Dash)) {
                 StartRoll();
-                velocity = move.normalized * dashSpeed + Vector3.up * velocity.y;
+                dashing = true;
             }
+            // A dash keeps its speed for the roll's time.
+            if (dashing)
+                velocity = move.normalized * dashSpeed + Vector3.up * velocity.y;
             rig.velocity = velocity;
             if (velocity.y <= 0)
                 Land();
@@ -297,7 +301,7 @@ public class PlayerDot : Photon.MonoBehaviour, IPlayerState {
             StartRoll();
             anim.CrossFadeInFixedTime(HashPara.roll, .1f);
         } else {
-            rolling = false;
+            rolling = dashing = false;
             capsule.height = capsuleHeight;
             capsule.center = capsuleCenter;
         }

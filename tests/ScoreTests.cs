@@ -319,12 +319,15 @@ public class ScoreTests : RunTest
         Assert.False(Shown("Distance HUD"));
         Assert.False(Shown("Coins HUD"));
         TutorialPlayerController tutorial = Player.GetComponent<TutorialPlayerController>();
-        foreach (bool left in new[] { false, true, true, false, false, false })
+        foreach (bool left in new[] { false, true, true, false, false, false, false, true })
         {
             GameObject prompt = (left ? tutorial.leftAction : tutorial.rightAction)[0].tweenTarget;
             Assert.True(Until(() => prompt.activeInHierarchy && prompt.GetComponent<UITexture>().alpha > 0.5f, 900));
             Tap(left);
+            Assert.True(Until(() => !prompt.activeInHierarchy || prompt.GetComponent<UITexture>().alpha <= 0.5f, 900));
         }
+        Assert.True(Until(() => Time.timeScale < 0.5f, 900));
+        Commands.Run("tilt 0 0.5 -0.87");
         Assert.True(Until(() => !GlobalConfig.Tutorial(), 900));
         Assert.True(Shown("Distance HUD"));
         Assert.True(Shown("Distance Help"));

@@ -20,7 +20,7 @@ public class TiltTests : RunTest
         StartRun();
         Input.acceleration = new Vector3(0.5f, 0f, -0.87f);
         Frames(10);
-        Assert.InRange(View.position.x, 0.15f, 0.17f);
+        Assert.InRange(View.position.x, 0.6f, 0.67f);
         Assert.True(Commands.Click("Pause"));
         Frames(30);
         Assert.True(Commands.Click("Reset Perspective"));
@@ -29,7 +29,7 @@ public class TiltTests : RunTest
         Assert.True(Until(() => Time.timeScale > 0f, 300));
         Input.acceleration = Flat;
         Frames(10);
-        Assert.InRange(View.position.x, -0.17f, -0.15f);
+        Assert.InRange(View.position.x, -0.67f, -0.6f);
     }
 
     [Fact]
@@ -41,7 +41,7 @@ public class TiltTests : RunTest
         Input.acceleration = new Vector3(-0.6f, -0.6f, -0.5f);
         Frames(10);
         Assert.Equal(1f, warning.alpha);
-        Assert.InRange(edge.GetFloat("X"), 0.1f, 0.17f);
+        Assert.InRange(edge.GetFloat("X"), 0.4f, 0.67f);
         Input.acceleration = new Vector3(-0.6f, 0f, -0.8f);
         Frames(10);
         Assert.Equal(0f, warning.alpha);
@@ -59,7 +59,7 @@ public class TiltTests : RunTest
         Input.acceleration = new Vector3(0.5f, 0f, -0.87f);
         Frames(90);
         Assert.True(kidu.subtitle.GetCurrentAnimatorStateInfo(0).IsName("SubtitleOut"));
-        Assert.InRange(kidu.kidu.GetFloat("X"), 0.1f, 0.17f);
+        Assert.InRange(kidu.kidu.GetFloat("X"), 0.4f, 0.67f);
         Input.acceleration = Flat;
         Frames(150);
         Assert.True(kidu.subtitle.GetCurrentAnimatorStateInfo(0).IsName("SubtitleIn"));

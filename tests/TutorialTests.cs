@@ -64,6 +64,19 @@ public class TutorialTests : EngineTest
         Pass(1, true);
         Pass(2, true, false);
         Pass(3, false, false);
+        Pass(4, false, true);
+        Tilt(5);
+    }
+
+    // Waits for the slow motion of the perspective prompt, then tilts the phone towards the player
+    // until the section is passed.
+    private static void Tilt(int section)
+    {
+        Assert.True(Combos[section].activeSelf);
+        Assert.True(Until(() => Time.timeScale < 0.5f, 900));
+        Commands.Run("tilt 0 0.5 -0.87");
+        Assert.True(Until(() => !Combos[section].activeSelf, 900));
+        Commands.Run("tilt 0 0 -1");
     }
 
     [Fact]
