@@ -12,7 +12,7 @@ public static partial class Modules
 
     private static ModuleSeed Traps(AudioMaterial surface)
     {
-        return Group("Traps", d => Bridge(d, surface), d => Spikes(d, surface), d => Cave(d, surface), d => Machines(d, surface), d => Platforms(d, surface), d => Swing(d, surface));
+        return Group("Traps", d => Bridge(d, surface), d => Spikes(d, surface), d => Cave(d, Surface("Stone")), d => Machines(d, surface), d => Platforms(d, surface), d => Swing(d, surface));
     }
 
     // The parts of the run the traps reach through statics: the shake and vibration on the camera rig,

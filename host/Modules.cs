@@ -11,20 +11,20 @@ public static partial class Modules
 {
     private const float Length = 30f;
 
-    // The surface every platform and the player's steps share.
-    public static AudioMaterial Surface()
+    // A surface of platforms, whose sounds the player's steps take on landing: ground, but the cave's is stone.
+    public static AudioMaterial Surface(string name = "Ground")
     {
         AudioMaterial s = ScriptableObject.CreateInstance<AudioMaterial>();
-        s.name = "Ground";
-        s.WalkSounds = Clips("walk");
-        s.RunSounds = Clips("run");
-        s.LandSounds = Clips("land");
-        s.TakeoffSounds = Clips("takeoff");
-        s.ClimbSounds = Clips("climb");
-        s.GrabSounds = Clips("grab");
-        s.SlideSounds = Clips("slide");
-        s.RollSounds = Clips("roll");
-        s.CollapsedSounds = Clips("collapsed");
+        s.name = name;
+        s.WalkSounds = Clips(name + " walk");
+        s.RunSounds = Clips(name + " run");
+        s.LandSounds = Clips(name + " land");
+        s.TakeoffSounds = Clips(name + " takeoff");
+        s.ClimbSounds = Clips(name + " climb");
+        s.GrabSounds = Clips(name + " grab");
+        s.SlideSounds = Clips(name + " slide");
+        s.RollSounds = Clips(name + " roll");
+        s.CollapsedSounds = Clips(name + " collapsed");
         return s;
     }
 

@@ -113,6 +113,7 @@ public class PlayerDot : Photon.MonoBehaviour, IPlayerState {
     PlayerController controller;
     EnergyBar energy;
     ParticlesBehaviour particles;
+    SoundCharacter sound;
     Camera cam;
     Vector3 capsuleCenter;
     bool rolling;
@@ -128,6 +129,7 @@ public class PlayerDot : Photon.MonoBehaviour, IPlayerState {
         controller = GetComponent<PlayerController>();
         energy = GetComponent<EnergyBar>();
         respawn = GetComponent<Respawn>();
+        sound = GetComponent<SoundCharacter>();
         capsuleHeight = capsule.height;
         capsuleCenter = capsule.center;
         speedMultiplier = defaultSpeedMultiplier;
@@ -267,6 +269,8 @@ public class PlayerDot : Photon.MonoBehaviour, IPlayerState {
         rig.position = GetPlatformPosition(hit, p);
         if (particles)
             particles.UpdateLandParticle(p);
+        if (sound)
+            sound.ChangeSoundSet(p.soundSet);
     }
 
     void UpdateAnimator() {

@@ -93,6 +93,18 @@ public class TrapModuleTests : RunTest
         Assert.InRange(Player.transform.position.x - spikes.transform.position.x, -1.5f, 1.5f);
     }
 
+    // The player's steps take the sounds of the surface landed on: the cave's floor is stone.
+    [Fact]
+    public void LandingInTheCaveTakesItsStoneSounds()
+    {
+        ModuleController m = RunInto("Cave");
+        SoundCharacter sound = Player.GetComponent<SoundCharacter>();
+        Assert.Equal("Ground", sound.soundsSet.name);
+        Platform floor = m.GetComponentInChildren<Platform>();
+        Assert.True(Until(() => Player.platform == floor, 300));
+        Assert.Equal("Stone", sound.soundsSet.name);
+    }
+
     [Fact]
     public void TiltingThePhoneInTheCaveCountsUpAndOpensTheSecretDoor()
     {
