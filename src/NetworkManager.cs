@@ -160,10 +160,8 @@ public class NetworkManager : Photon.PunBehaviour, IMultiplayerNotification
 		{
 			// Hidden, so only the invited friend who knows the name can join.
 			RoomOptions roomOptions = new RoomOptions() {IsVisible = false, MaxPlayers = 2 };
-			// roomName, sent in the invite, and the created room's name each read the system time
-			// separately.
 			roomName = SystemInfo.deviceUniqueIdentifier + "_" + Utiles.GetSystemTime();
-			PhotonNetwork.CreateRoom(SystemInfo.deviceUniqueIdentifier + "_" + Utiles.GetSystemTime(), roomOptions, TypedLobby.Default);
+			PhotonNetwork.CreateRoom(roomName, roomOptions, TypedLobby.Default);
 		}
 	}
 	
