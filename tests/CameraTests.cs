@@ -1,13 +1,11 @@
 using System;
 using System.IO;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 using Object = UnityEngine.Object;
 
 // The camera rig: the scene's intro flies it in to the menu view, the menu's views turn it around the
-// capsule, a shake jitters the cameras under it and vibrates the phone, then puts them back, and the
-// Views modules' close area brings it near the player.
+// capsule, and a shake jitters the cameras under it and vibrates the phone, then puts them back.
 public class CameraTests : RunTest
 {
     // Runs the scene's intro fly-through to its end.
@@ -79,29 +77,5 @@ public class CameraTests : RunTest
         Frames(40);
         Assert.Same(rig, Camera.main.transform.parent);
         Assert.Equal(0, shake.childCount);
-    }
-
-    // A run on the Moves and Views modules: inside the first close area the rig comes to the player plus
-    // the area's offset, its camera nearer than the 20 units it sits behind the rig, and once out of it
-    // FollowCharacter takes the rig back.
-    [Fact]
-    public void TheCloseCameraAreaBringsTheRigNearThePlayerWhileInside()
-    {
-        GlobalConfig.SaveTutorial(false);
-        Game.Register();
-        SceneManager.LoadNow(1);
-        SectorController sector = Object.FindObjectOfType<LevelGenerator>().sector;
-        sector.moduleGroups = Array.FindAll(sector.moduleGroups, g => g.name == "Moves" || g.name == "Views");
-        Frames(1);
-        Assert.True(Commands.Click("Play"));
-        Transform rig = Camera.main.transform.parent;
-        FollowArea close = null;
-        Assert.True(Until(() => (close = Array.Find(Object.FindObjectsOfType<FollowArea>(), a => a.enabled)) != null, 3000));
-        Assert.True(Until(() => Player.transform.position.x > close.transform.position.x + 1f, 60));
-        Assert.True((rig.position - (Player.transform.position + close.offset)).magnitude < 0.01f);
-        Assert.InRange((Camera.main.transform.position - Player.transform.position).magnitude, 11f, 13f);
-        Assert.True(Until(() => !close.enabled, 60));
-        Assert.True(Until(() => rig.position.z < 0.1f, 60));
-        Assert.InRange(rig.position.x - Player.transform.position.x, 2f, 6f);
     }
 }

@@ -5,7 +5,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 // A run on the "Moves" and "Views" modules (the sector needs two groups to order them), watched in the
-// first Views module: its follow areas raise the camera and bring it back, tilting the
+// first Views module: its close area brings the camera near, its follow areas raise it and bring it back, tilting the
 // phone inside the tilt area brings the hidden coins onto the track and turns the sky to dusk, and the cave quiets the mixer.
 public class ViewsTests : RunTest
 {
@@ -74,5 +74,22 @@ public class ViewsTests : RunTest
         Assert.True(Until(() => Prefabs.Mixer.current.name != "Cave", 300));
         Assert.Equal("InGame", Prefabs.Mixer.current.name);
         Assert.InRange(Player.transform.position.x, cave.position.x + 2f, cave.position.x + 3f);
+    }
+
+    // Inside the first close area the rig comes to the player plus the area's offset, its camera nearer
+    // than the 20 units it sits behind the rig, and once out of it FollowCharacter takes the rig back.
+    [Fact]
+    public void TheCloseCameraAreaBringsTheRigNearThePlayerWhileInside()
+    {
+        StartViews();
+        Transform rig = Camera.main.transform.parent;
+        FollowArea close = null;
+        Assert.True(Until(() => (close = Array.Find(Object.FindObjectsOfType<FollowArea>(), a => a.enabled)) != null, 3000));
+        Assert.True(Until(() => Player.transform.position.x > close.transform.position.x + 1f, 60));
+        Assert.True((rig.position - (Player.transform.position + close.offset)).magnitude < 0.01f);
+        Assert.InRange((Camera.main.transform.position - Player.transform.position).magnitude, 11f, 13f);
+        Assert.True(Until(() => !close.enabled, 60));
+        Assert.True(Until(() => rig.position.z < 0.1f, 60));
+        Assert.InRange(rig.position.x - Player.transform.position.x, 2f, 6f);
     }
 }
