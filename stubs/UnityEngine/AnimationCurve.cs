@@ -19,24 +19,12 @@ namespace UnityEngine
             inTangent = 0f;
             outTangent = 0f;
         }
-
-        public Keyframe(float time, float value, float inTangent, float outTangent)
-        {
-            this.time = time;
-            this.value = value;
-            this.inTangent = inTangent;
-            this.outTangent = outTangent;
-        }
     }
 
     [Serializable]
     public class AnimationCurve
     {
         private List<Keyframe> keyList = new List<Keyframe>();
-
-        public AnimationCurve()
-        {
-        }
 
         public AnimationCurve(params Keyframe[] keys)
         {

@@ -20,12 +20,6 @@ namespace UnityEngine
             set { centerValue = value; }
         }
 
-        public Vector3 size
-        {
-            get { return extentsValue * 2f; }
-            set { extentsValue = value * 0.5f; }
-        }
-
         public Vector3 extents
         {
             get { return extentsValue; }
@@ -55,21 +49,10 @@ namespace UnityEngine
             SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
         }
 
-        public void Encapsulate(Bounds bounds)
-        {
-            Encapsulate(bounds.center - bounds.extents);
-            Encapsulate(bounds.center + bounds.extents);
-        }
-
         public void Expand(float amount)
         {
             amount *= 0.5f;
             extentsValue += new Vector3(amount, amount, amount);
-        }
-
-        public void Expand(Vector3 amount)
-        {
-            extentsValue += amount * 0.5f;
         }
 
         public bool Intersects(Bounds bounds)
@@ -80,14 +63,6 @@ namespace UnityEngine
                 && aMin.z <= bMax.z && aMax.z >= bMin.z;
         }
 
-        public bool Contains(Vector3 point)
-        {
-            Vector3 aMin = min, aMax = max;
-            return point.x >= aMin.x && point.x <= aMax.x
-                && point.y >= aMin.y && point.y <= aMax.y
-                && point.z >= aMin.z && point.z <= aMax.z;
-        }
-
         public Vector3 ClosestPoint(Vector3 point)
         {
             Vector3 aMin = min, aMax = max;
@@ -95,12 +70,6 @@ namespace UnityEngine
                 Mathf.Clamp(point.x, aMin.x, aMax.x),
                 Mathf.Clamp(point.y, aMin.y, aMax.y),
                 Mathf.Clamp(point.z, aMin.z, aMax.z));
-        }
-
-        public bool IntersectRay(Ray ray)
-        {
-            float distance;
-            return IntersectRay(ray, out distance);
         }
 
         public bool IntersectRay(Ray ray, out float distance)

@@ -7,12 +7,6 @@ namespace UnityEngine
 
         private int mask;
 
-        public int value
-        {
-            get { return mask; }
-            set { mask = value; }
-        }
-
         private static string[] CreateDefaultNames()
         {
             string[] defaults = new string[32];

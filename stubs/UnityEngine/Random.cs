@@ -55,21 +55,6 @@ namespace UnityEngine
             return minInclusive;
         }
 
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                while (true)
-                {
-                    Vector2 p = new Vector2(value * 2f - 1f, value * 2f - 1f);
-                    if (p.sqrMagnitude <= 1f)
-                    {
-                        return p;
-                    }
-                }
-            }
-        }
-
         public static Vector3 insideUnitSphere
         {
             get
@@ -80,22 +65,6 @@ namespace UnityEngine
                     if (p.sqrMagnitude <= 1f)
                     {
                         return p;
-                    }
-                }
-            }
-        }
-
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                while (true)
-                {
-                    Vector3 p = new Vector3(value * 2f - 1f, value * 2f - 1f, value * 2f - 1f);
-                    float sqr = p.sqrMagnitude;
-                    if (sqr <= 1f && sqr > 1e-6f)
-                    {
-                        return p / (float)Math.Sqrt(sqr);
                     }
                 }
             }

@@ -24,11 +24,6 @@ namespace UnityEngine
             set { directionValue = value.normalized; }
         }
 
-        public Vector3 GetPoint(float distance)
-        {
-            return originValue + directionValue * distance;
-        }
-
         public override string ToString()
         {
             return "Origin: " + originValue + ", Dir: " + directionValue;

@@ -19,30 +19,6 @@ namespace UnityEngine
             heightValue = height;
         }
 
-        public float x
-        {
-            get { return xValue; }
-            set { xValue = value; }
-        }
-
-        public float y
-        {
-            get { return yValue; }
-            set { yValue = value; }
-        }
-
-        public float width
-        {
-            get { return widthValue; }
-            set { widthValue = value; }
-        }
-
-        public float height
-        {
-            get { return heightValue; }
-            set { heightValue = value; }
-        }
-
         public float xMin
         {
             get { return xValue; }
