@@ -327,11 +327,6 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public void SetFloat(string name, float value)
-        {
-            SetFloat(StringToHash(name), value);
-        }
-
         public void SetFloat(int id, float value)
         {
             Run.parameters[id] = value;
@@ -359,19 +354,9 @@ namespace UnityEngine
             return Run.parameters.TryGetValue(id, out v) ? v : 0f;
         }
 
-        public void SetBool(string name, bool value)
-        {
-            SetFloat(StringToHash(name), value ? 1f : 0f);
-        }
-
         public void SetBool(int id, bool value)
         {
             SetFloat(id, value ? 1f : 0f);
-        }
-
-        public bool GetBool(string name)
-        {
-            return GetFloat(StringToHash(name)) != 0f;
         }
 
         public bool GetBool(int id)
@@ -397,11 +382,6 @@ namespace UnityEngine
         public void SetTrigger(int id)
         {
             Run.triggers.Add(id);
-        }
-
-        public void ResetTrigger(string name)
-        {
-            ResetTrigger(StringToHash(name));
         }
 
         public void ResetTrigger(int id)
@@ -448,11 +428,6 @@ namespace UnityEngine
         public float normalizedTime
         {
             get { return time; }
-        }
-
-        public float length
-        {
-            get { return stateLength; }
         }
 
         public bool IsName(string name)

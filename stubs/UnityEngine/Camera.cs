@@ -97,11 +97,6 @@ namespace UnityEngine
             }
         }
 
-        public void ResetProjectionMatrix()
-        {
-            projectionSet = false;
-        }
-
         // The camera looks down +z of its transform; the view space looks down -z, as in OpenGL.
         public Matrix4x4 worldToCameraMatrix
         {

@@ -50,11 +50,6 @@ namespace UnityEngine
                 return new Bounds(m.MultiplyPoint3x4(LocalCenter), size);
             }
         }
-
-        internal bool Live
-        {
-            get { return !destroyed && enabledValue && gameObject.activeInHierarchy; }
-        }
     }
 
     public class BoxCollider : Collider

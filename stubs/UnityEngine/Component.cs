@@ -50,24 +50,9 @@ namespace UnityEngine
             return gameObjectValue.GetComponents<T>();
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            return gameObjectValue.GetComponents(type);
-        }
-
         public T GetComponentInChildren<T>()
         {
             return gameObjectValue.GetComponentInChildren<T>();
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return gameObjectValue.GetComponentInChildren<T>(includeInactive);
-        }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            return gameObjectValue.GetComponentInChildren(type);
         }
 
         public T[] GetComponentsInChildren<T>()
@@ -90,11 +75,6 @@ namespace UnityEngine
             gameObjectValue.SendMessage(methodName);
         }
 
-        public void SendMessage(string methodName, object value)
-        {
-            gameObjectValue.SendMessage(methodName, value);
-        }
-
         public void SendMessage(string methodName, SendMessageOptions options)
         {
             gameObjectValue.SendMessage(methodName, options);
@@ -103,11 +83,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             gameObjectValue.SendMessage(methodName, value, options);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            gameObjectValue.BroadcastMessage(methodName, parameter, options);
         }
     }
 

@@ -13,8 +13,6 @@ namespace UnityEngine
         [NonSerialized]
         internal bool onEnableSent;
 
-        public bool useGUILayout = true;
-
         public static void print(object message)
         {
             Debug.Log(message);
@@ -40,29 +38,9 @@ namespace UnityEngine
             Invokes.Add(this, methodName, time, -1f);
         }
 
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Invokes.Add(this, methodName, time, repeatRate);
-        }
-
         public void CancelInvoke()
         {
             Invokes.Cancel(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Invokes.Cancel(this, methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return Invokes.IsInvoking(this, null);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Invokes.IsInvoking(this, methodName);
         }
     }
 
@@ -120,11 +98,6 @@ namespace UnityEngine
     public class WaitForSecondsRealtime : CustomYieldInstruction
     {
         private readonly float until;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            until = Time.realtimeSinceStartup + time;
-        }
 
         public override bool keepWaiting
         {

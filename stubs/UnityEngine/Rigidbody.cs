@@ -86,20 +86,5 @@ namespace UnityEngine
         {
             get { return other.gameObject; }
         }
-
-        public Transform transform
-        {
-            get { return other.transform; }
-        }
-
-        public Rigidbody rigidbody
-        {
-            get { return other.attachedRigidbody; }
-        }
-
-        public Vector3 relativeVelocity
-        {
-            get { return relative; }
-        }
     }
 }
