@@ -10,7 +10,6 @@ namespace Facebook.Unity
 	public enum HttpMethod
 	{
 		GET,
-		POST,
 		DELETE
 	}
 

@@ -8,18 +8,15 @@ public class PunRPC : Attribute
 
 public enum PhotonTargets
 {
-	All,
 	Others,
 	MasterClient,
 	AllBuffered,
 	OthersBuffered,
-	AllViaServer,
 	AllBufferedViaServer
 }
 
 public enum DisconnectCause
 {
-	ExceptionOnConnect,
 	DisconnectByServerTimeout,
 	DisconnectByClientTimeout,
 	MaxCcuReached

@@ -6,15 +6,12 @@ namespace UnityEngine
     public enum CameraClearFlags
     {
         Skybox = 1,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
+        Depth = 3
     }
 
     [Flags]
     public enum DepthTextureMode
     {
-        None = 0,
         Depth = 1
     }
 

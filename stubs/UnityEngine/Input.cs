@@ -22,7 +22,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
         C = 99,
         E = 101,
         Q = 113,

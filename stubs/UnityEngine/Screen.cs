@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public enum ScreenOrientation
     {
-        Portrait = 1,
         LandscapeLeft = 3,
         LandscapeRight = 4
     }
@@ -32,7 +31,6 @@ namespace UnityEngine
 
     public enum CursorLockMode
     {
-        None = 0,
         Locked = 1
     }
 

@@ -28,14 +28,11 @@ namespace UnityEngine
 
     public enum FilterMode
     {
-        Point = 0,
-        Bilinear = 1,
-        Trilinear = 2
+        Bilinear = 1
     }
 
     public enum RenderTextureFormat
     {
-        ARGB32 = 0,
         Default = 7
     }
 }
