@@ -44,10 +44,6 @@ public class EventDelegate
 	[NonSerialized]
 	Callback mCallback;
 
-	public EventDelegate()
-	{
-	}
-
 	public EventDelegate(Callback call)
 	{
 		mCallback = call;

@@ -71,11 +71,6 @@ public static class PhotonNetwork
 		Later(() => Send("OnDisconnectedFromPhoton", null));
 	}
 
-	public static RoomInfo[] GetRoomList()
-	{
-		return connected ? rooms.FindAll(r => r.visible).ToArray() : new RoomInfo[0];
-	}
-
 	public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
 	{
 		return RoomOperation(JoinType.CreateRoom, roomName, roomOptions);

@@ -19,21 +19,6 @@ public class RoomInfo
 
 	public string name { get; private set; }
 
-	public int playerCount
-	{
-		get { return players.Count; }
-	}
-
-	public bool open
-	{
-		get { return isOpen; }
-	}
-
-	public bool visible
-	{
-		get { return isVisible; }
-	}
-
 	// MaxPlayers 0 means no limit.
 	internal bool HasSpace
 	{
@@ -47,13 +32,13 @@ public class Room : RoomInfo
 	{
 	}
 
-	public new bool open
+	public bool open
 	{
 		get { return isOpen; }
 		set { isOpen = value; }
 	}
 
-	public new bool visible
+	public bool visible
 	{
 		get { return isVisible; }
 		set { isVisible = value; }
