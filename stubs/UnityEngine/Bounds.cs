@@ -72,51 +72,6 @@ namespace UnityEngine
                 Mathf.Clamp(point.z, aMin.z, aMax.z));
         }
 
-        public bool IntersectRay(Ray ray, out float distance)
-        {
-            // Slab test: the ray is inside the box between the largest entry and smallest exit
-            // parameter over the three axes; the entry is negative when the ray starts inside.
-            distance = 0f;
-            Vector3 origin = ray.origin;
-            Vector3 direction = ray.direction;
-            Vector3 aMin = min, aMax = max;
-            double tNear = double.NegativeInfinity;
-            double tFar = double.PositiveInfinity;
-            for (int i = 0; i < 3; i++)
-            {
-                double o = origin[i];
-                double d = direction[i];
-                if (Math.Abs(d) < 1e-12)
-                {
-                    if (o < aMin[i] || o > aMax[i])
-                    {
-                        return false;
-                    }
-                    continue;
-                }
-                double t1 = (aMin[i] - o) / d;
-                double t2 = (aMax[i] - o) / d;
-                if (t1 > t2)
-                {
-                    double swap = t1;
-                    t1 = t2;
-                    t2 = swap;
-                }
-                tNear = Math.Max(tNear, t1);
-                tFar = Math.Min(tFar, t2);
-                if (tNear > tFar)
-                {
-                    return false;
-                }
-            }
-            if (tFar < 0.0)
-            {
-                return false;
-            }
-            distance = double.IsNegativeInfinity(tNear) ? 0f : (float)tNear;
-            return true;
-        }
-
         public static bool operator ==(Bounds lhs, Bounds rhs)
         {
             return lhs.center == rhs.center && lhs.extents == rhs.extents;

@@ -120,11 +120,6 @@ namespace UnityEngine
             entries.RemoveAll(e => e.owner == (object)owner && (method == null || e.method == method));
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return entries.Exists(e => e.owner == (object)owner && (method == null || e.method == method));
-        }
-
         internal static void Run()
         {
             foreach (Entry e in entries.ToArray())
