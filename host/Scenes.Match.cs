@@ -33,7 +33,20 @@ public static partial class Scenes
         Button("Continue", death.multiplayerResult.transform.parent, death, "Continue");
         PlayerScore score = Built<PlayerScore>();
         score.otherPlayerScoreTexts = new[] { Label("Other Distance", score.scoreTexts[0].transform.parent) };
+        NameLabel("My Name", score.scoreTexts[0].transform.parent, true);
+        NameLabel("Other Name", score.scoreTexts[0].transform.parent, false);
         Button("Facebook Logout", menu.configTweener.tweenTarget.transform, menu, "FBLogOut");
+    }
+
+    // A player's name beside the scores: PlayerName fills it when the race starts, this phone's
+    // Facebook name or the other player's.
+    private static void NameLabel(string name, Transform parent, bool mine)
+    {
+        UILabel label = Label(name, parent);
+        PlayerName player = label.gameObject.AddComponent<PlayerName>();
+        player.label = label;
+        player.isMine = mine;
+        player.waitOnStartGame = false;
     }
 
     // A script the other builders made, active or not.

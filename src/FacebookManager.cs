@@ -150,6 +150,7 @@ public class FacebookManager : MonoBehaviour, IMultiplayerNotification
 
 	public void Connect()
 	{
+		firstTime = true;
 		NotificationMenu.ShowNotification(NotificationMenu.NotificationMessage.Connecting, NotificationMenu.NotificationAction.NotShowing);
 		if (!FB.IsInitialized) FB.Init(InitCallback, OnHideUnity, null);
 		else LogIn();

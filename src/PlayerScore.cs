@@ -281,7 +281,7 @@ public class PlayerScore: MonoBehaviour, IGameState, IRespawn {
 		instance.prize = CloudVariables.Coins;
 		instance.UpdatePrize ();
 		if (coins == 1 && !Achievements.Pick1000Treasures.IsUnlocked) {
-			instance.progress = Achievements.Pick1000Treasures.Progress + 0.1;
+			instance.progress += 0.1;
 			// Progress rises by 0.1 per coin, so 1000 coins reach 100.
 			if (instance.progress == 100)
 				Achievements.Pick1000Treasures.Unlock ();

@@ -39,6 +39,7 @@ public class RunnerGeneralUIController : Photon.MonoBehaviour, IAlertYesNo
         bool autoJumpBool = GlobalConfig.GetAutoJump();
         autoJumpToggle.value = autoJumpBool;
         autoJumpToggle.enabled = true;
+        Screen.orientation = GlobalConfig.GetOrientationRight() ? ScreenOrientation.LandscapeRight : ScreenOrientation.LandscapeLeft;
 
         if (multiplayerButton != null && GlobalConfig.Tutorial())
         {

@@ -136,7 +136,8 @@ public class RunnerModelSelectionUIController : MonoBehaviour, IPurchaseListener
 
     public void OnSelect()
     {
-        GlobalConfig.SaveSelectedModel(selected);
+        if (selectedModel.Unlocked)
+            GlobalConfig.SaveSelectedModel(selected);
         ModelSelectorSystem.ReloadModel();
         OnBack();
     }

@@ -95,6 +95,21 @@ public class CharacterTests : RunTest, IDisposable
         Assert.Equal(1, LevelGenerator.theme);
     }
 
+    // A locked character only browsed is not saved when the prize screen goes back to the main menu.
+    [Fact]
+    public void BackToMainKeepsTheSelectedCharacterWhenALockedOneWasBrowsed()
+    {
+        LoadMain();
+        Browse(ModelSelectorSystem.CharacterModel.Celtic2);
+        Assert.True(Commands.Click("Characters Back"));
+        Frames(60);
+        StopRun();
+        Assert.True(Commands.Click("Back To Main"));
+        Frames(60);
+        Assert.Equal(0, GlobalConfig.SelectedModel());
+        Assert.Equal("Mayan1", ModelSelectorSystem.GetModelName());
+    }
+
     [Fact]
     public void APurchaseNotPaidLeavesTheCharacterLocked()
     {

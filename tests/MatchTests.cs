@@ -121,6 +121,12 @@ public class MatchTests : EngineTest, IDisposable
         Frames(40);
         Assert.True(Commands.Click("Facebook Logout"));
         Assert.False(FB.IsLoggedIn);
+
+        // Share after logging out connects again, and its notice goes once the requests are in.
+        Assert.True(Commands.Click("Share"));
+        Frames(30);
+        Assert.True(FB.IsLoggedIn);
+        Assert.False(Notice.showing);
     }
 
     [Fact]
@@ -168,6 +174,8 @@ public class MatchTests : EngineTest, IDisposable
         Assert.True(Notice.messages[(int)NotificationMenu.NotificationMessage.WaitingCustom].activeSelf);
         Assert.Contains("Ana", Notice.waitingCustomLabel.text);
         Join();
+        Assert.Equal("Lucia", GameObject.Find("My Name").GetComponent<UILabel>().text);
+        Assert.Equal("Ana", GameObject.Find("Other Name").GetComponent<UILabel>().text);
     }
 
     [Fact]

@@ -154,6 +154,17 @@ public class ScoreTests : RunTest
         Assert.Equal(10, CloudVariables.Coins);
     }
 
+    // The coin achievement rises by 0.1 for each coin, stored at the run's end.
+    [Fact]
+    public void EachCoinRaisesTheCoinAchievement()
+    {
+        StartRun();
+        PlayerScore.IncreasePrize();
+        PlayerScore.IncreasePrize();
+        GameState.StopGame();
+        Assert.Equal(0.2, Achievements.Pick1000Treasures.Progress, 6);
+    }
+
     // The fall shaft alone: its traps lay coins down the open lanes, and falling through one counts it.
     [Fact]
     public void TheCoinsTheFallTrapsLayAreCollected()

@@ -30,6 +30,7 @@ public class SettingsTests : RunTest
         LoadMain();
         Assert.NotNull(GameObject.Find("FPS Display"));
         Assert.True(GlobalConfig.GetOrientationRight());
+        Assert.Equal(ScreenOrientation.LandscapeRight, Screen.orientation);
         Assert.False(Player.autoJump);
         // The saved volumes reach the mixer at start, before the panel opens.
         float db;
