@@ -248,7 +248,7 @@ public static partial class Modules
     }
 
     // A private [SerializeField] field, set as the scene file sets it.
-    private static void Serialized(object target, string field, object value)
+    public static void Serialized(object target, string field, object value)
     {
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }

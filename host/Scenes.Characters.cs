@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Purchasing;
 
@@ -68,8 +67,8 @@ public static partial class Scenes
             unlocker.gameObject.AddComponent<BoxCollider>();
             unlocker.gameObject.AddComponent<UICenterOnClick>();
             unlocker.model = model;
-            Field(unlocker, "modelName", model.ToString());
-            Field(unlocker, "unlocked", model == ModelSelectorSystem.CharacterModel.Mayan1);
+            Modules.Serialized(unlocker, "modelName", model.ToString());
+            Modules.Serialized(unlocker, "unlocked", model == ModelSelectorSystem.CharacterModel.Mayan1);
             unlocker.lockGraphic = Make("Lock", unlocker.transform);
             unlocker.leftPosition = left;
             unlocker.rightPosition = right;
@@ -138,11 +137,5 @@ public static partial class Scenes
         inspect.parameters[0].obj = prize;
         prize.AddComponent<UIButton>().onClick.Add(inspect);
         inspector.blur.dontBlur = new[] { prize };
-    }
-
-    // A private [SerializeField] field, set as the scene file sets it.
-    private static void Field(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }
 }

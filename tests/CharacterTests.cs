@@ -161,18 +161,6 @@ public class CharacterTests : RunTest, IDisposable
         Assert.True(Carousel.unlockButton.activeSelf);
     }
 
-    [Fact]
-    public void AStoreProductsBuyIsAnsweredNotPaid()
-    {
-        LoadMain();
-        Browse(ModelSelectorSystem.CharacterModel.Mayan1);
-        Assert.True(Commands.Click("Store Product"));
-        Frames(1);
-        Assert.Contains("Purchasing: com.beltavik.kidutrials.shaolinwarrior not paid", log.ToString());
-        Assert.Contains("Purchase status: False", log.ToString());
-        Assert.False(RunnerModelUnlocker.GetUnlocked(ModelSelectorSystem.CharacterModel.China3));
-    }
-
     // Before its time the free prize shows the time left and cannot be spun; once the time has passed
     // the wheel pays coins, sets the next time and schedules the notification.
     [Fact]

@@ -69,6 +69,14 @@ public abstract class EngineTest : IDisposable
             Engine.Step();
     }
 
+    // Runs frames until done holds, at most the given number.
+    protected static bool Until(Func<bool> done, int frames)
+    {
+        for (int i = 0; i < frames && !done(); i++)
+            Frames(1);
+        return done();
+    }
+
     public void Dispose()
     {
         Engine.Reset();

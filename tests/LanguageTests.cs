@@ -14,24 +14,17 @@ public class LanguageTests : EngineTest
         return Localization.language;
     }
 
-    [Fact]
-    public void SavedLanguageWinsOverTheSystemOne()
-    {
-        Assert.Equal("Spanish", StartLocale("Spanish", SystemLanguage.French));
-    }
-
-    [Fact]
-    public void WithoutASavedLanguageTheSystemOneIsUsed()
-    {
-        Assert.Equal("German", StartLocale(null, SystemLanguage.German));
-        Assert.Equal("Italian", StartLocale("Klingon", SystemLanguage.Italian));
-    }
-
-    [Fact]
-    public void AnUnlistedSystemLanguageFallsBackToEnglish()
+    // A saved language wins over the system one; without one (or with one not offered) the system
+    // language is used, and an unlisted system language falls back to English.
+    [Theory]
+    [InlineData("Spanish", SystemLanguage.French, "Spanish")]
+    [InlineData(null, SystemLanguage.German, "German")]
+    [InlineData("Klingon", SystemLanguage.Italian, "Italian")]
+    [InlineData(null, SystemLanguage.Unknown, "English")]
+    public void TheStartLanguage(string saved, SystemLanguage system, string expected)
     {
         Localization.language = "Japanese";
-        Assert.Equal("English", StartLocale(null, SystemLanguage.Unknown));
+        Assert.Equal(expected, StartLocale(saved, system));
     }
 
     private static UIToggle LanguageToggle(string language, ChangeLocale locale)

@@ -32,13 +32,6 @@ public class MatchTests : EngineTest, IDisposable
         Frames(30);
     }
 
-    private static bool Until(Func<bool> done, int frames)
-    {
-        for (int i = 0; i < frames && !done(); i++)
-            Frames(1);
-        return done();
-    }
-
     private static NotificationMenu Notice
     {
         get { return Object.FindObjectOfType<NotificationMenu>(); }

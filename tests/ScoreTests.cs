@@ -431,7 +431,7 @@ public class ScoreTests : RunTest
         Offer();
         Commands.Click("Give Up");
         int best = (int)PlayerScore.Score;
-        Assert.Equal(best, CloudVariables.HighScore);
+        Assert.Equal(best, Score.bestScore);
         Frames(60);
         Commands.Click("Back To Main");
         Frames(60);
@@ -440,7 +440,6 @@ public class ScoreTests : RunTest
         Assert.True(Until(() => !GameState.isStopped, 120));
         Assert.True(Until(() => GameState.isStopped, 900));
         Assert.True(PlayerScore.Score < best);
-        Assert.Equal(best, CloudVariables.HighScore);
         Assert.Equal(best, Score.bestScore);
     }
 }

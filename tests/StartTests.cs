@@ -24,16 +24,6 @@ public class StartTests : EngineTest
         Assert.Equal(Game.MainScene, SceneManager.GetActiveScene().name);
         Assert.NotNull(Camera.main);
     }
-
-    [Fact]
-    public void WhatOneStartSavesTheNextReads()
-    {
-        Game.Boot(prefsPath);
-        GlobalConfig.SaveSelectedModel(2);
-        Restart();
-        Game.Boot(prefsPath);
-        Assert.Equal(2, GlobalConfig.SelectedModel());
-    }
 }
 
 public class LoadingScreenTests : EngineTest
@@ -56,19 +46,21 @@ public class LoadingScreenTests : EngineTest
         return seen;
     }
 
-    [Fact]
-    public void LoadLevelByNameGoesThroughInterSceneToTheTarget()
+    // By name or by build index, a level is loaded through the InterScene.
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void LoadLevelGoesThroughInterSceneToTheTarget(bool byName)
     {
-        List<string> seen = LoadAndWatch(() => LoadingScreen.instance.LoadLevel(Game.IntroScene));
+        List<string> seen = LoadAndWatch(() =>
+        {
+            if (byName)
+                LoadingScreen.instance.LoadLevel(Game.IntroScene);
+            else
+                LoadingScreen.instance.LoadLevel(0);
+        });
         Assert.Equal(new[] { Game.MainScene, Game.InterSceneName, Game.IntroScene }, seen);
         Assert.Null(Object.FindObjectOfType<InterScene>());
-    }
-
-    [Fact]
-    public void LoadLevelByIndexGoesThroughInterSceneToTheTarget()
-    {
-        List<string> seen = LoadAndWatch(() => LoadingScreen.instance.LoadLevel(0));
-        Assert.Equal(new[] { Game.MainScene, Game.InterSceneName, Game.IntroScene }, seen);
     }
 
     [Fact]

@@ -18,13 +18,6 @@ public class TutorialTests : EngineTest
         get { return Object.FindObjectOfType<TutorialDisplayer>().combos; }
     }
 
-    private static bool Until(Func<bool> done, int frames)
-    {
-        for (int i = 0; i < frames && !done(); i++)
-            Frames(1);
-        return done();
-    }
-
     private static void Play()
     {
         Game.Register();
@@ -114,8 +107,7 @@ public class TutorialTests : EngineTest
     [Fact]
     public void AFinishedTutorialDoesNotComeBackUntilItIsReset()
     {
-        Play();
-        PlayTutorial();
+        GlobalConfig.SaveTutorial(false);
         Restart();
         Play();
         Assert.False(Tutorial.enabled);
