@@ -3,7 +3,7 @@ using UnityEngine;
 // The fall shaft: the ground ends over a shaft the player falls down in the Fall state, steering (a tap
 // on the right or the left) between two lanes. Each layer of the fall has a deadly block in each lane;
 // FallTrapSpawner leaves one lane open per layer at random, and lays coins along the way through the
-// open lanes.
+// open lanes. The rig follows the fall faster while the player is in the shaft.
 public static partial class Modules
 {
     private const float FallDepth = 24f;
@@ -13,7 +13,8 @@ public static partial class Modules
         ModuleController m = Module("Fall Shaft", d, -FallDepth);
         Transform t = m.transform;
         Line(t, 2f, 10f, 0f, surface);
-        Area(t, "Fall", new Vector3(16f, -FallDepth / 2f + 1f, 0f), new Vector3(12f, FallDepth, 4f));
+        // The area ends above the crouched player lying on the floor, so the fall ends there.
+        Area(t, "Fall", new Vector3(16f, -FallDepth / 2f + 1.5f, 0f), new Vector3(12f, FallDepth - 1f, 4f));
         float[] lanes = { 13f, 19f };
         foreach (float x in lanes)
         {
@@ -39,7 +40,21 @@ public static partial class Modules
             next = spawner;
         }
         Line(t, 8f, Length, -FallDepth, surface, true);
+        // Down the shaft the rig follows twice as fast, so it keeps within Respawn's 8 units of the
+        // falling player; on the floor it follows as before.
+        FallFollow(t, "Camera Fall", new Vector3(11f, -1f, 0f), 10f);
+        FallFollow(t, "Camera Floor", new Vector3(24f, 2f - FallDepth, 0f), 5f);
         return Finish(m);
+    }
+
+    private static void FallFollow(Transform parent, string name, Vector3 at, float speed)
+    {
+        GameObject area = Area(parent, "Untagged", at, new Vector3(1f, 4f, 4f));
+        area.name = name;
+        FollowCharacter follow = area.AddComponent<FollowCharacter>();
+        follow.x = follow.y = follow.z = 1;
+        follow.offset = new Vector3(4f, 2f, 0f);
+        follow.followSpeed = speed;
     }
 
     // The coin FallTrapSpawner lays, taken from the pool.

@@ -125,6 +125,8 @@ public class Platform : MonoBehaviour {
 		hit = Vector2.zero;
 		if(platformLists == null)return null;
 		Vector2 r = screenTo - screenFrom;
+		Platform nearest = null;
+		float nearestT = 1;
 		foreach(List<Platform> list in platformLists.Values){
 			foreach(Platform p in list){
 				if(!p.activated)continue;
@@ -135,13 +137,14 @@ public class Platform : MonoBehaviour {
 				if(cross == 0)continue;
 				float t = (d.x * s.y - d.y * s.x) / cross;
 				float u = (d.x * r.y - d.y * r.x) / cross;
-				if(t >= 0 && t <= 1 && u >= 0 && u <= 1){
+				if(t >= 0 && t <= nearestT && u >= 0 && u <= 1){
 					hit = (Vector2)screenFrom + r * t;
-					return p;
+					nearest = p;
+					nearestT = t;
 				}
 			}
 		}
-		return null;
+		return nearest;
 	}
 	
 	void OnEnable(){

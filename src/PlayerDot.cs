@@ -120,7 +120,7 @@ public class PlayerDot : Photon.MonoBehaviour, IPlayerState {
     bool dashing;
     float rollEnd;
     bool doubleJumped;
-    Vector3 lastFeet2D;
+    Vector3 lastFeet;
 
     void Awake() {
         rig = GetComponent<Rigidbody>();
@@ -149,7 +149,7 @@ public class PlayerDot : Photon.MonoBehaviour, IPlayerState {
 
     void Start() {
         cam = Camera.main;
-        lastFeet2D = cam.WorldToScreenPoint(transform.position);
+        lastFeet = transform.position;
     }
 
     void FixedUpdate() {
@@ -187,6 +187,9 @@ public class PlayerDot : Photon.MonoBehaviour, IPlayerState {
             Vector3 next = transform.position + velocity * Time.deltaTime;
             Vector3 next2D = cam.WorldToScreenPoint(next);
             Vector3 o = platform.originPoint2D, e = platform.endPoint2D;
+            Vector3 reach = Vector3.up * (next2D - cam.WorldToScreenPoint(transform.position)).magnitude;
+            Platform after;
+            Vector2 hit;
             if (next2D.x >= Mathf.Min(o.x, e.x) && next2D.x <= Mathf.Max(o.x, e.x)) {
                 // Stays on the line: the feet follow the platform's screen line back into the world.
                 next2D.y = Platform.GetPlaneY(next2D, o, e);
@@ -195,6 +198,11 @@ public class PlayerDot : Photon.MonoBehaviour, IPlayerState {
             } else if (autoJump) {
                 Jump(velocity);
                 return;
+            } else if ((after = Platform.GetPlatformPlane(next2D + reach, next2D - reach, out hit)) != null) {
+                // A platform that starts where this one ends, within a step of the feet, takes them on as
+                // if both were one.
+                platform = after;
+                rig.velocity = (GetPlatformPosition(hit, after) - transform.position) / Time.deltaTime;
             } else {
                 RemovePlatform();
                 rig.velocity = velocity;
@@ -225,7 +233,7 @@ public class PlayerDot : Photon.MonoBehaviour, IPlayerState {
             if (velocity.y <= 0)
                 Land();
         }
-        lastFeet2D = cam.WorldToScreenPoint(transform.position);
+        lastFeet = transform.position;
         UpdateAnimator();
     }
 
@@ -244,18 +252,20 @@ public class PlayerDot : Photon.MonoBehaviour, IPlayerState {
         rig.velocity = velocity;
         // Moving the ground time back by the grace period closes the window, so one press jumps once.
         LastGroundTime -= advancedSettings.jumpGraceTime;
-        lastFeet2D = cam.WorldToScreenPoint(transform.position);
+        lastFeet = transform.position;
         anim.SetFloat(HashPara.jump, jumpPower);
         anim.SetFloat(HashPara.jumpLeg, Mathf.Repeat(Time.time, 1) < 0.5f ? 1 : -1);
     }
 
     /// <summary>
-    /// Lands on the first platform whose screen line the feet crossed since the last step.
+    /// Lands on the first platform whose screen line the feet cross from the last step to the end of this
+    /// one, this step's fall included, both points seen through this step's camera (a camera that
+    /// follows the feet keeps them still on screen).
     /// </summary>
     void Land() {
-        Vector3 feet2D = cam.WorldToScreenPoint(transform.position + rig.velocity * Time.deltaTime);
+        Vector3 feet2D = cam.WorldToScreenPoint(transform.position + (rig.velocity + Physics.gravity * gravityMultiplier * Time.deltaTime) * Time.deltaTime);
         Vector2 hit;
-        Platform p = Platform.GetPlatformPlane(lastFeet2D, feet2D, out hit);
+        Platform p = Platform.GetPlatformPlane(cam.WorldToScreenPoint(lastFeet), feet2D, out hit);
         if (p == null)
             return;
         platform = p;
@@ -278,6 +288,9 @@ public class PlayerDot : Photon.MonoBehaviour, IPlayerState {
         anim.SetBool(HashPara.onGround, onGround);
         if (!onGround)
             anim.SetFloat(HashPara.jump, rig.velocity.y);
+        else
+            // The halves of the run cycle are the legs: its sign tells the steps which foot is down.
+            anim.SetFloat(HashPara.jumpLeg, (Mathf.Repeat(anim.GetCurrentAnimatorStateInfo(0).normalizedTime, 1) < 0.5f ? 1 : -1) * forwardInput);
     }
 
     /// <summary>
@@ -318,7 +331,7 @@ public class PlayerDot : Photon.MonoBehaviour, IPlayerState {
     public void RemovePlatform() {
         onGround = false;
         rig.useGravity = true;
-        lastFeet2D = cam ? cam.WorldToScreenPoint(transform.position) : Vector3.zero;
+        lastFeet = transform.position;
     }
 
     public void Reposition(Vector3 position) {

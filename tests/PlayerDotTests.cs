@@ -30,7 +30,10 @@ public class PlayerDotTests : RunTest
         while (energy.UseEnergy(EnergyBar.EnergyAction.Roll)) { }
         Tap(false);
         Assert.True(Player.rig.velocity.y < 0f);
-        // Off the platform's end, a press within the grace time still jumps.
+        // Off the spawn platform's end, with the first module's ground taken away, a press within the grace
+        // time still jumps.
+        foreach (Platform p in ActiveModules()[0].platforms)
+            p.SetActive(false);
         Assert.True(Until(() => Player.onGround, 120));
         Assert.True(Until(() => !Player.onGround, 120));
         Tap(false);
@@ -109,5 +112,44 @@ public class PlayerDotTests : RunTest
         Assert.Null(Platform.GetPlatformPlane(cam.WorldToScreenPoint(past + Vector3.up), cam.WorldToScreenPoint(past + Vector3.down), out hit));
         spawn.SetActive(false);
         Assert.Null(Platform.GetPlatformPlane(cam.WorldToScreenPoint(line + Vector3.up), cam.WorldToScreenPoint(line + Vector3.down), out hit));
+    }
+
+    // Off auto jump, at the spawn platform's end the player runs on to the first module's platform, which
+    // starts where it ends, at its height.
+    [Fact]
+    public void WithoutAutoJumpItRunsOnToThePlatformThatStartsWhereItsOwnEnds()
+    {
+        StartRun(() => GlobalConfig.SaveAutoJump(false));
+        float end = SpawnPlatform().lineEnd.position.x;
+        Assert.True(Until(() => Player.transform.position.x > end + 1f, 300));
+        Assert.True(Player.onGround);
+        Assert.NotSame(SpawnPlatform(), Player.platform);
+        Assert.Equal(0f, Player.transform.position.y, 2);
+    }
+
+    [Fact]
+    public void TheNearestOfTwoCrossedPlatformsIsFound()
+    {
+        LoadMain();
+        Camera cam = Camera.main;
+        Platform spawn = SpawnPlatform();
+        Platform above = Modules.Line(null, spawn.lineOrigin.position.x, spawn.lineEnd.position.x, 1f, null);
+        Vector3 at = spawn.transform.position + Vector3.up * 0.5f;
+        Vector2 hit;
+        Assert.Same(above, Platform.GetPlatformPlane(cam.WorldToScreenPoint(at + Vector3.up * 2f), cam.WorldToScreenPoint(at + Vector3.down), out hit));
+    }
+
+    // Running on the ground, the legs' run cycle turns JumpLeg from one foot to the other, so each
+    // foot down plays a step.
+    [Fact]
+    public void RunningTheLegsAlternate()
+    {
+        StartRun(() => GlobalConfig.SaveAutoJump(false));
+        Animator anim = Player.GetComponent<Animator>();
+        bool left = false, right = false;
+        Assert.True(Until(() => Player.onGround, 60));
+        Until(() => { left |= anim.GetFloat("JumpLeg") < 0f; right |= anim.GetFloat("JumpLeg") > 0f; return left && right; }, 90);
+        Assert.True(left && right);
+        Assert.True(Player.onGround);
     }
 }

@@ -176,12 +176,13 @@ public class RunTests : RunTest
         Assert.True(Until(() => Player.onGround, 200));
     }
 
+    // Without auto jump the player runs on into the first gap.
     [Fact]
     public void FallingOffTheTrackOpensTheDeathScreen()
     {
         StartRun(() => GlobalConfig.SaveAutoJump(false));
         Assert.Null(GameObject.Find("Death Screen"));
-        Assert.True(Until(() => !Player.activate, 400));
+        Assert.True(Until(() => !Player.activate, 900));
         Assert.True(Player.transform.position.y < -8f);
         Assert.NotNull(GameObject.Find("Death Screen"));
         Assert.Equal(0f, Time.timeScale);
@@ -245,5 +246,35 @@ public class RunTests : RunTest
         Frames(1);
         Assert.False(Player.activate);
         Assert.NotNull(GameObject.Find("Death Screen"));
+    }
+
+    // In the fall shaft alone, a player who steers into each layer's open lane reaches its floor.
+    [Fact]
+    public void ThroughTheFallShaftsOpenLanesThePlayerReachesItsFloor()
+    {
+        GlobalConfig.SaveTutorial(false);
+        Game.Register();
+        SceneManager.LoadNow(1);
+        SectorController sector = Object.FindObjectOfType<LevelGenerator>().sector;
+        ModuleSeed falls = Array.Find(sector.moduleGroups, g => g.name == "Falls");
+        sector.moduleGroups = new[] { falls, falls };
+        Frames(1);
+        Commands.Click("Play");
+        Assert.True(Until(() => State == "Fall", 400));
+        ModuleController shaft = ActiveModules().OrderBy(m => m.transform.position.x).First();
+        foreach (FallTrapSpawner layer in shaft.GetComponentsInChildren<FallTrapSpawner>().OrderByDescending(f => f.transform.position.y))
+        {
+            GameObject open = layer.deathObjects.Single(b => !b.activeSelf);
+            // A tap steers to the next lane on that side.
+            while (Mathf.Abs(open.transform.position.x - Player.transform.position.x) > 1f && Player.transform.position.y > layer.transform.position.y + 1f)
+            {
+                Tap(open.transform.position.x < Player.transform.position.x);
+                Frames(8);
+            }
+            Assert.True(Until(() => Player.transform.position.y < layer.transform.position.y - 1f, 200));
+        }
+        Assert.True(Until(() => (State == "PlayerDot" && Player.onGround) || !Player.activate, 200));
+        Assert.True(Player.activate);
+        Assert.Equal(shaft.endPoint.position.y, Player.transform.position.y, 2);
     }
 }

@@ -190,7 +190,7 @@ public class ScoreTests : RunTest
         Assert.Equal((coins - 150).ToString(), Text("Coins"));
         Assert.Equal(1, Death.lifes);
         AssertRevivedAt(checkPoint);
-        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(Score.speeds[PlayerScore.Speed], Time.timeScale);
     }
 
     [Fact]

@@ -92,4 +92,17 @@ public class ViewsTests : RunTest
         Assert.True(Until(() => rig.position.z < 0.1f, 60));
         Assert.InRange(rig.position.x - Player.transform.position.x, 2f, 6f);
     }
+
+    // The jump from the module before (past the first) lands inside the close area, whose camera moves
+    // with the player.
+    [Fact]
+    public void AJumpIntoTheViewsLandsOnItsGround()
+    {
+        StartViews();
+        Assert.True(Until(() => Player.transform.position.x > Object.FindObjectOfType<LevelGenerator>().startPoint.position.x + 30f, 600));
+        ModuleController views = Views();
+        Assert.True(Until(() => Player.transform.position.x > views.transform.position.x + 10f, 600));
+        Assert.True(Player.onGround);
+        Assert.Equal(views.transform.position.y, Player.transform.position.y, 2);
+    }
 }
