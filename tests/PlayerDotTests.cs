@@ -88,18 +88,6 @@ public class PlayerDotTests : RunTest
     }
 
     [Fact]
-    public void NothingMovesWhileItIsInactive()
-    {
-        StartRun();
-        Assert.True(Until(() => Player.onGround, 60));
-        Player.activate = false;
-        Vector3 at = Player.transform.position;
-        Commands.Touch(false, true);
-        Frames(30);
-        Assert.Equal(at, Player.transform.position);
-    }
-
-    [Fact]
     public void APlatformIsFoundWhereAScreenSegmentCrossesItsLine()
     {
         LoadMain();

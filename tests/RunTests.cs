@@ -48,14 +48,6 @@ public abstract class RunTest : EngineTest
         Frames(1);
     }
 
-    // Runs frames until done holds, at most the given number.
-    protected static bool Until(Func<bool> done, int frames)
-    {
-        for (int i = 0; i < frames && !done(); i++)
-            Frames(1);
-        return done();
-    }
-
     // A finger down on one half of the screen for a few frames, then up.
     protected static void Tap(bool left)
     {

@@ -63,6 +63,7 @@ public class ScoreTests : RunTest
         Assert.Equal(checkPoint, Player.transform.position);
         Assert.False(Player.activate);
         Frames(2);
+        Assert.Equal(checkPoint.x, Player.transform.position.x);
         Assert.Equal("2", Text("Revive Timer Label"));
         Transform rig = Camera.main.transform.parent;
         Assert.InRange(rig.position.x - Player.transform.position.x, 2f, 6f);
