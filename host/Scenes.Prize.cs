@@ -70,9 +70,11 @@ public static partial class Scenes
         for (int i = 0; i < score.prizeADN.Length; i++)
             score.prizeADN[i] = Make("Vial " + i, machine);
 
-        // Back at the menu, the death screen the run ended on goes too.
+        // Back at the menu, or on to the characters, the death screen the run ended on goes too.
         RunnerDeathUIController death = Built<RunnerDeathUIController>();
         Shows(death.deathShow.GetComponentInChildren<UIPlayTween>().tweenTarget, menu.prizeHideGroup.transform, Direction.Reverse);
+        Shows(death.deathShow.GetComponentInChildren<UIPlayTween>().tweenTarget, menu.modelsShowGroup.transform, Direction.Reverse);
+        Shows(screen, menu.modelsShowGroup.transform, Direction.Reverse);
     }
 
     private static Animator MachinePart(string name, Transform machine)

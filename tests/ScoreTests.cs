@@ -432,4 +432,19 @@ public class ScoreTests : RunTest
         Assert.Equal(best, CloudVariables.HighScore);
         Assert.Equal(best, Score.bestScore);
     }
+
+    // On the prize screen, Prize Characters takes the prize and death screens away, as Back To Main does.
+    [Fact]
+    public void ThePrizeAndDeathScreensLeaveForTheCharacters()
+    {
+        DieWith(0);
+        Offer();
+        Commands.Click("Give Up");
+        Frames(60);
+        Commands.Click("Prize Characters");
+        Assert.True(Until(() => Shown("Select"), 300));
+        Frames(30);
+        Assert.False(Shown("Prize Screen"));
+        Assert.False(Shown("Death Screen"));
+    }
 }
