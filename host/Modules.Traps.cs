@@ -15,12 +15,11 @@ public static partial class Modules
         return Group("Traps", d => Bridge(d, surface), d => Spikes(d, surface), d => Cave(d, Surface("Stone")), d => Machines(d, surface), d => Platforms(d, surface), d => Swing(d, surface));
     }
 
-    // The parts of the run the traps reach through statics: the shake and vibration on the camera rig,
+    // The parts of the run the traps reach through statics (the shake is on the camera rig already):
     // the highlight on the main camera, and the auto controller on the player.
     public static void TrapRig()
     {
         Transform rig = Camera.main.transform.parent;
-        rig.gameObject.AddComponent<CameraShake>();
         CameraHighlight highlight = Camera.main.gameObject.AddComponent<CameraHighlight>();
         highlight.highlightCamera = Scenes.Add<Camera>("Highlight Camera", rig);
         highlight.filterCamera = Scenes.Add<Camera>("Filter Camera", rig);

@@ -57,6 +57,7 @@ public class CameraTests : RunTest
     {
         StartRun();
         Transform rig = Camera.main.transform.parent;
+        Assert.Single(rig.GetComponents<CameraShake>());
         TextWriter console = Console.Out;
         StringWriter log = new StringWriter();
         Console.SetOut(log);
