@@ -20,7 +20,12 @@ public static class PlayerAnimator
         c.AddTransition(roll, grounded, null, exitTime: 1f, duration: 0.1f);
         c.AddTransition(dead, grounded, null, exitTime: 1f);
         Custom(c, grounded, "Slide", particles, custom, Behaviour<SlideCharacterSoundBehaviour>());
-        Custom(c, grounded, "Climb", custom, Behaviour<ClimbCharacterSoundBehaviour>());
+        // Climbing: hanging from a ledge while Jump is below 0, leaping or falling for one (HangJump) above.
+        ClimbCharacterSoundBehaviour climb = Behaviour<ClimbCharacterSoundBehaviour>();
+        Custom(c, grounded, "Climb", custom, climb).When("Jump", AnimatorConditionMode.Less, 0f);
+        AnimatorState hang = c.AddState(0, "Custom States.HangJump", 1f, custom, climb);
+        c.AddTransition(null, hang, "Climb").When("Jump", AnimatorConditionMode.Greater, 0f);
+        c.AddTransition(hang, grounded, "Climb", AnimatorConditionMode.IfNot, duration: 0.2f).userNameHash = PlayerDot.HashPara.ttg;
         Custom(c, grounded, "PushPull", custom);
         Custom(c, grounded, "Touch", custom);
         Custom(c, grounded, "Fall", custom);
@@ -52,12 +57,13 @@ public static class PlayerAnimator
     }
 
     // A state of the "Custom States" machine, entered from any state while its parameter is on and left
-    // for the ground through the transition named TransitionToGround.
-    private static void Custom(RuntimeAnimatorController c, AnimatorState grounded, string name, params StateMachineBehaviour[] behaviours)
+    // for the ground through the transition named TransitionToGround; the entry is returned.
+    private static AnimatorTransition Custom(RuntimeAnimatorController c, AnimatorState grounded, string name, params StateMachineBehaviour[] behaviours)
     {
         AnimatorState s = c.AddState(0, "Custom States." + name, 1f, behaviours);
-        c.AddTransition(null, s, name);
+        AnimatorTransition entry = c.AddTransition(null, s, name);
         c.AddTransition(s, grounded, name, AnimatorConditionMode.IfNot, duration: 0.2f).userNameHash = PlayerDot.HashPara.ttg;
+        return entry;
     }
 
     // A controller whose states are only played by name (the capsule's Start and End, the hearts' HeartIdle).

@@ -29,15 +29,20 @@ public static partial class Scenes
         surface.SlideParticle = Engine.BuildAsset(() => Add<ParticleSystem>("Slide Dust").gameObject);
     }
 
-    // The title over the main menu plays one of its animations now and then.
+    // The title over the main menu plays one of its animations now and then: TitleRandom's trigger
+    // picks the one its RandomAnim names, which goes back to the idle when it ends.
     private static void BuildTitle()
     {
         Transform menu = GameObject.Find("Main Menu").transform;
         Animator title = Add<Animator>("Title", menu);
         RuntimeAnimatorController c = new RuntimeAnimatorController { name = "Title" };
-        c.AddState(0, "Title Idle", 1f, ScriptableObject.CreateInstance<TitleRandom>());
+        AnimatorState idle = c.AddState(0, "Title Idle", 1f, ScriptableObject.CreateInstance<TitleRandom>());
         for (int i = 0; i < 5; i++)
-            c.AddState(0, "Title " + i, 1f);
+        {
+            AnimatorState play = c.AddState(0, "Title " + i, 1f);
+            c.AddTransition(idle, play, "Random").When("RandomAnim", AnimatorConditionMode.Equals, i);
+            c.AddTransition(play, idle, null, exitTime: 1f);
+        }
         title.runtimeAnimatorController = c;
         UILabel label = Label("Title Label", title.transform);
         label.text = "Runner";

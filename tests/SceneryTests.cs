@@ -6,7 +6,7 @@ using Object = UnityEngine.Object;
 
 // The scenery behind the track: boats from the "Boat 1".."Boat 4" pools sail along the river, only
 // appearing out of view, and go back to their pool past its end; the player's steps raise the dust of
-// the platform's material.
+// the platform's material; the title plays its animations now and then.
 public class SceneryTests : RunTest
 {
     private static Boat[] Boats()
@@ -47,5 +47,14 @@ public class SceneryTests : RunTest
         ParticleSystem land = GameObject.Find("Land Dust(Clone)").GetComponent<ParticleSystem>();
         Assert.True(land.isPlaying);
         Assert.True((land.transform.position - Player.transform.position).magnitude < 0.5f);
+    }
+
+    [Fact]
+    public void TheTitlePlaysItsAnimations()
+    {
+        LoadMain();
+        Animator title = GameObject.Find("Title").GetComponent<Animator>();
+        Assert.True(Until(() => title.GetCurrentAnimatorStateInfo(0).IsName("Title 0"), 30));
+        Assert.True(Until(() => title.GetCurrentAnimatorStateInfo(0).IsName("Title Idle"), 90));
     }
 }

@@ -1,8 +1,11 @@
+using System;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// The theme music cross-fades when the track goes from the outside to the inside graphics.
+// The theme music cross-fades when the track goes from the outside to the inside graphics; the climb's
+// steps sound along the ledge.
 public class SoundTests : RunTest
 {
     [Fact]
@@ -22,5 +25,20 @@ public class SoundTests : RunTest
         Assert.True(music.isPlaying);
         Assert.True(music.volume < 0.1f);
         Assert.True(Until(() => music.volume == 1f, 70));
+    }
+
+    // The leap for the ledge (HangJump) lets the steps along it sound.
+    [Fact]
+    public void ClimbingALedgeSoundsItsSteps()
+    {
+        LoadMain();
+        SectorController sector = Object.FindObjectOfType<LevelGenerator>().sector;
+        ModuleSeed moves = Array.Find(sector.moduleGroups, g => g.name == "Moves");
+        sector.moduleGroups = new[] { moves, moves };
+        Assert.True(Commands.Click("Play"));
+        Assert.True(Until(() => !GameState.isStopped, 120));
+        ClimbCharacterSoundBehaviour climb = Player.GetComponent<Animator>().GetBehaviour<ClimbCharacterSoundBehaviour>();
+        FieldInfo last = typeof(ClimbCharacterSoundBehaviour).GetField("last", BindingFlags.Instance | BindingFlags.NonPublic);
+        Assert.True(Until(() => last.GetValue(climb).ToString() != "None", 3000));
     }
 }

@@ -144,6 +144,8 @@ namespace UnityEngine
                     if (t != null)
                     {
                         r.triggers.Remove(t.parameter);
+                        foreach (AnimatorTransition c in t.conditions)
+                            r.triggers.Remove(c.parameter);
                         Switch(i, t.to, 0f, t.duration, t.userNameHash);
                     }
                 }
@@ -170,16 +172,20 @@ namespace UnityEngine
                         return t;
                     continue;
                 }
-                float v = Run.triggers.Contains(t.parameter) ? 1f : GetFloat(t.parameter);
-                bool ok = t.mode == AnimatorConditionMode.If ? v != 0f
-                    : t.mode == AnimatorConditionMode.IfNot ? v == 0f
-                    : t.mode == AnimatorConditionMode.Greater ? v > t.threshold
-                    : t.mode == AnimatorConditionMode.Less ? v < t.threshold
-                    : v == t.threshold;
-                if (ok)
+                if (Holds(t) && t.conditions.TrueForAll(Holds))
                     return t;
             }
             return null;
+        }
+
+        private bool Holds(AnimatorTransition t)
+        {
+            float v = Run.triggers.Contains(t.parameter) ? 1f : GetFloat(t.parameter);
+            return t.mode == AnimatorConditionMode.If ? v != 0f
+                : t.mode == AnimatorConditionMode.IfNot ? v == 0f
+                : t.mode == AnimatorConditionMode.Greater ? v > t.threshold
+                : t.mode == AnimatorConditionMode.Less ? v < t.threshold
+                : v == t.threshold;
         }
 
         private void Switch(int index, AnimatorState to, float normalizedTime, float duration, int transitionName)

@@ -83,5 +83,13 @@ namespace UnityEngine
         internal bool hasParameter;
         internal AnimatorConditionMode mode;
         internal float threshold, exitTime, duration;
+        internal readonly List<AnimatorTransition> conditions = new List<AnimatorTransition>();
+
+        // A further condition that must hold too, as a transition's list of conditions in Unity.
+        internal AnimatorTransition When(string parameter, AnimatorConditionMode mode, float threshold = 0f)
+        {
+            conditions.Add(new AnimatorTransition { parameter = Animator.StringToHash(parameter), hasParameter = true, mode = mode, threshold = threshold });
+            return this;
+        }
     }
 }
