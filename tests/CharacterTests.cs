@@ -169,6 +169,7 @@ public class CharacterTests : RunTest, IDisposable
             CloudVariables.NextPrize = Utiles.GetSystemTime() + 3600;
         });
         StopRun();
+        Offered(Prize.containerPrizeButton);
         Assert.Contains(Text("Free Prize Label"), new[] { "Next prize in 01:00:00", "Next prize in 00:59:59" });
         Assert.True(Commands.Click("Spin"));
         Frames(60);
@@ -271,6 +272,17 @@ public class CharacterTests : RunTest, IDisposable
         Assert.True(Until(() => GameObject.Find("Select") != null, 300));
         Frames(10);
         Assert.Equal(Localization.Get(model.ToString()), Text("Character Name"));
+    }
+
+    // The frozen scene behind an inspected prize is the main camera's picture, blurred at half its size.
+    [Fact]
+    public void TheBlurOverlayShowsTheCamerasBlurredPicture()
+    {
+        LoadMain();
+        FreezeBlur blur = Scenes.Built<PrizeRotationController>().blur;
+        blur.OnActivatorEnter();
+        Frames(2);
+        Assert.Equal(Screen.width >> blur.downsample, blur.uiTexture.mainTexture.width);
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Camera: a perspective projection over the host's screen size (Unity is absent).
 using System;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -131,6 +132,32 @@ namespace UnityEngine
         {
             Vector3 near = ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
             return new Ray(near, ScreenToWorldPoint(new Vector3(position.x, position.y, farClipPlane)) - near);
+        }
+
+        // After the frame's LateUpdate each enabled camera "renders": the enabled scripts on its object get
+        // OnRenderImage with its picture and the texture to write to, blank textures of the screen's size.
+        internal static void Render()
+        {
+            foreach (Object o in Engine.FindObjects(typeof(Camera)))
+            {
+                Camera c = (Camera)o;
+                if (!c.enabledValue)
+                    continue;
+                foreach (MonoBehaviour mb in c.GetComponents<MonoBehaviour>())
+                {
+                    MethodInfo m = mb.GetType().GetMethod("OnRenderImage", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                    if (m == null || !mb.isActiveAndEnabled)
+                        continue;
+                    try
+                    {
+                        m.Invoke(mb, new object[] { new RenderTexture { width = c.pixelWidth, height = c.pixelHeight }, new RenderTexture { width = c.pixelWidth, height = c.pixelHeight } });
+                    }
+                    catch (TargetInvocationException e)
+                    {
+                        Debug.LogException(e.InnerException);
+                    }
+                }
+            }
         }
 
         // Takes the other camera's settings, place and layer.

@@ -365,6 +365,7 @@ namespace UnityEngine
                 }
             }
             CallAll("LateUpdate");
+            Camera.Render();
             Coroutines.Resume(Coroutines.Wait.EndOfFrame);
 
             for (int i = 0; i < destroyQueue.Count; i++)
