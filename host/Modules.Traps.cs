@@ -375,8 +375,9 @@ public static partial class Modules
     }
 
     // The glow stone underfoot, the mud that slows, the platform that collapses behind the player, the
-    // platform that tilts under the player's weight, the raft that sinks and carries the player, the
-    // switch that rolls the player, the pulsing crystal, and a ghost whose AlphaController nothing calls.
+    // platform that tilts under the player's weight, the raft that sinks, carries the player and floats
+    // back up, the switch that rolls the player, the pulsing crystal, and a ghost whose AlphaController
+    // nothing calls.
     private static ModuleController Platforms(int d, AudioMaterial surface)
     {
         ModuleController m = Module("Platforms", d, -0.3f);
@@ -417,11 +418,14 @@ public static partial class Modules
         floating.useGravity = false;
         floating.constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
         raft.gameObject.AddComponent<RepositionOnDeath>().local = true;
+        // The player's step on it sinks it at 1 unit/s, the step off stops it, and it floats back up.
+        MoveTowards rise = raft.gameObject.AddComponent<MoveTowards>();
+        rise.target = Child("Raft Rest", t, raft.transform.localPosition);
+        rise.speed = 0.5f;
         GameObject water = Zone(raft.transform, "Raft Area", new Vector3(0f, 1.5f, 0f), new Vector3(4f, 2f, 2f));
         SlidingArea sink = water.AddComponent<SlidingArea>();
-        sink.enterForce = 5f;
-        sink.stayForce = 0.5f;
-        sink.exitForce = -5f;
+        sink.enterForce = 50f;
+        sink.exitForce = -50f;
         sink.GetComponent<AudioSource>().clip = Prefabs.Clip("Splash", 0.5f);
         water.AddComponent<DeltaPosition>().constrains = new DeltaPosition.DeltaConstrains { x = true, z = true };
         CollisionSound splash = water.AddComponent<CollisionSound>();
@@ -468,6 +472,8 @@ public static partial class Modules
         Platform limb = Line(t, 19f, 22f, 2.5f, surface);
         limb.name = "Branch";
         BranchPlatform branch = limb.gameObject.AddComponent<BranchPlatform>();
+        // Fast enough that the bounce (about 0.3 s) throws a running player before the 3 units run out.
+        branch.bendSpeed = 10f;
         branch.anim = limb.gameObject.AddComponent<Animator>();
         branch.anim.runtimeAnimatorController = PlayerAnimator.Plain("Branch", "Bend");
         branch.collide = Zone(limb.transform, "Branch Top", new Vector3(0f, 0.75f, 0f), new Vector3(3f, 0.5f, 2f)).AddComponent<IdentifyTrigger>();

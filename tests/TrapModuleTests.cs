@@ -163,6 +163,34 @@ public class TrapModuleTests : RunTest
         Assert.True(Until(() => !swing.vinePivotRig.isKinematic, 200));
     }
 
+    // A player landing on the branch is thrown up by its bounce before running off it.
+    [Fact]
+    public void TheBranchThrowsThePlayerWhoLandsOnIt()
+    {
+        ModuleController m = RunInto("Swing");
+        Platform branch = Part<Platform>(m, "Branch");
+        Assert.True(Until(() => Player.transform.position.x > branch.lineOrigin.position.x - 6f, 300));
+        Player.Reposition(branch.lineOrigin.position + new Vector3(0.2f, 0.6f, 0f));
+        Assert.True(Until(() => Player.rig.velocity.y > 10f, 60));
+        Assert.True(Player.transform.position.x < branch.lineEnd.position.x);
+    }
+
+    // Standing on the raft sinks it and carries the player down; once the player is off, it floats
+    // back up.
+    [Fact]
+    public void TheRaftSinksUnderThePlayerAndFloatsBackUp()
+    {
+        ModuleController m = RunInto("Platforms");
+        Platform raft = Part<Platform>(m, "Raft");
+        float rest = raft.transform.position.y;
+        Assert.True(Until(() => Player.transform.position.x > raft.lineOrigin.position.x - 6f, 300));
+        Player.Reposition(raft.lineOrigin.position + new Vector3(0.2f, 0.05f, 0f));
+        Assert.True(Until(() => raft.transform.position.y < rest - 0.2f, 60));
+        Assert.True(Until(() => Player.transform.position.x > raft.lineEnd.position.x + 2f, 120));
+        Assert.True(Until(() => raft.transform.position.y == rest, 200));
+        Assert.True(Player.activate);
+    }
+
     // The stalactite the trap trigger armed falls from its own trigger onto the player and stays there
     // as a platform; the revive puts it and the spikes back.
     [Fact]
