@@ -418,7 +418,7 @@ public static partial class Modules
         floating.useGravity = false;
         floating.constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
         raft.gameObject.AddComponent<RepositionOnDeath>().local = true;
-        // The player's step on it sinks it at 1 unit/s, the step off stops it, and it floats back up.
+        // The step on it sinks it (1 unit/s against its 0.5 rise), the step off stops it, and it floats back up.
         MoveTowards rise = raft.gameObject.AddComponent<MoveTowards>();
         rise.target = Child("Raft Rest", t, raft.transform.localPosition);
         rise.speed = 0.5f;
