@@ -103,7 +103,8 @@ public static partial class Scenes
         product.product = ProductType.NonConsumable;
         product.model = ModelSelectorSystem.CharacterModel.China3;
         product.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(product, "Buy"));
-        Label("Store Product Label", product.transform).text = "Shaolin Monk $0.99";
+        Label("Store Product Label", product.transform, product.model.ToString()).text = "Shaolin Monk";
+        Label("Store Product Price", product.transform).text = "$0.99";
         Button("Restore Purchases", panel, store, "RestorePurchases");
     }
 

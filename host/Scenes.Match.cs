@@ -83,7 +83,7 @@ public static partial class Scenes
             menu.messages[i] = Make("Notification " + m, t);
             menu.messages[i].SetActive(false);
             if (texts[i] != "")
-                Label("Notification Text " + m, menu.messages[i].transform).text = texts[i];
+                Label("Notification Text " + m, menu.messages[i].transform, m.ToString()).text = texts[i];
         }
         menu.timerLabel = Label("Countdown Timer", menu.messages[(int)NotificationMenu.NotificationMessage.StartingGame].transform);
         menu.waitingCustomLabel = Add<Text>("Waiting Friend", menu.messages[(int)NotificationMenu.NotificationMessage.WaitingCustom].transform);

@@ -25,7 +25,9 @@ public static partial class Scenes
         prize.containerAdsButton = Make("Ad Prize", s);
         prize.buttonAd = Button("Watch Ad", prize.containerAdsButton.transform, prize, "PrizeAds");
         prize.containerLikeButton = Make("Store Bonus", s);
-        Label("Store Bonus Label", Button("Rate Us", prize.containerLikeButton.transform, prize, "OpenStoreLink").transform).text = "Rate us: +" + prize.coinsForClicking;
+        Transform rate = Button("Rate Us", prize.containerLikeButton.transform, prize, "OpenStoreLink").transform;
+        Label("Store Bonus Label", rate, "RateUs").text = "Rate us";
+        Label("Store Bonus Coins", rate).text = "+" + prize.coinsForClicking;
         prize.prizeLabel = Label("Prize Won", s);
         prize.prizeLabel.gameObject.SetActive(false);
         prize.spinWheel = Add<Animator>("Spin Wheel", s);
@@ -39,10 +41,11 @@ public static partial class Scenes
         FadePanel(prize.buttonPrizeExchange.gameObject);
         prize.tweenerPrizeExchange = prize.buttonPrizeExchange.GetComponent<TweenAlpha>();
         prize.labelsForExchange = Label("Machine Price", s).gameObject;
-        prize.labelsForExchange.GetComponent<UILabel>().text = prize.prizeCoins + " coins: a new character";
+        prize.labelsForExchange.GetComponent<UILabel>().text = prize.prizeCoins.ToString();
+        Label("Machine Offer", prize.labelsForExchange.transform, "MachineOffer").text = "coins: a new character";
         prize.insufficientDNAButton = Button("Not Enough Coins", s, prize, "MachineNotAvailable");
         prize.insufficientDNATweener = Shows(Panel("Not Enough Coins Message", s, false), t, Direction.Toggle);
-        Label("Not Enough Coins Text", prize.insufficientDNATweener.tweenTarget.transform).text = "Not enough coins";
+        Label("Not Enough Coins Text", prize.insufficientDNATweener.tweenTarget.transform, "NotEnoughCoins").text = "Not enough coins";
         // The machine stands in the world by the spawn, where the camera turns to at the run's end.
         Transform machine = Make("Prize Machine").transform;
         machine.position = PlayerStart + new Vector3(0f, 0f, 8f);

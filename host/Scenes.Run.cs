@@ -196,7 +196,7 @@ public static partial class Scenes
         menu.autoJumpToggle.onChange.Add(new EventDelegate(menu, "AutoJump"));
         UIButton play = Button("Play", main.transform, menu, "StartGame");
         play.onClick.Add(new EventDelegate(rotate, "OnPlay"));
-        Label("Play Label", play.transform).text = "Play";
+        Label("Play Label", play.transform, "Play").text = "Play";
         Button("Config", main.transform, menu, "ToggleConfig");
         menu.multiplayerButton = Button("Multiplayer", main.transform, menu, "LoadMultiplayer");
         return menu;
@@ -313,7 +313,7 @@ public static partial class Scenes
         RunnerDeathUIController death = Add<RunnerDeathUIController>("Death UI", ui);
         Transform t = death.transform;
         GameObject screen = Panel("Death Screen", ui, false);
-        Label("Death Title", screen.transform).text = "You fell!";
+        Label("Death Title", screen.transform, "YouFell").text = "You fell!";
         GameObject buttons = Panel("Revive Buttons", screen.transform, false);
         GameObject final = Panel("Final Score", screen.transform, false);
         GameObject timer = Panel("Revive Timer", ui, false);

@@ -44,7 +44,7 @@ public static partial class Scenes
             c.AddTransition(play, idle, null, exitTime: 1f);
         }
         title.runtimeAnimatorController = c;
-        UILabel label = Label("Title Label", title.transform);
+        UILabel label = Label("Title Label", title.transform, "Title");
         label.text = "Runner";
         label.gameObject.AddComponent<NGUIColorSet>().color = new Color(1f, 0.8f, 0.2f, 1f);
     }
@@ -99,7 +99,7 @@ public static partial class Scenes
     // Near the tilt's limit the warning fades in and the screen's edge slides in against the view.
     private static void BuildTiltWarnings(Transform ui)
     {
-        UILabel warning = Label("Tilt Warning", ui);
+        UILabel warning = Label("Tilt Warning", ui, "TiltWarning");
         warning.gameObject.AddComponent<NGUIColorSet>().color = Color.red;
         warning.text = "Hold the phone straighter";
         warning.alpha = 0f;

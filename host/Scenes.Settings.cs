@@ -15,9 +15,9 @@ public static partial class Scenes
         Transform panel = menu.configTweener.tweenTarget.transform;
         Transform ui = menu.transform.parent;
         BuildSound(panel, ui);
-        Label("Auto Jump Label", menu.autoJumpToggle.transform).text = "Auto jump";
+        Label("Auto Jump Label", menu.autoJumpToggle.transform, "AutoJump").text = "Auto jump";
         UIButton orientation = Button("Orientation", panel, menu, "SwitchLandscapeOrientation");
-        Label("Orientation Label", orientation.transform).text = "Turn the screen";
+        Label("Orientation Label", orientation.transform, "TurnScreen").text = "Turn the screen";
         SetActiveOS android = orientation.gameObject.AddComponent<SetActiveOS>();
         android.android = android.setActive = true;
         ChangeLocale locale = Add<ChangeLocale>("Locale", ui);
@@ -36,8 +36,8 @@ public static partial class Scenes
         sound.toggleMusic = SoundToggle("Music Toggle", sound.transform);
         sound.sliderSFX = Slider("Sfx Slider", panel, new EventDelegate(sound, "SetSfxVolume"));
         sound.sliderMusic = Slider("Music Slider", panel, new EventDelegate(sound, "SetMusicVolume"));
-        Label("Sfx Label", sound.sliderSFX.transform).text = "Effects";
-        Label("Music Label", sound.sliderMusic.transform).text = "Music";
+        Label("Sfx Label", sound.sliderSFX.transform, "Effects").text = "Effects";
+        Label("Music Label", sound.sliderMusic.transform, "Music").text = "Music";
     }
 
     private static ToggleImage SoundToggle(string name, Transform parent)
@@ -91,7 +91,7 @@ public static partial class Scenes
         for (int i = 0; i < counter.textures.Length; i++)
             counter.textures[i] = Add<UITexture>("FPS Bar " + i, display.transform);
         counter.fpsDisplayers = new[] { display };
-        Label("FPS Toggle Label", Button("FPS Toggle", panel, counter, "ToggleFPS").transform).text = "Show FPS";
+        Label("FPS Toggle Label", Button("FPS Toggle", panel, counter, "ToggleFPS").transform, "ShowFPS").text = "Show FPS";
         counter.hiddenButton = Button("FPS Hidden Button", counter.transform, counter, "RevealFPS");
     }
 }

@@ -119,7 +119,7 @@ public static partial class Scenes
         displayer.combos = new GameObject[TutorialCombos.Length];
         for (int i = 0; i < TutorialCombos.Length; i++)
         {
-            UILabel combo = Label("Tutorial Move", displayer.panel.transform);
+            UILabel combo = Label("Tutorial Move", displayer.panel.transform, TutorialSections[i]);
             combo.text = TutorialCombos[i];
             displayer.combos[i] = combo.gameObject;
         }
@@ -127,17 +127,17 @@ public static partial class Scenes
         TutorialPlayerController player = Object.FindObjectOfType<TutorialPlayerController>();
         player.leftAction = new[] { Shows(Panel("Tap Left", ui, false), displayer.transform) };
         player.rightAction = new[] { Shows(Panel("Tap Right", ui, false), displayer.transform) };
-        Hint(hints.energyHelp, "Energy: rolls and air moves use it; it fills again as you run");
-        Hint(hints.prizeHelp, "Coins buy revives and characters");
-        Hint(hints.distanceHelp, "The distance you run is your score");
+        Hint(hints.energyHelp, "HintEnergy", "Energy: rolls and air moves use it; it fills again as you run");
+        Hint(hints.prizeHelp, "HintCoins", "Coins buy revives and characters");
+        Hint(hints.distanceHelp, "HintDistance", "The distance you run is your score");
         RunnerGeneralUIController menu = Object.FindObjectOfType<RunnerGeneralUIController>();
-        Label("Reset Tutorial Label", Button("Reset Tutorial", menu.configTweener.tweenTarget.transform, menu, "ResetTutorial").transform).text = "Play the tutorial again";
+        Label("Reset Tutorial Label", Button("Reset Tutorial", menu.configTweener.tweenTarget.transform, menu, "ResetTutorial").transform, "ResetTutorial").text = "Play the tutorial again";
         AlertYesNo alert = Object.FindObjectOfType<AlertYesNo>();
-        Label("Tutorial Alert Label", alert.alerts[(int)AlertYesNo.Alert.Tutorial].tweenTarget.transform).text = "Play the tutorial on the next run?";
+        Label("Tutorial Alert Label", alert.alerts[(int)AlertYesNo.Alert.Tutorial].tweenTarget.transform, "TutorialAlert").text = "Play the tutorial on the next run?";
     }
 
-    private static void Hint(UIPlayTween hint, string text)
+    private static void Hint(UIPlayTween hint, string key, string text)
     {
-        Label(hint.tweenTarget.name + " Label", hint.tweenTarget.transform).text = text;
+        Label(hint.tweenTarget.name + " Label", hint.tweenTarget.transform, key).text = text;
     }
 }

@@ -1,7 +1,9 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
-// ChangeLocale's choice of language, and a tap on a language toggle relabelling the interface.
+// ChangeLocale's choice of language, and a tap on a language toggle relabelling the interface and the
+// main scene's menu.
 public class LanguageTests : EngineTest
 {
     private static string StartLocale(string saved, SystemLanguage system)
@@ -74,5 +76,19 @@ public class LanguageTests : EngineTest
         Assert.Equal("Inglés", english.GetComponent<UILabel>().text);
         Assert.True(spanish.value);
         Assert.False(english.value);
+    }
+
+    [Fact]
+    public void ChoosingSpanishInTheSettingsRelabelsTheMenu()
+    {
+        Game.Register();
+        SceneManager.LoadNow(1);
+        Frames(1);
+        UILabel play = GameObject.Find("Play Label").GetComponent<UILabel>();
+        Assert.Equal("Play", play.text);
+        Commands.Click("Config");
+        Commands.Click("Spanish");
+        Assert.Equal("Jugar", play.text);
+        Assert.Equal("Efectos", GameObject.Find("Sfx Label").GetComponent<UILabel>().text);
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's Localization: the game's Localization.csv (a KEY column, then one column per language) and the chosen language (NGUI is absent).
+// Stand-in for NGUI's Localization: the game's Localization.csv (a KEY column, then one column per language, commas quoted) and the chosen language (NGUI is absent).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -32,7 +32,7 @@ public static class Localization
 		{
 			if (lines[i].Trim().Length == 0)
 				continue;
-			string[] cells = lines[i].Split(',');
+			string[] cells = Cells(lines[i]);
 			string[] values = new string[cells.Length - 1];
 			Array.Copy(cells, 1, values, 0, values.Length);
 			if (mLanguages.Length == 0)
@@ -40,6 +40,28 @@ public static class Localization
 			else
 				mDictionary[cells[0]] = values;
 		}
+	}
+
+	// A line's cells; a cell in double quotes may hold commas, as NGUI's CSV reader allows.
+	static string[] Cells(string line)
+	{
+		List<string> cells = new List<string>();
+		string cell = string.Empty;
+		bool quoted = false;
+		foreach (char c in line)
+		{
+			if (c == '"')
+				quoted = !quoted;
+			else if (c == ',' && !quoted)
+			{
+				cells.Add(cell);
+				cell = string.Empty;
+			}
+			else
+				cell += c;
+		}
+		cells.Add(cell);
+		return cells.ToArray();
 	}
 
 	// The first language of the file until one is chosen; an unknown name leaves it unchanged.
