@@ -29,17 +29,22 @@ public static partial class Scenes
         surface.SlideParticle = Engine.BuildAsset(() => Add<ParticleSystem>("Slide Dust").gameObject);
     }
 
-    // The title over the main menu plays one of its animations now and then.
+    // The title over the main menu plays one of its animations now and then: TitleRandom's trigger
+    // picks the one its RandomAnim names, which goes back to the idle when it ends.
     private static void BuildTitle()
     {
         Transform menu = GameObject.Find("Main Menu").transform;
         Animator title = Add<Animator>("Title", menu);
         RuntimeAnimatorController c = new RuntimeAnimatorController { name = "Title" };
-        c.AddState(0, "Title Idle", 1f, ScriptableObject.CreateInstance<TitleRandom>());
+        AnimatorState idle = c.AddState(0, "Title Idle", 1f, ScriptableObject.CreateInstance<TitleRandom>());
         for (int i = 0; i < 5; i++)
-            c.AddState(0, "Title " + i, 1f);
+        {
+            AnimatorState play = c.AddState(0, "Title " + i, 1f);
+            c.AddTransition(idle, play, "Random").When("RandomAnim", AnimatorConditionMode.Equals, i);
+            c.AddTransition(play, idle, null, exitTime: 1f);
+        }
         title.runtimeAnimatorController = c;
-        UILabel label = Label("Title Label", title.transform);
+        UILabel label = Label("Title Label", title.transform, "Title");
         label.text = "Runner";
         label.gameObject.AddComponent<NGUIColorSet>().color = new Color(1f, 0.8f, 0.2f, 1f);
     }
@@ -94,7 +99,7 @@ public static partial class Scenes
     // Near the tilt's limit the warning fades in and the screen's edge slides in against the view.
     private static void BuildTiltWarnings(Transform ui)
     {
-        UILabel warning = Label("Tilt Warning", ui);
+        UILabel warning = Label("Tilt Warning", ui, "TiltWarning");
         warning.gameObject.AddComponent<NGUIColorSet>().color = Color.red;
         warning.text = "Hold the phone straighter";
         warning.alpha = 0f;
