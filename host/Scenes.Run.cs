@@ -98,7 +98,10 @@ public static partial class Scenes
         Slide slide = go.GetComponent<Slide>();
         slide.zeroFriction = new PhysicMaterial();
         slide.mask = (1 << Layers.Ground) | (1 << Layers.LayerPlatformsB1);
-        go.GetComponent<Fall>().material = new PhysicMaterial();
+        Fall fall = go.GetComponent<Fall>();
+        fall.material = new PhysicMaterial();
+        // Steering strong enough to change lanes between two layers of the fall shaft, against the run's drift.
+        fall.airControl = 30f;
         go.GetComponent<PushPull>().friction = new PhysicMaterial();
         Respawn respawn = go.AddComponent<Respawn>();
         respawn.RESPAWN_FALL = -8f;
