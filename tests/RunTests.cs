@@ -39,6 +39,19 @@ public abstract class RunTest : EngineTest
         Frames(1);
     }
 
+    // The main scene whose sector deals only the fall shaft, and a tap on Play.
+    protected static void PlayFalls()
+    {
+        GlobalConfig.SaveTutorial(false);
+        Game.Register();
+        SceneManager.LoadNow(1);
+        SectorController sector = Object.FindObjectOfType<LevelGenerator>().sector;
+        ModuleSeed falls = Array.Find(sector.moduleGroups, g => g.name == "Falls");
+        sector.moduleGroups = new[] { falls, falls };
+        Frames(1);
+        Commands.Click("Play");
+    }
+
     // A tap on Play; the run starts once the capsule has opened, and the scripts it enables start.
     protected static void StartRun(Action prefs = null)
     {
@@ -244,14 +257,7 @@ public class RunTests : RunTest
     [Fact]
     public void ThroughTheFallShaftsOpenLanesThePlayerReachesItsFloor()
     {
-        GlobalConfig.SaveTutorial(false);
-        Game.Register();
-        SceneManager.LoadNow(1);
-        SectorController sector = Object.FindObjectOfType<LevelGenerator>().sector;
-        ModuleSeed falls = Array.Find(sector.moduleGroups, g => g.name == "Falls");
-        sector.moduleGroups = new[] { falls, falls };
-        Frames(1);
-        Commands.Click("Play");
+        PlayFalls();
         Assert.True(Until(() => State == "Fall", 400));
         ModuleController shaft = ActiveModules().OrderBy(m => m.transform.position.x).First();
         foreach (FallTrapSpawner layer in shaft.GetComponentsInChildren<FallTrapSpawner>().OrderByDescending(f => f.transform.position.y))

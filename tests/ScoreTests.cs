@@ -170,14 +170,7 @@ public class ScoreTests : RunTest
     [Fact]
     public void TheCoinsTheFallTrapsLayAreCollected()
     {
-        GlobalConfig.SaveTutorial(false);
-        Game.Register();
-        SceneManager.LoadNow(1);
-        SectorController sector = Object.FindObjectOfType<LevelGenerator>().sector;
-        ModuleSeed falls = Array.Find(sector.moduleGroups, g => g.name == "Falls");
-        sector.moduleGroups = new[] { falls, falls };
-        Frames(1);
-        Commands.Click("Play");
+        PlayFalls();
         Assert.True(Until(() => !GameState.isStopped, 120));
         RunnerTreasure[] laid = Array.FindAll(Object.FindObjectsOfType<RunnerTreasure>(), c => c.name == "Fall Coin(Clone)");
         Assert.Equal(8, laid.Length);
