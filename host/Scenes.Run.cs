@@ -38,6 +38,7 @@ public static partial class Scenes
         follow.transform.position = PlayerStart + follow.offset;
         follow.gameObject.AddComponent<CameraRotateAround>().container = Modules.Child("Camera Pivot", null, PlayerStart);
         follow.gameObject.AddComponent<CameraShake>();
+        follow.gameObject.AddComponent<RepositionOnGameStop>();
         Camera main = Add<Camera>("Main Camera", follow.transform);
         main.tag = "MainCamera";
         main.gameObject.AddComponent<Depth>();

@@ -79,4 +79,26 @@ public class CameraTests : RunTest
         Assert.Same(rig, Camera.main.transform.parent);
         Assert.Equal(0, shake.childCount);
     }
+
+    // A run that ends with the rig high above the spawn, then Play: the new run goes on.
+    [Fact]
+    public void AfterARunEndedHighTheNextRunGoesOn()
+    {
+        StartRun(() => GlobalConfig.SaveAutoJump(false));
+        Transform rig = Camera.main.transform.parent;
+        // The player is lifted, and the rig further: Respawn takes that for a fall and kills the
+        // player up there, where the rig then follows it.
+        Player.transform.position += Vector3.up * 40f;
+        rig.position += Vector3.up * 60f;
+        Assert.True(Until(() => !Player.activate, 10));
+        Assert.True(Until(() => GameState.isStopped, 900));
+        Frames(60);
+        Assert.True(Commands.Click("Back To Main"));
+        Frames(60);
+        Assert.True(Commands.Click("Play"));
+        Assert.True(Until(() => !GameState.isStopped, 120));
+        Frames(60);
+        Assert.False(GameState.isStopped);
+        Assert.True(Player.activate);
+    }
 }
