@@ -36,12 +36,12 @@ public class CollisionSound : MonoBehaviour,IRespawn {
             // A single one-shot plays here. The other branch loops its clip until stopped.
             if (JustOneTime)
             {
-                source.PlayOneShot(clips[Random.Range(0, clips.Length - 1)]);
+                source.PlayOneShot(clips[Random.Range(0, clips.Length)]);
             }
             else
             {
                 source.loop = true;
-                source.clip = clips[Random.Range(0, clips.Length - 1)];
+                source.clip = clips[Random.Range(0, clips.Length)];
                 source.Play();
             }
 

@@ -22,7 +22,7 @@ public class GUISoundsController : MonoBehaviour
     {
         if (TreasureFoundClips.Length > 0)
         {
-            source.PlayOneShot(TreasureFoundClips[UnityEngine.Random.Range(0, TreasureFoundClips.Length - 1)]);
+            source.PlayOneShot(TreasureFoundClips[UnityEngine.Random.Range(0, TreasureFoundClips.Length)]);
         }
     }
 
@@ -30,7 +30,7 @@ public class GUISoundsController : MonoBehaviour
     {
         if (AllTreasureFoundClips.Length > 0)
         {
-            source.PlayOneShot(AllTreasureFoundClips[UnityEngine.Random.Range(0, AllTreasureFoundClips.Length - 1)]);
+            source.PlayOneShot(AllTreasureFoundClips[UnityEngine.Random.Range(0, AllTreasureFoundClips.Length)]);
         }
     }
 
@@ -43,7 +43,7 @@ public class GUISoundsController : MonoBehaviour
         if (CountAwardsClips.Length > 0)
         {
             source.volume = 0.5f;
-            source.PlayOneShot(CountAwardsClips[UnityEngine.Random.Range(0, CountAwardsClips.Length - 1)]);
+            source.PlayOneShot(CountAwardsClips[UnityEngine.Random.Range(0, CountAwardsClips.Length)]);
         }
     }
 }

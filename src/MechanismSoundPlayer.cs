@@ -40,19 +40,18 @@ public class MechanismSoundPlayer : MonoBehaviour {
     }
 
     /// <summary>
-    /// The shared flag is set before the local check, so a second caller stays blocked until
+    /// The shared flag is set once the timer starts, so a second caller stays blocked until
     /// StopSound.
     /// </summary>
     public void PlayTimingSound()
     {
         if (PlayingTime) return;
 
-        PlayingTime = true;
-
         if (timingActive) return;
 
         StopSound();
 
+        PlayingTime = true;
         source.clip = timeClip;
         source.Play();
         timingActive = true;

@@ -21,7 +21,7 @@ public class ParticleSound : MonoBehaviour {
 
         if (clips.Length > 0)
         {
-            source.PlayOneShot(clips[Random.Range(0, clips.Length - 1)]);
+            source.PlayOneShot(clips[Random.Range(0, clips.Length)]);
         }
     }
 

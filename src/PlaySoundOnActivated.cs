@@ -20,7 +20,7 @@ public class PlaySoundOnActivated : MonoBehaviour,IActivable
     {
         if (!source.isPlaying)
         {
-            source.clip = clips[Random.Range(0, clips.Length - 1)];
+            source.clip = clips[Random.Range(0, clips.Length)];
             source.Play();
         }
     }

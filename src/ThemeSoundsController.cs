@@ -123,7 +123,7 @@ public class ThemeSoundsController : MonoBehaviour, IGameState
 
             if (clips != null && clips.Length > 0)
             {
-                AudioClip selectedClip = clips[UnityEngine.Random.Range(0, clips.Length - 1)];
+                AudioClip selectedClip = clips[UnityEngine.Random.Range(0, clips.Length)];
 
                 source.clip = selectedClip;
                 source.Play();
