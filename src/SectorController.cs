@@ -132,7 +132,7 @@ public class SectorController : MonoBehaviour {
     /// <summary>
     /// Shuffles the group indices into a permutation by rejection sampling, and keeps the new first
     /// entry different from the last entry of the previous order so groups do not repeat across the
-    /// boundary.
+    /// boundary. A single group has no other to take, so it follows itself.
     /// </summary>
     void SetGroupOrder()
     {
@@ -160,7 +160,7 @@ public class SectorController : MonoBehaviour {
                 // Despite its name, this flag is true when r is unused; it turns false on a clash.
                 bool encontroIgual = true;
                 for (int j = 0; j <= i; j++)
-                    if (r == groupOrder[j] || (i == 0 && r == prevValue))
+                    if (r == groupOrder[j] || (i == 0 && r == prevValue && groupCount > 1))
                         encontroIgual = false;
 
                 if (encontroIgual)

@@ -212,6 +212,19 @@ public class RunTests : RunTest
         Assert.All(Pick(7), name => Assert.EndsWith(" 1(Clone)", name));
     }
 
+    // With one group, each new round of the group order starts with that group again.
+    [Fact]
+    public void ASectorOfOneGroupGoesOnDealingItsModules()
+    {
+        LoadMain();
+        LevelGenerator level = Object.FindObjectOfType<LevelGenerator>();
+        SectorController sector = Object.Instantiate(level.sector);
+        sector.moduleGroups = Array.FindAll(sector.moduleGroups, g => g.name == "Moves");
+        sector.Init(level.graphics[0]);
+        string[] dealt = Enumerable.Range(0, 3).Select(i => sector.InitNextModule(Vector3.right * 30f * i).name).ToArray();
+        Assert.All(dealt, name => Assert.Matches("^(Slide|Climb) ", name));
+    }
+
     private static string[] Pick(int seed)
     {
         LevelGenerator level = Object.FindObjectOfType<LevelGenerator>();
