@@ -81,7 +81,7 @@ public static partial class Scenes
         clouds.resourcesScale = 5f;
     }
 
-    private static T Spawner<T>(string name, Transform rig, float height, float speed) where T : BoatSpawner
+    public static T Spawner<T>(string name, Transform rig, float height, float speed) where T : BoatSpawner
     {
         T spawner = Add<T>(name, rig);
         spawner.transform.localPosition = new Vector3(0f, height - 10f, 150f);

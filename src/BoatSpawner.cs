@@ -92,11 +92,14 @@ public class BoatSpawner : MonoBehaviour, IActivable, IRespawn {
         StartPool(level);
     }
 
+    // Spawners of either kind alive; both pools are shared by all of them.
+    protected static int spawners;
+
     /// <summary>
-    /// Clears the static pool so the next scene builds its own.
+    /// Clears the static pools once the last spawner goes, so the next scene builds its own.
     /// </summary>
     private void OnDestroy() {
-        if (BoatPoolManager.instance != null) BoatPoolManager.instance = null;
+        if (--spawners == 0) BoatPoolManager.instance = CloudPool.instance = null;
     }
 
     private List<GameObject> activeBoats = new List<GameObject>();
@@ -109,6 +112,7 @@ public class BoatSpawner : MonoBehaviour, IActivable, IRespawn {
         transform.localScale = ls;
 
         nextBoatTime = Random.Range(minDelayBetweeenBoats, maxDelayBetweeenBoats);
+        spawners++;
 
         Respawn.AddToRespawnList(this, 0);
     }
@@ -439,13 +443,14 @@ public class CloudsSpawner : BoatSpawner {
     public bool evaluateCameraFrustum;
     
     private void OnDestroy() {
-        if (CloudPool.instance != null) CloudPool.instance = null;
+        if (--spawners == 0) BoatPoolManager.instance = CloudPool.instance = null;
     }
 
     private void Awake() {
         base.Awake();
-        if (Application.isEditor) {
-            // In the editor, the cloud pool is started here with a fixed index.
+        if (Application.isEditor || SceneManager.sceneCount == 1) {
+            // In the editor, or with only one scene loaded, the cloud pool is started here with a
+            // fixed index, as the first scene gets no OnLevelWasLoaded.
             StartPool(361702);
         }
     }

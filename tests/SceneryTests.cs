@@ -5,7 +5,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 // The scenery behind the track: boats from the "Boat 1".."Boat 4" pools sail along the river, only
-// appearing out of view, and go back to their pool past its end; the player's steps raise the dust of
+// appearing out of view, and go back to their pool past its end, as clouds do from theirs; the player's steps raise the dust of
 // the platform's material; the title plays its animations now and then.
 public class SceneryTests : RunTest
 {
@@ -30,6 +30,33 @@ public class SceneryTests : RunTest
         Frames(60);
         Assert.True(spawner.InverseTransformPoint(first.transform.position).x > x);
         Assert.True(Until(() => !first.gameObject.activeSelf, 60 * 200));
+    }
+
+    // The boat spawners share one pool: one that goes leaves it to the others.
+    [Fact]
+    public void BoatsSailOnWhenAnotherSpawnerIsDestroyed()
+    {
+        LoadMain();
+        Object.Destroy(Object.Instantiate(GameObject.Find("Boat Spawner")));
+        Frames(70);
+        Assert.NotEmpty(Boats());
+    }
+
+    // The first scene gets no OnLevelWasLoaded: its clouds spawner starts the clouds' pool itself.
+    [Fact]
+    public void TheFirstScenesCloudsSpawnerStartsItsPool()
+    {
+        Scenes.RegisterScenery();
+        CloudsSpawner clouds = null;
+        Engine.Deferred(() =>
+        {
+            clouds = Scenes.Spawner<CloudsSpawner>("Clouds Spawner", null, 60f, 4f);
+            clouds.resourcesNames = new[] { "Cloud 1" };
+            clouds.maxBoats = 6;
+            clouds.preWarm = true;
+        });
+        Frames(1);
+        Assert.NotEmpty(clouds.GetComponentsInChildren<Boat>());
     }
 
     [Fact]
