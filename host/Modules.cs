@@ -33,13 +33,15 @@ public static partial class Modules
         return new[] { Prefabs.Clip(name) };
     }
 
-    // The coin's graphic, taken from the pool by each coin of a module.
+    // The coin's graphic, taken from the pool by each coin of a module: its glow goes out and its burst
+    // shows when it is picked up.
     public static GameObject PrizeGraphics()
     {
         PrizeSettings prize = Scenes.Add<PrizeSettings>("PrizeGraphics");
         prize.animation = prize.gameObject.AddComponent<Animator>();
-        prize.particlesToOffEmision = new ParticleSystem[0];
-        prize.particlesToOnEmision = new GameObject[0];
+        prize.particlesToOffEmision = new[] { Scenes.Add<ParticleSystem>("Prize Glow", prize.transform) };
+        prize.particlesToOnEmision = new[] { Scenes.Make("Prize Burst", prize.transform) };
+        prize.particlesToOnEmision[0].SetActive(false);
         prize.deleayToOff = 0.5f;
         return prize.gameObject;
     }

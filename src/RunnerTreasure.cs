@@ -116,22 +116,24 @@ public class RunnerTreasure : MonoBehaviour, IRespawn
 		spawned = true;
 		transform.GetComponent<BoxCollider>().enabled = true;
 
+		// The pooled graphic may come from an earlier pickup, so its glow and pickup effects are
+		// reset whichever form is drawn.
+		foreach(ParticleSystem part in prizeSettings.particlesToOffEmision)
+		{
+			em = part.emission;
+			em.enabled = true;
+		}
+		foreach(GameObject pRef in prizeSettings.particlesToOnEmision)
+		{
+			pRef.SetActive(false);
+		}
+
 		float value = Random.Range(0f, 1f);
 		// With appearChance 0.25, values in 0.75..1 show the big form, about one respawn in four.
 		if(value >= 1f - appearChance)
 		{
-			foreach(ParticleSystem part in prizeSettings.particlesToOffEmision)
-			{
-				em = part.emission;
-				em.enabled = true;
-			}
 			anim.ResetTrigger (smallHash);
 			anim.SetTrigger (bigHash);
-
-			foreach(GameObject pRef in prizeSettings.particlesToOnEmision)
-			{
-				pRef.SetActive(false);
-			}
 		}
 	}
 	#endregion

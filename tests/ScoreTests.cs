@@ -155,6 +155,25 @@ public class ScoreTests : RunTest
         Assert.Equal(10, CloudVariables.Coins);
     }
 
+    // A picked-up coin's graphic goes back to the pool and comes out of it again glowing, without its
+    // pickup burst, even for a coin that draws the small form.
+    [Fact]
+    public void APickedUpCoinsGraphicComesBackFresh()
+    {
+        StartRun();
+        Assert.True(Until(() => Score.prize == 1, 2000));
+        RunnerTreasure coin = Array.Find(Object.FindObjectsOfType<RunnerTreasure>(), c => !c.GetComponent<BoxCollider>().enabled);
+        PrizeSettings graphic = Array.Find(Object.FindObjectsOfType<PrizeSettings>(), g => g.transform.position == coin.transform.position);
+        Assert.False(graphic.particlesToOffEmision[0].emission.enabled);
+        Assert.True(graphic.particlesToOnEmision[0].activeSelf);
+        Assert.True(Until(() => !graphic.gameObject.activeSelf, 60));
+        coin.appearChance = 0f;
+        coin.OnRespawn();
+        Assert.True(graphic.gameObject.activeSelf);
+        Assert.True(graphic.particlesToOffEmision[0].emission.enabled);
+        Assert.False(graphic.particlesToOnEmision[0].activeSelf);
+    }
+
     // The coin achievement rises by 0.1 for each coin, stored at the run's end.
     [Fact]
     public void EachCoinRaisesTheCoinAchievement()
