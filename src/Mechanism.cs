@@ -97,7 +97,7 @@ public class Mechanism : MechanismBase {
 		aux = endPosition;
 		aux.y = endTransform.position.y;
 		aux.z = endTransform.position.z;
-		endPosition = endTransform.position;
+		endPosition = aux;
 
 		currentReturnDelay = -1;
 		isAtLimit = false;
@@ -133,6 +133,12 @@ public class Mechanism : MechanismBase {
 				{
 					transform.position = startPosition;
 					this.enabled = false;
+					// OnDisable turned the platforms off, but they stand while the piece rests at its
+					// start.
+					foreach (Platform p in platforms)
+					{
+						p.SetActive(true);
+					}
 					if (SoundPlayer)
 						SoundPlayer.StopSound();
 				}

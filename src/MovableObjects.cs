@@ -99,6 +99,8 @@ public class MovableObjects : MonoBehaviour, IRespawn
 
     public void OnRespawn()
     {
+        // The first leg waits for its ready check again.
+        ready = GetComponent<IReady>();
         currentPos = 0;
         transform.position = startPosition = initialPosition;
         transform.rotation = startRotation = initialRotation;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Mirror of NotifyIActivable: notifications call OnActivatorRestart on the scripts, and respawn
-/// calls OnActivatorEnter to undo it.
+/// (or a return, with enterOnReturn) calls OnActivatorEnter to undo it.
 /// </summary>
 public class NotifyIActivableRestart : MonoBehaviour, IRespawn, INotify
 {
@@ -74,7 +74,8 @@ public class NotifyIActivableRestart : MonoBehaviour, IRespawn, INotify
 
     public void OnEnd()
     {
-        // invoking stays true until respawn, so OnEnd restarts at most once per life.
+        // invoking stays true until a respawn or an entering return, so OnEnd restarts at most
+        // once until then.
         if (notifyOnEnd && !invoking)
         {
             invoking = true;
@@ -133,12 +134,15 @@ public class NotifyIActivableRestart : MonoBehaviour, IRespawn, INotify
     {
         if (enterOnReturn)
         {
-            // Cancels a pending Activate before restarting the scripts.
+            // Cancels a pending restart, enters the scripts again to undo it and clears the flags,
+            // as a respawn does, so the next notification restarts again.
             CancelInvoke();
             foreach (IActivable i in activableScripts)
             {
-                i.OnActivatorRestart();
+                i.OnActivatorEnter();
             }
+            invoking = false;
+            activated = false;
         }
     }
 

@@ -122,7 +122,7 @@ public class PlatformTrampolin : MonoBehaviour, IRespawn
 
     /// <summary>
     /// With no activator assigned the player capsule is used, which is also what lets OnRespawn
-    /// reset the enter flag.
+    /// reset the enter flag. The push at the limit moves the activator's rigidbody.
     /// </summary>
     void Start()
     {
@@ -130,10 +130,10 @@ public class PlatformTrampolin : MonoBehaviour, IRespawn
         {
             activatorIsPlayer = true;
             activator = PlayerDot.instance.capsule;
-            if (pushOnLimit)
-            {
-                playerRig = activator.GetComponent<Rigidbody>();
-            }
+        }
+        if (pushOnLimit)
+        {
+            playerRig = activator.GetComponent<Rigidbody>();
         }
     }
 

@@ -147,6 +147,28 @@ public class TrapModuleTests : RunTest
         Assert.True(Player.activate);
     }
 
+    // A piece let go slides back to its start, where its platform stands again.
+    [Fact]
+    public void AReleasedPieceBackAtItsStartStandsItsPlatformAgain()
+    {
+        Load();
+        Mechanism piece = null;
+        Platform top = null;
+        Engine.Deferred(() =>
+        {
+            piece = Scenes.Add<Mechanism>("Piece", Scenes.Make("Machine").transform);
+            piece.endTransform = Modules.Child("EndPoint", piece.transform, new Vector3(2f, 0f, 0f));
+            piece.isGrabbed = false;
+            piece.hasPlatform = true;
+            top = Scenes.Add<Platform>("Top", piece.transform);
+        });
+        piece.transform.position += Vector3.right;
+        Frames(2);
+        Assert.False(top.activated);
+        Assert.True(Until(() => !piece.enabled, 120));
+        Assert.True(top.activated);
+    }
+
     [Fact]
     public void TheSwingMovesOnlyWithThePhonesTiltAndPastItsLimitTheVineLetsGo()
     {
@@ -173,6 +195,23 @@ public class TrapModuleTests : RunTest
         Player.Reposition(branch.lineOrigin.position + new Vector3(0.2f, 0.6f, 0f));
         Assert.True(Until(() => Player.rig.velocity.y > 10f, 60));
         Assert.True(Player.transform.position.x < branch.lineEnd.position.x);
+    }
+
+    // A collider given to the tilting platform as its activator tilts it to its limit, where the
+    // platform pushes it off.
+    [Fact]
+    public void TheTiltingPlatformPushesItsGivenActivatorAtTheLimit()
+    {
+        ModuleController m = Place("Platforms");
+        PlatformTrampolin tilt = Part<PlatformTrampolin>(m, "Tilt Trigger");
+        Rigidbody box = Scenes.Add<Rigidbody>("Box");
+        box.useGravity = false;
+        box.transform.position = tilt.transform.position + Vector3.right;
+        tilt.activator = box.gameObject.AddComponent<BoxCollider>();
+        tilt.pushOnLimit = true;
+        tilt.force = 10f;
+        Assert.True(Until(() => box.velocity.x < 0f, 300));
+        Assert.Equal(345f, tilt.transform.parent.localEulerAngles.z, 1);
     }
 
     // Standing on the raft sinks it and carries the player down; once the player is off, it floats
@@ -249,6 +288,62 @@ public class TrapModuleTests : RunTest
         Assert.Equal(low + 3f, bridge.transform.position.y, 3);
         Assert.True(bridge.activated);
         Assert.False(mover.gameObject.activeSelf);
+    }
+
+    // The vent lever let return turns the steam it shut back on, and shuts it again on the next push.
+    [Fact]
+    public void TheVentLeverLetReturnTurnsTheSteamBackOnAndShutsItAgain()
+    {
+        ModuleController m = Place("Cave");
+        ObjectMover lever = Part<ObjectMover>(m, "Vent Lever");
+        NotifyIActivableRestart shut = lever.GetComponent<NotifyIActivableRestart>();
+        KillOnTouch vent = Part<KillOnTouch>(m, "Steam Vent");
+        lever.canReturn = true;
+        shut.enterOnReturn = shut.onlyOnce = true;
+
+        Enter(lever);
+        Assert.False(vent.kill);
+        Messages.Send(lever.gameObject, "OnTriggerExit", Player.capsule);
+        Assert.True(vent.kill);
+        Enter(lever);
+        Assert.False(vent.kill);
+    }
+
+    // A ready check the test opens; the leg's end closes it.
+    private class Gate : MonoBehaviour, IReady
+    {
+        public bool open;
+
+        public bool HasFinished()
+        {
+            return open;
+        }
+
+        public void OnFinish()
+        {
+            open = false;
+        }
+    }
+
+    // Only the first leg of a moving object waits for its ready check, and a respawn makes it wait again.
+    [Fact]
+    public void ARespawnedMovingObjectsFirstLegWaitsForItsReadyCheckAgain()
+    {
+        MovableObjects box = null;
+        Gate gate = null;
+        Engine.Deferred(() =>
+        {
+            Transform parent = Scenes.Make("Module").transform;
+            box = Scenes.Add<MovableObjects>("Box", parent);
+            gate = box.gameObject.AddComponent<Gate>();
+            box.positions = new[] { Modules.Child("Box Up", parent, Vector3.up) };
+        });
+        Assert.False(box.HasFinished());
+        gate.open = true;
+        box.OnFinish();
+        Assert.True(box.HasFinished());
+        box.OnRespawn();
+        Assert.False(box.HasFinished());
     }
 
     // Each trap starts after its own delay; a restart cancels the ones still waiting and puts back only
