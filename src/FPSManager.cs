@@ -17,6 +17,12 @@ public class FPSManager : MonoBehaviour
     private float timePassed;
     private float lastTime;
 
+    // Deltas count from when the manager is enabled, not from the application's start.
+    void OnEnable()
+    {
+        lastTime = Time.realtimeSinceStartup;
+    }
+
     void Update()
     {
         float deltaTime = Time.realtimeSinceStartup - lastTime;
