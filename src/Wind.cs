@@ -102,7 +102,10 @@ public class Wind : MonoBehaviour, IActivable, ITriggerIdentifier{
 			currentWind = null;
 	}
 
-	void UpdateForce(){
+	public void UpdateForce(){
+		// A change cancels the timed change still waiting, so only one timed chain runs.
+		CancelInvoke();
+
 		// Cycles through forces and wraps to 0; with three forces the order is 0, 1, 2, 0 and so
 		// on.
 		currentForce ++;
@@ -124,20 +127,22 @@ public class Wind : MonoBehaviour, IActivable, ITriggerIdentifier{
 			if(soundController)soundController.StopSound();
 		}
 
-		// A duration of zero or less keeps this force until a trigger area advances it.
+		// A duration of zero or less keeps this force until a trigger area or a WindController
+		// advances it.
 		if(force.forceDuration > 0)
 			Invoke("UpdateForce", force.forceDuration);
 	}
 
 	/// <summary>
 	/// Raises animator layer 1 toward 1 while the current force blows and lowers it toward 0 when
-	/// it does not.
+	/// it does not, as during the start delay, before the first force is selected.
 	/// </summary>
 	IEnumerator PlayerInside(){
+		// Start has not run yet on a zone still waiting its start delay.
+		if(!anim)anim = PlayerDot.instance.GetComponent<Animator>();
 		float w = anim.GetLayerWeight(1);
 		while(currentWind && currentWind.Equals(this)){
-			WindForce force = forces[currentForce];
-			if(force.rate > 0)
+			if(currentForce >= 0 && forces[currentForce].rate > 0)
 				w += Time.deltaTime * animateSpeed;
 			else
 				w -= Time.deltaTime * animateSpeed;
@@ -146,10 +151,9 @@ public class Wind : MonoBehaviour, IActivable, ITriggerIdentifier{
 			anim.SetLayerWeight(1, w);
 			yield return new WaitForEndOfFrame();
 		}
-		// Once the player leaves, the weight keeps falling each frame with no clamp until another
-		// zone takes over.
-		while(!currentWind){
-			w -= Time.deltaTime * animateSpeed;
+		// Once the player leaves, the weight falls to 0 unless another zone takes over first.
+		while(!currentWind && w > 0){
+			w = Mathf.Max(w - Time.deltaTime * animateSpeed, 0);
 			anim.SetLayerWeight(1, w);
 			yield return new WaitForEndOfFrame();
 		}

@@ -12,11 +12,13 @@ public class WindController : MonoBehaviour {
 	}
 
 	void ChangeWindForce(){
-		// Wraps the index to the Wind's force count; forcesTime must hold at least as many
-		// entries.
+		// Steps to the next force, wrapping to the Wind's force count; forcesTime must hold at
+		// least as many entries.
+		currentForce ++;
 		if(currentForce >= wind.forces.Length)
 			currentForce = 0;
 
+		wind.UpdateForce();
 		Invoke("ChangeWindForce", forcesTime[currentForce]);
 	}
 
