@@ -31,6 +31,9 @@ public class CounterUseOfAcelerometer : MonoBehaviour, IRespawn {
         cam = Camera.main.GetComponent<Camera3D>();
 
         if (respawnable) Respawn.AddToRespawnList(this, 0);
+
+        // Counting waits for the player to enter the trigger.
+        enabled = false;
     }
     
     private void Update() {
@@ -78,7 +81,9 @@ public class CounterUseOfAcelerometer : MonoBehaviour, IRespawn {
 
     public void OnRespawn() {
         currentUse = 0f;
-        previusAngle = Vector2.zero;
+        // From where the camera is now, so a player still inside counts only the movement after the
+        // respawn.
+        previusAngle = cam.position;
         // OnActivatorRestart is sent only if the activables were actually triggered.
         if (activated) {
             foreach (IActivable ac in activableScripts) {
