@@ -63,6 +63,7 @@ public class Trap : MonoBehaviour, IActivable
 		currentDelay = startDelay;
 		currentSpeed = moveSpeed;
 		activated = false;
+		opened = false;
 	}
 
 	private void FixedUpdate()
@@ -97,10 +98,18 @@ public class Trap : MonoBehaviour, IActivable
 			}
 			else if(returnInstantly)
 			{
-				// Snaps home and waits. The target and phase are unchanged, so the next cycle
-				// heads out again.
+				// Snaps home, closes and waits. The target and phase are unchanged, so the next
+				// cycle opens and heads out again.
 				transform.position = initialPosition;
 				currentDelay = deactivatedTime;
+				if(animGate) animGate.Play(animInt[1]);
+				else if(particles) particles.enableEmission = false;
+				opened = false;
+				if(source)
+				{
+					source.Stop();
+					source.PlayOneShot(CloseGroundClip);
+				}
 			}
 			else
 			{

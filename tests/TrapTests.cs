@@ -87,6 +87,24 @@ public class TrapTests : EngineTest
         Assert.True(Height > 0.1f);
     }
 
+    // A trap that returns instantly closes as it snaps home and opens again for the next move out.
+    [Fact]
+    public void ReturningInstantlyClosesTheGateAndOpensItAgain()
+    {
+        Build();
+        trap.returnInstantly = true;
+        Seconds(1.7f);
+        Assert.Equal(0f, Height);
+        Assert.True(gate.GetCurrentAnimatorStateInfo(0).IsName("Close"));
+        Assert.True(source.isPlaying);
+
+        Seconds(0.5f);
+        Assert.True(gate.GetCurrentAnimatorStateInfo(0).IsName("Open"));
+        Assert.True(source.isPlaying);
+        Seconds(0.6f);
+        Assert.True(Height > 0.1f);
+    }
+
     [Fact]
     public void ActivatorToggles()
     {
