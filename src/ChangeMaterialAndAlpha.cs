@@ -29,7 +29,7 @@ public class ChangeMaterialAndAlpha : MonoBehaviour, IActivable
 		this.currentMaterial.renderQueue = this.currentQueue;
 		this.nextMaterial.renderQueue = this.nextQueue;
 		// Update changes the shared material's color, so the starting color is saved here for
-		// OnDestroy.
+		// OnDestroy and each activation.
 		this.initCurrentColor = this.currentMaterial.color;
 	}
 
@@ -41,8 +41,6 @@ public class ChangeMaterialAndAlpha : MonoBehaviour, IActivable
 	private void Update()
 	{
 		this.currentTime += Time.deltaTime;
-		// currentTime is not reset on activation, so a later activation swaps to nextMaterial on
-		// its first frame.
 		if (this.currentTime >= this.changeTime)
 		{
 			base.enabled = false;
@@ -62,6 +60,9 @@ public class ChangeMaterialAndAlpha : MonoBehaviour, IActivable
 	public void OnActivatorEnter()
 	{
 		base.enabled = true;
+		// A later activation fades again from the starting color.
+		this.currentTime = 0f;
+		this.currentMaterial.color = this.initCurrentColor;
 		Renderer[] array = this.rends;
 		for (int i = 0; i < array.Length; i++)
 		{

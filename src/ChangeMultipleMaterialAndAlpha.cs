@@ -106,6 +106,8 @@ public class ChangeMultipleMaterialAndAlpha : MonoBehaviour, IActivable
 	public void OnActivatorEnter()
 	{
 		base.enabled = true;
+		// A later activation fades again from the starting colors.
+		this.currentTime = 0f;
 		Renderer[] array = this.rends;
 		for (int i = 0; i < array.Length; i++)
 		{
@@ -113,6 +115,7 @@ public class ChangeMultipleMaterialAndAlpha : MonoBehaviour, IActivable
 			Material[] materials = renderer.sharedMaterials;
 			for (int j = 0; j < this.currentMaterial.Length; j++)
 			{
+				this.currentMaterial[j].color = this.initCurrentColor[j];
 				materials[j] = this.currentMaterial[j];
 			}
 			renderer.sharedMaterials = materials;

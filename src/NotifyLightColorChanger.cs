@@ -53,6 +53,7 @@ public class NotifyLightColorChanger : MonoBehaviour, INotify
 
         float total = 0f;
         float lastTime = Time.time;
+        float intensityChange = Mathf.Abs(intensity - light.intensity);
 
         // Each step moves by the real time since the previous step.
         while (total < transitionDuration)
@@ -62,16 +63,16 @@ public class NotifyLightColorChanger : MonoBehaviour, INotify
             total += delta;
 
             light.color = Utiles.MoveColorTowards(light.color, newColor, transitionDuration, delta);
-            // Intensity moves by delta/transitionDuration per step, e.g. 1 unit per second over a
-            // 1 second fade.
-            light.intensity = Mathf.MoveTowards(light.intensity, intensity, delta / transitionDuration);
+            // Intensity moves by its whole change times delta/transitionDuration per step, e.g. 2
+            // units per second for a change of 2 over a 1 second fade.
+            light.intensity = Mathf.MoveTowards(light.intensity, intensity, intensityChange * delta / transitionDuration);
 
             lastTime = currentTime;
             yield return new WaitForSeconds(fps);
         }
 
-        // Only the color is snapped at the end; intensity keeps its last stepped value.
         light.color = newColor;
+        light.intensity = intensity;
         
         blocked = false;
         

@@ -29,6 +29,8 @@ public class TubeConection : MonoBehaviour
 		source = GetComponent<AudioSource>();
 		source.loop = true;
 		source.clip = VaporClip;
+		// The tube starts disconnected, steaming, so its vapour sounds from the start.
+		source.Play();
 		cam = Camera.main;
 	}
 

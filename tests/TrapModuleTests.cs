@@ -191,6 +191,31 @@ public class TrapModuleTests : RunTest
         Assert.True(Player.activate);
     }
 
+    // The house light fades over its time to its intensity, however far that is from the light's own.
+    [Fact]
+    public void TheHouseLightFadesAllTheWayToItsIntensity()
+    {
+        ModuleController m = Place("Bridge");
+        NotifyLightColorChanger lamp = Part<NotifyLightColorChanger>(m, "House Trigger");
+        lamp.intensity = 4f;
+        Enter(lamp);
+        Seconds(0.5f);
+        Assert.InRange(lamp.light.intensity, 2f, 3f);
+        Seconds(0.6f);
+        Assert.Equal(4f, lamp.light.intensity);
+    }
+
+    // The tubes start apart: they steam, their steam kills and their vapour sounds until the view joins them.
+    [Fact]
+    public void TheTubesStartApartSteamingAndSounding()
+    {
+        ModuleController m = Place("Swing");
+        TubeConection tubes = Part<TubeConection>(m, "Tubes");
+        Frames(1);
+        Assert.True(tubes.killCollider.enabled);
+        Assert.True(tubes.GetComponent<AudioSource>().isPlaying);
+    }
+
     // The stalactite the trap trigger armed falls from its own trigger onto the player and stays there
     // as a platform; the revive puts it and the spikes back.
     [Fact]
