@@ -134,12 +134,11 @@ public class FreezeBlur : PostEffectsBaseC, IActivable
         } else uiTexture.gameObject.SetActive(false);
 
         // prevLayers[i] belongs to dontBlurList[i]. Both lists were filled in the same order in
-        // StartBlur and are cleared together here.
-        int i=0,max=dontBlurList.Count;
-        while(i<max)
+        // StartBlur, are restored in reverse and cleared together here.
+        int i=dontBlurList.Count;
+        while(i-->0)
         {
             dontBlurList[i].layer=prevLayers[i];
-            ++i;
         }
         dontBlurList.Clear();
         prevLayers.Clear();

@@ -165,6 +165,8 @@ public class ModelSelectorSystem : Photon.PunBehaviour
     {
       // Rejects indices outside the model array or empty slots sent by the other client.
       if (selected < 0 || selected >= models.Length || models[selected] == null) return;
+      // A later choice of the other player replaces the model loaded before.
+      if (currentModel) UnloadModel();
       LoadModel(selected, true);
     }
   }

@@ -57,6 +57,8 @@ public class NotificationMenu : MonoBehaviour {
     /// OnNoAction for the message it was shown with before it is replaced.
     /// </summary>
     private void Show(NotificationMessage message, NotificationAction action, IMultiplayerNotification list) {
+        // A countdown left from an earlier notice, hidden or still up, must not hide this one.
+        CancelInvoke();
         if (!showing) {
             tweener.Play(true);
             backgroundTweener.Play(true);
@@ -130,6 +132,7 @@ public class NotificationMenu : MonoBehaviour {
 
         tweener.Play(false);
         backgroundTweener.Play(false);
+        rayBlocker.SetActive(false);
 
         SwitchMessage(NotificationMessage.NotShowing);
         SwitchAction(NotificationAction.NotShowing);

@@ -112,7 +112,7 @@ public class RunnerDeathUIController : Photon.MonoBehaviour, IGameState
 
         enableButtons = false;
 
-        // Update stays off while the ad plays; a failed ad turns it back on.
+        // Update stays off while the ad plays; a failed ad gives the buttons back.
         enabled = false;
         Advertisement.Show("video", new ShowOptions { resultCallback = (result) => HandleShowResult(result) });
     }
@@ -129,7 +129,7 @@ public class RunnerDeathUIController : Photon.MonoBehaviour, IGameState
                 break;
 
             case ShowResult.Failed:
-                enabled = true;
+                enableButtons = true;
                 break;
         }
     }

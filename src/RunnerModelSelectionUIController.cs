@@ -236,8 +236,9 @@ public class RunnerModelSelectionUIController : MonoBehaviour, IPurchaseListener
             if (success)
             {
                 purchasingID.Unlock();
-                unlockButton.SetActive(false);
-                selectButton.SetActive(true);
+                // The buttons follow the model shown now, which may not be the one bought.
+                unlockButton.SetActive(!selectedModel.Unlocked);
+                selectButton.SetActive(selectedModel.Unlocked);
 
                 if (!Trollpants.CloudOnce.Achievements.Unlock5Characters.IsUnlocked)
                     Trollpants.CloudOnce.Achievements.Unlock5Characters.Increment(20d + Trollpants.CloudOnce.Achievements.Unlock5Characters.Progress);

@@ -288,6 +288,26 @@ public class CharacterTests : RunTest, IDisposable
         Assert.Equal(Screen.width >> blur.downsample, blur.uiTexture.mainTexture.width);
     }
 
+    // A child listed beside its parent is drawn sharp, then gets its own layer back.
+    [Fact]
+    public void AnObjectListedTwiceGetsItsLayerBackAfterTheBlur()
+    {
+        LoadMain();
+        FreezeBlur blur = Scenes.Built<PrizeRotationController>().blur;
+        GameObject parent = new GameObject("Sharp");
+        GameObject child = new GameObject("Sharp Child");
+        child.transform.parent = parent.transform;
+        child.layer = 8;
+        blur.dontBlur = new[] { parent, child };
+        blur.OnActivatorEnter();
+        Frames(2);
+        Assert.Equal(blur.layer, child.layer);
+        blur.OnActivatorEnter();
+        Frames(2);
+        Assert.Equal(8, child.layer);
+        Assert.Equal(0, parent.layer);
+    }
+
     [Fact]
     public void TheMachineRefusesWithoutCoins()
     {

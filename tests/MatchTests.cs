@@ -148,6 +148,10 @@ public class MatchTests : EngineTest, IDisposable
         GameObject ghost = Remote.Player();
         Assert.Same(PlayerDot.other.gameObject, ghost);
         Assert.Equal("Mayan3", ghost.GetComponent<ModelSelectorSystem>().currentModel.name);
+        // A second choice sent by the other player replaces its model.
+        PhotonRemote.Rpc(ghost.GetComponent<PhotonView>().viewID, "LoadModelMultiplayer", 5);
+        Frames(2);
+        Assert.Equal("Celtic1", Assert.Single(ghost.GetComponentsInChildren<LookTransform>()).name);
         Remote.Stream(new Vector3(20f, 1f, 0f), 12f);
         Frames(120);
         Assert.True(Vector3.Distance(new Vector3(20f, 1f, 0f), ghost.transform.position) < 0.1f);
@@ -285,6 +289,7 @@ public class MatchTests : EngineTest, IDisposable
         Assert.True(Notice.messages[(int)NotificationMenu.NotificationMessage.Error].activeSelf);
         Assert.True(Commands.Click("Notification Accept"));
         Assert.False(Notice.showing);
+        Assert.False(Notice.rayBlocker.activeSelf);
 
         PhotonRemote.refuse = DisconnectCause.MaxCcuReached;
         Assert.True(Commands.Click("Quick Match"));
@@ -293,6 +298,22 @@ public class MatchTests : EngineTest, IDisposable
 
         Assert.True(Commands.Click("Back To Menu"));
         Assert.True(Until(() => SceneManager.GetActiveScene().name == Game.MainScene, 10));
+    }
+
+    // The connection lost during the countdown shows its notice, which the countdown's end leaves up.
+    [Fact]
+    public void ANoticeShownDuringTheCountdownOutlastsIt()
+    {
+        Load(() => Remote.Invite("200", null));
+        Assert.True(Commands.Click("RequestButton(Clone)"));
+        Frames(5);
+        Remote.Join(0);
+        Remote.Run(new[] { "friend", "ready", "1234" });
+        Frames(60);
+        PhotonRemote.LoseConnection(DisconnectCause.DisconnectByClientTimeout);
+        Frames(300);
+        Assert.True(Notice.showing);
+        Assert.True(Notice.messages[(int)NotificationMenu.NotificationMessage.Error].activeSelf);
     }
 
     [Fact]

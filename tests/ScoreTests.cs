@@ -213,6 +213,20 @@ public class ScoreTests : RunTest
         AssertRevivedAt(checkPoint);
     }
 
+    // A video that fails to show leaves the offer as it was: the player waits, and Give Up ends the run.
+    [Fact]
+    public void AFailedAdLeavesTheOfferUp()
+    {
+        DieWith(0);
+        Offer();
+        UnityEngine.Advertisements.Advertisement.fails = true;
+        Commands.Click("Revive With Ad");
+        Frames(2);
+        Assert.False(Player.activate);
+        Commands.Click("Give Up");
+        Assert.True(Until(() => GameState.isStopped, 200));
+    }
+
     [Fact]
     public void WhenTheOffersCountdownRunsOutTheRunStops()
     {

@@ -17,6 +17,9 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
+        // Only a test sets this, to have a shown ad fail.
+        internal static bool fails;
+
         public static bool IsReady(string placementId = null)
         {
             return true;
@@ -26,7 +29,7 @@ namespace UnityEngine.Advertisements
         {
             Debug.Log("Advertisement: showing " + placementId);
             if (showOptions != null && showOptions.resultCallback != null)
-                showOptions.resultCallback(ShowResult.Finished);
+                showOptions.resultCallback(fails ? ShowResult.Failed : ShowResult.Finished);
         }
     }
 }
