@@ -29,8 +29,10 @@ public class ConnectWithCloud : MonoBehaviour
   			Cloud.Initialize (true, false, true);
 			return;
 		}
-		else
+		else if (auth)
 			OnConnected (auth);
+		else
+			OnDisconnected ();
 	}
 	private void CloudOnceInitializeComplete()
 	{

@@ -354,8 +354,9 @@ public class FacebookManager : MonoBehaviour, IMultiplayerNotification
 					firstTime = false;
 				}
 				manager.AvaliableRooms(fix);
-				// Schedules the next poll; on failure after the first poll, CancelInvoke clears
-				// any pending poll first so only one stays scheduled.
+				// Schedules the next poll; CancelInvoke clears any pending poll first, here and on
+				// failure after the first poll, so only one stays scheduled.
+				CancelInvoke();
 				Invoke("LoadRequests", requestRefreshDelay);
 			}
 			catch(System.Exception e)

@@ -69,8 +69,8 @@ public class PlayerName : MonoBehaviour, IGameState {
             alpha = Mathf.Min(1f, alpha + Time.deltaTime);
 
             c.a = alpha;
-            nameText.color = c;
-            indicator.color = c;
+            if (nameText != null) nameText.color = c;
+            if (indicator != null) indicator.color = c;
         }
     }
 

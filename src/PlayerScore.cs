@@ -165,9 +165,9 @@ public class PlayerScore: MonoBehaviour, IGameState, IRespawn {
 				currentSpeed ++;
 				diffScore = 0;
 				Time.timeScale = speeds [currentSpeed];
-				if (unlockedSpeed == pointsToAdvanceSpeed.Length-1 && !Achievements.UnlockAllDifficulties.IsUnlocked)
+				if (currentSpeed == pointsToAdvanceSpeed.Length && !Achievements.UnlockAllDifficulties.IsUnlocked)
 					Achievements.UnlockAllDifficulties.Unlock ();
-				else if (currentSpeed > unlockedSpeed) {
+				if (currentSpeed > unlockedSpeed) {
 					unlockedSpeed ++;
 					CloudVariables.UnlockedDifficulty = unlockedSpeed;
 				}
@@ -281,7 +281,7 @@ public class PlayerScore: MonoBehaviour, IGameState, IRespawn {
 		instance.prize = CloudVariables.Coins;
 		instance.UpdatePrize ();
 		if (coins == 1 && !Achievements.Pick1000Treasures.IsUnlocked) {
-			instance.progress += 0.1;
+			instance.progress = System.Math.Round (instance.progress + 0.1, 1);
 			// Progress rises by 0.1 per coin, so 1000 coins reach 100.
 			if (instance.progress == 100)
 				Achievements.Pick1000Treasures.Unlock ();

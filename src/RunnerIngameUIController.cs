@@ -103,7 +103,8 @@ public class RunnerIngameUIController : MonoBehaviour, IAlertYesNo
     /// </summary>
     public void ResumeGame()
     {
-        if (!menuOpen)
+        // A countdown already running is not started again.
+        if (!menuOpen || timer > 0)
             return;
         timer = 3;
         timeTween.Play();
