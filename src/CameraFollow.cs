@@ -26,6 +26,6 @@ public class CameraFollow : MonoBehaviour, IRespawn {
 	public void OnRespawn()
 	{
 		if (!enabled) return;
-		follower.position = transform.position + offset;
+		follower.position = transform.position + follower.TransformDirection(offset);
 	}
 }

@@ -14,6 +14,6 @@ public class CameraFrustumGizmo : MonoBehaviour
 		if(!cam) cam=GetComponent<Camera>();
 		Gizmos.matrix = this.transform.localToWorldMatrix;
 		
-		Gizmos.DrawFrustum(this.transform.position,cam.fieldOfView, cam.nearClipPlane,cam.farClipPlane, cam.aspect);
+		Gizmos.DrawFrustum(Vector3.zero,cam.fieldOfView, cam.nearClipPlane,cam.farClipPlane, cam.aspect);
 	}
 }

@@ -121,11 +121,12 @@ public class FollowCharacter : MonoBehaviour, IGameState, IRespawn {
 	}
 
 	/// <summary>
-	/// A running camera is repositioned; a disabled trigger area is reactivated and fires its enter
-	/// handler at once if the player is already inside it, since no new trigger event would come.
+	/// The main camera is repositioned, running or stopped (a death stops it); a disabled trigger
+	/// area is reactivated and fires its enter handler at once if the player is already inside it,
+	/// since no new trigger event would come.
 	/// </summary>
 	public void OnRespawn () {
-		if (enabled)
+		if (enabled || !col)
 			StartCoroutine (PositionNextFrame ());
 		else {
 			gameObject.SetActive (true);

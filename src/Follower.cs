@@ -26,7 +26,7 @@ public class Follower : MonoBehaviour, IRespawn
 		if (!llego)
 		{
 			float dist = (cameraContainer.position - transform.position).magnitude;
-			float rotation = (cameraContainer.eulerAngles - transform.eulerAngles).magnitude;
+			float rotation = Quaternion.Angle(cameraContainer.rotation, transform.rotation);
 
 			// Within 0.1 on both counts the move ends, and llego stays true until SetFollow runs
 			// again on re-enable.
@@ -70,7 +70,7 @@ public class Follower : MonoBehaviour, IRespawn
 	{
 		llego = false;
 		baseDistance = (cameraContainer.position - transform.position).magnitude;
-		baseRotation = (cameraContainer.eulerAngles - transform.eulerAngles).magnitude;
+		baseRotation = Quaternion.Angle(cameraContainer.rotation, transform.rotation);
 	}
 
 	public void OnRespawn()

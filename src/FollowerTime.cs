@@ -61,6 +61,7 @@ public class FollowerTime : MonoBehaviour {
 		{
 			baseDistance += (transitionPoints[i].position - transitionPoints[i + 1].position).magnitude; //Suma distancia entre puntos de transiciones
 		}
+		baseDistance += (transitionPoints[transitionPoints.Length - 1].position - transform.position).magnitude;
 		baseRotation = Quaternion.Angle(cameraContainer.rotation, transform.rotation);
 		baseTime = curve.keys[curve.length - 1].time;
 		baseSpeed = 0f;

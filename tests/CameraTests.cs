@@ -32,6 +32,25 @@ public class CameraTests : RunTest
         Assert.True(Player.activate);
     }
 
+    // Played again from beside its last point, the intro still covers the way from that point to the
+    // view before it gives control back.
+    [Fact]
+    public void TheIntroFromItsLastPointStillReachesTheViewInTime()
+    {
+        LoadMain();
+        Intro();
+        Transform rig = Camera.main.transform.parent;
+        FollowerTime intro = Object.FindObjectOfType<FollowerTime>();
+        Transform last = intro.transitionPoints[1];
+        intro.transitionPoints = new[] { last };
+        rig.position = last.position + Vector3.up;
+        Player.activate = false;
+        intro.enabled = true;
+        Intro();
+        Assert.True(Player.activate);
+        Assert.True((rig.position - intro.transform.position).magnitude < 0.001f);
+    }
+
     [Fact]
     public void TheMenuViewsTurnTheRigAroundTheCapsule()
     {
@@ -78,6 +97,42 @@ public class CameraTests : RunTest
         Frames(40);
         Assert.Same(rig, Camera.main.transform.parent);
         Assert.Equal(0, shake.childCount);
+    }
+
+    // A race death parks the rig and stops it following; a revive then brings it back to the player.
+    [Fact]
+    public void AReviveAfterTheDeathParkedTheRigBringsItBackToThePlayer()
+    {
+        StartRun();
+        Transform rig = Camera.main.transform.parent;
+        FollowCharacter.MyPlayerDied(Player.transform.position);
+        Assert.True((rig.position - Player.transform.position).magnitude > 30f);
+        Player.respawn.OnStop();
+        Frames(3);
+        Assert.True((rig.position - (Player.transform.position + new Vector3(4f, 2f, 0f))).magnitude < 1f);
+    }
+
+    // A Follower turns the rig the short way across north: from 350 to 10 degrees is 20 degrees, taken
+    // at the speed its curve gives for the turn's progress.
+    [Fact]
+    public void AFollowerTurnsTheRigAcrossNorthInTheTimeOfTheShortTurn()
+    {
+        Transform rig = null;
+        Follower follower = null;
+        Engine.Deferred(() =>
+        {
+            rig = new GameObject("Rig").transform;
+            rig.eulerAngles = new Vector3(0f, 350f, 0f);
+            Camera main = new GameObject("Main Camera").AddComponent<Camera>();
+            main.tag = "MainCamera";
+            main.transform.parent = rig;
+            follower = new GameObject("Target").AddComponent<Follower>();
+            follower.transform.eulerAngles = new Vector3(0f, 10f, 0f);
+            follower.curve = new AnimationCurve(new Keyframe(0f, 0.1f), new Keyframe(1f, 1f));
+            follower.rotSpeed = 30f;
+        });
+        Frames(150);
+        Assert.True(Quaternion.Angle(rig.rotation, follower.transform.rotation) < 0.1f);
     }
 
     // A run that ends with the rig high above the spawn, then Play: the new run goes on.
