@@ -203,7 +203,10 @@ public class Respawn : Photon.MonoBehaviour, IGameState
 
 	private void OnDestroy()
 	{
-		// Static lists outlive this component, so they are emptied when it is destroyed.
+		// Static lists outlive this component, so they are emptied when the owned instance is
+		// destroyed; a remote player's copy leaves them to the local player.
+		if (respawnInstance != this)
+			return;
 		respawnListQueue.Clear();
 		preRespawnList.Clear();
 	}
@@ -311,7 +314,7 @@ public class Respawn : Photon.MonoBehaviour, IGameState
 			for (int i = 0; i < pair.Value.Count; i++)
 			{
 				IRespawn item = pair.Value[i];
-				if (item == null)
+				if (item == null || item.Equals (null))
 				{
 					pair.Value.Remove (item);
 					i--;
@@ -322,7 +325,7 @@ public class Respawn : Photon.MonoBehaviour, IGameState
 		for (int i = 0; i < preRespawnList.Count; i++)
 		{
 			IRespawn item = preRespawnList[i];
-			if (item == null)
+			if (item == null || item.Equals (null))
 			{
 				preRespawnList.Remove (item);
 				i--;
@@ -333,7 +336,7 @@ public class Respawn : Photon.MonoBehaviour, IGameState
 		for (int i = 0; i < postRespawnList.Count; i++)
 		{
 			IRespawn item = postRespawnList[i];
-			if (item == null)
+			if (item == null || item.Equals (null))
 			{
 				postRespawnList.Remove (item);
 				i--;

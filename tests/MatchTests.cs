@@ -219,6 +219,25 @@ public class MatchTests : EngineTest, IDisposable
         Assert.Equal("KiduRunnerMatch", SceneManager.GetActiveScene().name);
     }
 
+    // The friend's character going with her leaves this player's respawn lists: its death still puts
+    // the shaking camera back.
+    [Fact]
+    public void AfterTheFriendLeavesTheRaceThisPlayersDeathStillStopsTheShake()
+    {
+        Load();
+        Assert.True(Commands.Click("FriendButton(Clone)"));
+        Frames(5);
+        Join();
+        Remote.Run(new[] { "friend", "leave" });
+        Frames(1);
+        Transform rig = Camera.main.transform.parent;
+        CameraShake.Shake(5f, 0.5f);
+        Frames(2);
+        Assert.NotSame(rig, Camera.main.transform.parent);
+        Die();
+        Assert.Same(rig, Camera.main.transform.parent);
+    }
+
     // Dying first while ahead shows "winning"; the friend passing by then turns it into a loss, and
     // Continue brings the scene back.
     [Fact]
