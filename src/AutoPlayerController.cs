@@ -35,8 +35,8 @@ public class AutoPlayerController : MonoBehaviour, ILoadingScreen
     }
 
     /// <summary>
-    /// Waits one frame before disabling itself, and starts at once when there is no loading screen
-    /// to signal the end of loading.
+    /// Waits one frame before disabling itself, and with startWalking starts at once when there is
+    /// no loading screen to signal the end of loading.
     /// </summary>
     IEnumerator Start()
     {
@@ -47,7 +47,7 @@ public class AutoPlayerController : MonoBehaviour, ILoadingScreen
         }
         this.enabled = false;
 
-        if (!LoadingScreen.instance)
+        if (startWalking && !LoadingScreen.instance)
         {
             OnLoadEnd();
         }

@@ -23,8 +23,8 @@ public class IdleBehaviour : CustomBehaviour
         inside = true;
 
         int newIdle = Random.Range(1, numberOfStates + 1);
-        // Loops forever if numberOfStates is 1 and lastIdle is already 1.
-        while (newIdle == lastIdle)
+        // With a single state, that state is chosen again.
+        while (newIdle == lastIdle && numberOfStates > 1)
         {
             newIdle = Random.Range(1, numberOfStates + 1);
         }

@@ -153,6 +153,9 @@ public class PushPull : MonoBehaviour, IPlayerState
 			    PullPushArea p = c.GetComponent<PullPushArea>();
 				if (p.Equals(ppArea))
 			    {
+					// The mechanism left behind is released, as OnDisable would release it.
+					if (ppArea.mechanism)
+						ppArea.mechanism.isGrabbed = false;
 					// Leaving the current area promotes the oldest waiting one. With none left,
 					// the state turns itself off.
 					if (nextArea.Count > 0)

@@ -234,12 +234,12 @@ public class TutorialPlayerController : MonoBehaviour, IGameState
 		if(!enabled)
 			return;
 
-		// Entering a zone clears the held button and marks it released, so a button already down
-		// when the zone starts cannot trigger the action.
+		// Entering a zone clears the held button and marks it not released, so a button already
+		// down when the zone starts (a key is read again each frame) must be let go first.
 		if(c.CompareTag("Action Roll"))
 		{
 			roll = false;
-			hasReleasedRoll = true;
+			hasReleasedRoll = false;
 
 			canRoll = true;
 			passAction = Left;
@@ -247,7 +247,7 @@ public class TutorialPlayerController : MonoBehaviour, IGameState
 		else if(c.CompareTag("Action RollJump") && PlayerDot.IsInmune)
 		{
 			jump = false;
-			hasReleasedJump = true;
+			hasReleasedJump = false;
 			
 			canRollJump = true;
 			passAction = Right;
@@ -255,7 +255,7 @@ public class TutorialPlayerController : MonoBehaviour, IGameState
 		else if(c.CompareTag("Action Jump"))
 		{
 			jump = false;
-			hasReleasedJump = true;
+			hasReleasedJump = false;
 			
 			canJump = true;
 			passAction = Right;
@@ -267,7 +267,7 @@ public class TutorialPlayerController : MonoBehaviour, IGameState
 		else if(c.CompareTag("Action Dash"))
 		{
 			roll = false;
-			hasReleasedRoll = true;
+			hasReleasedRoll = false;
 			
 			canDash = true;
 			passAction = Left;
@@ -275,7 +275,7 @@ public class TutorialPlayerController : MonoBehaviour, IGameState
 		else if(c.CompareTag("Action DoubleJump"))
 		{
 			jump = false;
-			hasReleasedJump = true;
+			hasReleasedJump = false;
 			
 			canDoubleJump = true;
 			passAction = Right;
@@ -342,6 +342,7 @@ public class TutorialPlayerController : MonoBehaviour, IGameState
 			if(areas == 0)
 			{
 				fall.enabled = false;
+				slide.enabled = false;
 				player.enabled = true;
 				characterState = player;
 			}
@@ -353,6 +354,7 @@ public class TutorialPlayerController : MonoBehaviour, IGameState
 			{
 				player.enabled = true;
 				slide.enabled = false;
+				fall.enabled = false;
 				characterState = player;
 			}
 		}

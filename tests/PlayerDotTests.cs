@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -69,6 +70,23 @@ public class PlayerDotTests : RunTest
         Assert.NotEqual(first, (int)anim.GetFloat("IdleInt"));
         Assert.Equal(Player.transform.Find("Left Foot Target").position, anim.GetIKPosition(AvatarIKGoal.LeftFoot));
         Assert.Equal(Player.transform.Find("Right Hand Target").position, anim.GetIKPosition(AvatarIKGoal.RightHand));
+    }
+
+    // With a single idle variation, the next stillness plays that one again.
+    [Fact]
+    public void WithOneIdleItPlaysThatIdleAgain()
+    {
+        LoadMain();
+        Animator anim = Player.GetComponent<Animator>();
+        IdleBehaviour idle = null;
+        Assert.True(Until(() => (idle = anim.GetBehaviour<IdleBehaviour>()) != null, 10));
+        idle.numberOfStates = 1;
+        // The frames run on a task, so that a pick that never ends fails here.
+        Task<bool> twice = Task.Run(() => Until(() => (int)anim.GetFloat("IdleInt") == 1, 120)
+            && Until(() => (int)anim.GetFloat("IdleInt") == 0, 300)
+            && Until(() => (int)anim.GetFloat("IdleInt") == 1, 120));
+        Assert.True(twice.Wait(60000) && twice.Result);
+        Assert.True(Until(() => anim.GetCurrentAnimatorStateInfo(0).IsName("Base Layer.Idle.Idle 1"), 60));
     }
 
     [Fact]

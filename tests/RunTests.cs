@@ -253,6 +253,20 @@ public class RunTests : RunTest
         Assert.NotNull(GameObject.Find("Death Screen"));
     }
 
+    // The auto controller on in a scene without a loading screen, but not set to start walking, turns
+    // itself off and leaves the player to PlayerController.
+    [Fact]
+    public void AnAutoControllerNotSetToWalkLeavesThePlayerToItsController()
+    {
+        StartRun();
+        Object.DestroyImmediate(LoadingScreen.instance.gameObject);
+        AutoPlayerController auto = Player.GetComponent<AutoPlayerController>();
+        auto.enabled = true;
+        Frames(3);
+        Assert.False(auto.enabled);
+        Assert.True(Player.GetComponent<PlayerController>().enabled);
+    }
+
     // In the fall shaft alone, a player who steers into each layer's open lane reaches its floor.
     [Fact]
     public void ThroughTheFallShaftsOpenLanesThePlayerReachesItsFloor()

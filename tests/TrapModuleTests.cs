@@ -126,7 +126,7 @@ public class TrapModuleTests : RunTest
     }
 
     [Fact]
-    public void TheLeverPushedToItsEndOpensTheDoorAndIsLiftedAwayAndTheSwitchPlateLowersTheBridge()
+    public void TheLeverPushedToItsEndOpensTheDoorIsLiftedAwayAndSlidesBackAndTheSwitchPlateLowersTheBridge()
     {
         ModuleController m = RunInto("Machines");
         Mechanism lever = Part<Mechanism>(m, "Lever");
@@ -144,6 +144,8 @@ public class TrapModuleTests : RunTest
         Assert.True(Until(() => bridge.activated, 300));
         Assert.True(Until(() => (bars.transform.position - bars.endPosition).sqrMagnitude < 1e-6f, 100));
         Assert.True(Until(() => Player.transform.position.x > bridge.lineEnd.position.x, 200));
+        // Let go when the player left it, the lever slides back to its start up there.
+        Assert.True(Until(() => lever.transform.position == lever.startPosition, 120));
         Assert.True(Player.activate);
     }
 
