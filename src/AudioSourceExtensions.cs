@@ -15,7 +15,7 @@ public static class AudioSourceExtensions
     /// <summary>
     /// The volume argument scales this shot only.
     /// </summary>
-    public static void PlayOnShotWithRandomPitch(this AudioSource source, AudioClip clip,float volume, float min, float max)
+    public static void PlayOneShotWithRandomPitch(this AudioSource source, AudioClip clip,float volume, float min, float max)
     {
         source.pitch = Random.Range(min, max);
         source.PlayOneShot(clip,volume);

@@ -12,7 +12,7 @@ public class ClimbCharacterSoundBehaviour : CustomBehaviour
     SoundCharacter soundPlayer;
 
     bool canPlayClimbSound;
-    bool stateEnaled;
+    bool stateEnabled;
 
     enum LastPlayed
     {
@@ -48,7 +48,7 @@ public class ClimbCharacterSoundBehaviour : CustomBehaviour
             if (ignoreState)
             {
                 ignoreState = false;
-                stateEnaled = true;
+                stateEnabled = true;
                 return;
             }
         }
@@ -64,7 +64,7 @@ public class ClimbCharacterSoundBehaviour : CustomBehaviour
 
     public override void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
-        if (stateEnaled)
+        if (stateEnabled)
         {
             if (animator.IsInTransition(0))
             {
@@ -103,7 +103,7 @@ public class ClimbCharacterSoundBehaviour : CustomBehaviour
 
     public override void OnStateMachineExit(Animator animator, int stateMachinePathHash)
     {
-        stateEnaled = false;
+        stateEnabled = false;
     }
 
 }

@@ -20,7 +20,7 @@ public class PlaySoundOnCollision : MonoBehaviour,IRespawn {
 
     void OnCollisionEnter(Collision collision)
     {
-        if(collision.gameObject.layer == 8)
+        if(collision.gameObject.layer == Layers.Player)
         {
             return;
         }

@@ -10,7 +10,7 @@ public class PlaySoundOnTriggerEnter : MonoBehaviour {
 
     void OnTriggerEnter(Collider c)
     {
-        if (c.gameObject.layer != 8) return;
+        if (c.gameObject.layer != Layers.Player) return;
 
         if (soundController)
         {

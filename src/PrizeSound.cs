@@ -16,7 +16,7 @@ public class PrizeSound
             {
                 GameObject prefab = Resources.Load<GameObject>("PrizeSoundPrefab");
 
-                GameObject obj = GameObject.Instantiate(prefab) as GameObject;
+                GameObject obj = GameObject.Instantiate(prefab);
 
                 source = obj.GetComponent<AudioSource>();
             }

@@ -76,7 +76,7 @@ public class RockSoundController : MonoBehaviour {
 	{
 		// Uses velocity saved last frame, before the impact slowed the body. Only layer 9 surfaces
 		// give the landing sound.
-		if (lastVelocity.y < -0.5f && c.gameObject.layer == 9)
+		if (lastVelocity.y < -0.5f && c.gameObject.layer == Layers.Ground)
 		{
 			source.loop = false;
 			source.clip = fallingClip;

@@ -20,7 +20,7 @@ public class RunnerUISound : MonoBehaviour
             {
                 GameObject prefab = Resources.Load<GameObject>("UISoundPrefab");
 
-                GameObject obj = GameObject.Instantiate(prefab) as GameObject;
+                GameObject obj = GameObject.Instantiate(prefab);
 
                 _instance = obj.GetComponent<RunnerUISound>();
             }

@@ -15,7 +15,7 @@ public class RuntimeAudioResources : MonoBehaviour {
             {
                 GameObject prefab = Resources.Load<GameObject>("AudioResource");
 
-                GameObject obj = GameObject.Instantiate(prefab) as GameObject;
+                GameObject obj = GameObject.Instantiate(prefab);
 
                 _instance = obj.GetComponent<RuntimeAudioResources>();
 

@@ -64,31 +64,30 @@ public class SoundCharacter : MonoBehaviour
             return;
         }
 
-        // inAir holds the animator's onGround flag, and grounded holds its value from the previous
-        // frame.
-        bool inAir = animator.GetBool(PlayerDot.HashPara.onGround);
+        // grounded holds the animator's onGround flag from the previous frame.
+        bool onGround = animator.GetBool(PlayerDot.HashPara.onGround);
 
         // A change from false to true plays a landing sound, and true to false plays a takeoff
         // sound.
-        if (!grounded && inAir)
+        if (!grounded && onGround)
         {
             if (soundsSet.LandSounds.Length > 0)
             {
-                source.PlayOnShotWithRandomPitch(soundsSet.GetLandSounds(), 0.5f, minPitch, maxPitch);
+                source.PlayOneShotWithRandomPitch(soundsSet.GetLandSounds(), 0.5f, minPitch, maxPitch);
             }
         }
-        else if (grounded && !inAir)
+        else if (grounded && !onGround)
         {
             if (soundsSet.TakeoffSounds.Length > 0)
             {
-                source.PlayOnShotWithRandomPitch(soundsSet.GetTakeoffSounds(), 0.5f, minPitch, maxPitch);
+                source.PlayOneShotWithRandomPitch(soundsSet.GetTakeoffSounds(), 0.5f, minPitch, maxPitch);
             }
 
         }
 
 
         // Footsteps play only while the onGround flag is set and the player is not immune.
-        if (inAir && !PlayerDot.IsInmune)
+        if (onGround && !PlayerDot.IsInmune)
         {
             float forward = Mathf.Abs(animator.GetFloat(PlayerDot.HashPara.forward));
             if (forward > 0)
@@ -105,12 +104,12 @@ public class SoundCharacter : MonoBehaviour
                         {
                             lastStep = LastStep.Left;
                             // Volume scales with speed. For example, forward 0.4 gives 0.2.
-                            source.PlayOnShotWithRandomPitch(soundsSet.GetWalkSound(), forward*0.5f, minPitch, maxPitch);
+                            source.PlayOneShotWithRandomPitch(soundsSet.GetWalkSound(), forward*0.5f, minPitch, maxPitch);
                         }
                         else if (lastStep != LastStep.Right && jumpLeg > 0)
                         {
                             lastStep = LastStep.Right;
-                            source.PlayOnShotWithRandomPitch(soundsSet.GetWalkSound(), forward * 0.5f, minPitch, maxPitch);
+                            source.PlayOneShotWithRandomPitch(soundsSet.GetWalkSound(), forward * 0.5f, minPitch, maxPitch);
                         }
                     }
 
@@ -124,12 +123,12 @@ public class SoundCharacter : MonoBehaviour
                         if (lastStep != LastStep.Left && jumpLeg < 0)
                         {
                             lastStep = LastStep.Left;
-                            source.PlayOnShotWithRandomPitch(soundsSet.GetRunSounds(), forward * 0.5f, minPitch, maxPitch);
+                            source.PlayOneShotWithRandomPitch(soundsSet.GetRunSounds(), forward * 0.5f, minPitch, maxPitch);
                         }
                         else if (lastStep != LastStep.Right && jumpLeg > 0)
                         {
                             lastStep = LastStep.Right;
-                            source.PlayOnShotWithRandomPitch(soundsSet.GetRunSounds(), forward * 0.5f, minPitch, maxPitch);
+                            source.PlayOneShotWithRandomPitch(soundsSet.GetRunSounds(), forward * 0.5f, minPitch, maxPitch);
                         }
                     }
 
@@ -137,7 +136,7 @@ public class SoundCharacter : MonoBehaviour
             }
         }
 
-        grounded = inAir;
+        grounded = onGround;
 
 
 

@@ -12,7 +12,7 @@ public class TransitionToSnapshotsOnPlayerEntry : MonoBehaviour {
     /// </summary>
     void OnTriggerEnter(Collider c)
     {
-        if (c.gameObject.layer != 8) return;
+        if (c.gameObject.layer != Layers.Player) return;
 
         foreach (AudioMixerSnapshot s in Snapshots)
         {

@@ -13,7 +13,7 @@ public class TransitionToSnapshotsOnPlayerExit : MonoBehaviour
     /// </summary>
     void OnTriggerExit(Collider c)
     {
-        if (c.gameObject.layer != 8) return;
+        if (c.gameObject.layer != Layers.Player) return;
 
         foreach (AudioMixerSnapshot s in Snapshots)
         {
