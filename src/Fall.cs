@@ -36,8 +36,8 @@ public class Fall : MonoBehaviour, IPlayerState
     {
       characterModel = ModelSelectorSystem.GetCachedTransform();
     }
-    // Layer 10 is the only layer the sideways raycasts can target.
-    mask = LayerMask.GetMask(LayerMask.LayerToName(10));
+    // The Activator layer is the only layer the sideways raycasts can target.
+    mask = LayerMask.GetMask(LayerMask.LayerToName(Layers.Activator));
   }
 
   void OnEnable()
@@ -80,7 +80,7 @@ public class Fall : MonoBehaviour, IPlayerState
     }
     else transform.rotation = Quaternion.RotateTowards(transform.rotation, lookRotation, rotationSpeed * Time.deltaTime);
 
-    // Jump steers right and roll steers left toward the first layer-10 object within 100 units; if
+    // Jump steers right and roll steers left toward the first Activator-layer object within 100 units; if
     // nothing is hit the previous target is kept.
     if (jump) target = TryMove(cam.right);
     else if (roll) target = TryMove(-cam.right);

@@ -153,9 +153,9 @@ public class FollowCharacter : MonoBehaviour, IGameState, IRespawn {
 	}
 
 	void OnTriggerEnter (Collider c) {
-		// Layer 8 is checked as the player's layer. The area hands over its values and is then
+		// Only the player's layer counts. The area hands over its values and is then
 		// deactivated, so each one applies only once per respawn.
-		if (c.gameObject.layer == 8) {
+		if (c.gameObject.layer == Layers.Player) {
 			mainInstance.OnPlayerEnter (this);
 			gameObject.SetActive (false);
 			mainInstance.OnPlayerExit (this);
@@ -163,7 +163,7 @@ public class FollowCharacter : MonoBehaviour, IGameState, IRespawn {
 	}
 
 	void OnTriggerExit (Collider c) {
-		if (c.gameObject.layer == 8)
+		if (c.gameObject.layer == Layers.Player)
 			mainInstance.OnPlayerExit (this);
 	}
 

@@ -12,7 +12,7 @@ public class PlayerStopper : MonoBehaviour
 
 	private void OnTriggerEnter(Collider c)
 	{
-		if(c.gameObject.layer == 8) // Player Layer
+		if(c.gameObject.layer == Layers.Player)
 		{
 			// The slowdown scales the player's current multiplier. Leaving the stopper restores
 			// the default, not the previous value.
@@ -22,7 +22,7 @@ public class PlayerStopper : MonoBehaviour
 
 	private void OnTriggerExit(Collider c)
 	{
-		if(c.gameObject.layer == 8) // Player Layer
+		if(c.gameObject.layer == Layers.Player)
 		{
 			player.SetSpeed(PlayerDot.SpeedValue.Default, 1f);
 		}

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Only colliders on layer 8 trigger this. The roll value is passed on as it is.
+/// Only colliders on the player's layer trigger this. The roll value is passed on as it is.
 /// </summary>
 public class RollSwitcher : MonoBehaviour
 {
@@ -9,7 +9,7 @@ public class RollSwitcher : MonoBehaviour
     
     private void OnTriggerEnter(Collider c)
     {
-        if (c.gameObject.layer == 8)
+        if (c.gameObject.layer == Layers.Player)
         {
             PlayerDot.instance.Roll(roll);
         }

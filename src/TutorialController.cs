@@ -72,7 +72,7 @@ public class TutorialController : MonoBehaviour, ITriggerIdentifier
 		// Builds a trigger volume at runtime that spans the section, so entering and leaving it
 		// can be reported to Identify.
 		GameObject col = new GameObject(gameObject.name + " Collider");
-		col.layer = 11;
+		col.layer = Layers.Triggers;
 
 		// A kinematic Rigidbody lets this trigger report contacts without being moved by physics.
 		col.AddComponent<Rigidbody>().isKinematic = true;
