@@ -28,12 +28,12 @@ using System.Collections.Generic;
     private static GameState instance {
         get {
             if (_instance == null) {
-                GameState window = FindObjectOfType<GameState>();
-                if (window == null) {
+                GameState found = FindObjectOfType<GameState>();
+                if (found == null) {
                     _instance = new GameObject("Game State").AddComponent<GameState>();
                     _instance.gameStateListeners = new List<IGameState>();
                 } else
-                    _instance = window;
+                    _instance = found;
             }
             return _instance;
         }
