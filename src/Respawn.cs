@@ -174,13 +174,13 @@ public class Respawn : Photon.MonoBehaviour, IGameState
 	private void RespawnList()
 	{
 		//This will iterate by queue number
-		List<int> k = respawnListQueue.Keys.ToList();
+		List<int> queues = respawnListQueue.Keys.ToList();
 		// Keys are sorted ascending, so queue 0 runs before queue 10 (RepositionOnDeath).
-		k.Sort();
-		foreach (int i in k)
+		queues.Sort();
+		foreach (int queue in queues)
 		{
 			List<IRespawn> list;
-			respawnListQueue.TryGetValue(i, out list);
+			respawnListQueue.TryGetValue(queue, out list);
 			for (int j = 0; j < list.Count; j++)
 			{
 				IRespawn item = list[j];
@@ -241,11 +241,11 @@ public class Respawn : Photon.MonoBehaviour, IGameState
 
 	public static void RemoveFromRespawnList(IRespawn item, int queue = 0)
 	{
-		List<int> k = respawnListQueue.Keys.ToList();
-		for (int i = 0, l = k.Count; i < l; i++)
+		List<int> queues = respawnListQueue.Keys.ToList();
+		for (int i = 0, l = queues.Count; i < l; i++)
 		{
 			List<IRespawn> list;
-			respawnListQueue.TryGetValue(k[i], out list);
+			respawnListQueue.TryGetValue(queues[i], out list);
 			// Only the first occurrence, in the first queue that holds it, is removed.
 			if (list.Contains(item))
 			{
