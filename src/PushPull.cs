@@ -93,15 +93,15 @@ public class PushPull : MonoBehaviour, IPlayerState
 
 				// Example: rootSpeed 2, forward 1 and 60 fps give about 0.033 units per frame,
 				// with the sign set by pushDir.
-				Vector3 move2 = PlayerDot.instance.platform.transform.right * pushDir * rootSpeed * forward * Time.deltaTime;
+				Vector3 step = PlayerDot.instance.platform.transform.right * pushDir * rootSpeed * forward * Time.deltaTime;
 
 				if(ppArea.mechanism && !ppArea.mechanism.isGrabbed)
 					ppArea.mechanism.isGrabbed = true;
 
 				if (!ppArea.mechanism || (ppArea.mechanism && !ppArea.mechanism.isAtLimit))
 				{
-					transform.Translate(move2, Space.World);
-					ppArea.Translate(move2, Space.World);
+					transform.Translate(step, Space.World);
+					ppArea.Translate(step, Space.World);
 
 					animator.SetFloat(PlayerDot.HashPara.forward, forward);
 					// Below 0.1 the playback speed stays at 1, so small inputs do not nearly
