@@ -71,12 +71,12 @@ public class TutorialController : MonoBehaviour, ITriggerIdentifier
 
 		// Builds a trigger volume at runtime that spans the section, so entering and leaving it
 		// can be reported to Identify.
-		GameObject col = new GameObject(gameObject.name + " Collider");
-		col.layer = Layers.Triggers;
+		GameObject colliderObject = new GameObject(gameObject.name + " Collider");
+		colliderObject.layer = Layers.Triggers;
 
 		// A kinematic Rigidbody lets this trigger report contacts without being moved by physics.
-		col.AddComponent<Rigidbody>().isKinematic = true;
-		this.col = col.AddComponent<BoxCollider>();
+		colliderObject.AddComponent<Rigidbody>().isKinematic = true;
+		this.col = colliderObject.AddComponent<BoxCollider>();
 		this.col.isTrigger = true;
 		Vector3 pos;
 		Vector3 scale;
@@ -87,7 +87,7 @@ public class TutorialController : MonoBehaviour, ITriggerIdentifier
 			// centre x 30 and width 60.
 			pos.x = transform.position.x + (endPointRepeat.position.x - transform.position.x) * 0.5f;
 			// Scale
-			scale = col.transform.localScale;
+			scale = colliderObject.transform.localScale;
 			scale.x = endPointRepeat.position.x - transform.position.x;
 			// Height and depth of 100 are large enough that the volume is only bounded along x.
 			scale.y = 100f;
@@ -96,14 +96,14 @@ public class TutorialController : MonoBehaviour, ITriggerIdentifier
 			pos = colliderPosition;
 			scale = colliderSize;
 		}
-		col.transform.position = pos;
-		col.transform.localScale = scale;
+		colliderObject.transform.position = pos;
+		colliderObject.transform.localScale = scale;
 		// Parented after sizing so the world position and scale are not altered by this
 		// transform's scale.
-		col.transform.parent = transform;
+		colliderObject.transform.parent = transform;
 
-		col.AddComponent<CurrentModule>();
-		IdentifyTrigger t = col.AddComponent<IdentifyTrigger>();
+		colliderObject.AddComponent<CurrentModule>();
+		IdentifyTrigger t = colliderObject.AddComponent<IdentifyTrigger>();
 		t.AddTriggerIdentifier(this);
 
 		// Get prefabs for next modules
