@@ -105,8 +105,8 @@ public class TutorialPlayerController : MonoBehaviour, IGameState
 	}
 
 	/// <summary>
-	/// Actions fire only on the frame a button goes down: r and j need the button held now and
-	/// released on the previous physics step.
+	/// Actions fire only on the frame a button goes down: rollPressed and jumpPressed need the button
+	/// held now and released on the previous physics step.
 	/// </summary>
 	private void FixedUpdate()
 	{
@@ -165,9 +165,9 @@ public class TutorialPlayerController : MonoBehaviour, IGameState
 			}
 		}
 		
-		bool r = leftTween && roll && hasReleasedRoll;
-		bool j = rightTween && jump && hasReleasedJump;
-		characterState.Move(move, r, j);
+		bool rollPressed = leftTween && roll && hasReleasedRoll;
+		bool jumpPressed = rightTween && jump && hasReleasedJump;
+		characterState.Move(move, rollPressed, jumpPressed);
 
 		// Held buttons keep these false, so holding jump through a zone does not count as pressing
 		// it.
@@ -182,7 +182,7 @@ public class TutorialPlayerController : MonoBehaviour, IGameState
 			Time.timeScale = Mathf.Lerp(Time.timeScale, 0.005f, 0.05f);
 			Time.fixedDeltaTime = Mathf.Lerp(Time.fixedDeltaTime, 0.0001f, 0.05f);
 
-			passAction(r,j);
+			passAction(rollPressed,jumpPressed);
 		}
 		else if(slomoStarted)
 		{
