@@ -53,7 +53,7 @@ public class ActivateGlow : MonoBehaviour
 
 	private void OnCollisionEnter(Collision c)
 	{
-		if(c.gameObject.layer == 8)
+		if(c.gameObject.layer == Layers.Player)
 		{
 			enabled = true;
 		}
@@ -61,7 +61,7 @@ public class ActivateGlow : MonoBehaviour
 
 	private void OnCollisionStay(Collision c)
 	{
-		if(c.gameObject.layer == 8)
+		if(c.gameObject.layer == Layers.Player)
 		{
 			// Staying in contact keeps green held near zero.
 			glow = true;

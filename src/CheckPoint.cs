@@ -15,7 +15,7 @@ public class CheckPoint : MonoBehaviour {
 		if (!enabled) return;
 		// Layer 8 is taken as the player. With byPlayer off, only the one assigned activator
 		// collider counts.
-		if ((byPlayer && c.gameObject.layer == 8) || (!byPlayer && c.Equals(activator)))
+		if ((byPlayer && c.gameObject.layer == Layers.Player) || (!byPlayer && c.Equals(activator)))
 		{
 			Respawn.initialPosition = atPlayerPosition ? PlayerDot.instance.transform.position : transform.position;
 			// Once disabled, the enabled check above ignores every later entry.

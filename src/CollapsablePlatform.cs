@@ -62,7 +62,7 @@ public class CollapsablePlatform : MonoBehaviour, IRespawn{
 	}
 	
 	void OnTriggerEnter(Collider c){
-		if(c.gameObject.layer == 8){
+		if(c.gameObject.layer == Layers.Player){
 			// With a positive activationCount the platform falls on the player's Nth entry; with
 			// zero it falls on the first.
 			if(activationCount > 0){
@@ -76,7 +76,7 @@ public class CollapsablePlatform : MonoBehaviour, IRespawn{
 			}else{
 				Collapse();
 			}
-		}else if(!onlyPlayer && c.gameObject.layer == 9){
+		}else if(!onlyPlayer && c.gameObject.layer == Layers.Ground){
 			// Another layer-9 body sets this off, but not the object this one sits under.
 			if(!c.transform.Equals(transform.parent)){
 				Collapse();

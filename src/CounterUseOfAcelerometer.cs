@@ -60,7 +60,7 @@ public class CounterUseOfAcelerometer : MonoBehaviour, IRespawn {
 
     private void OnTriggerEnter(Collider c) {
         // Only colliders on layer 8 count.
-        if (c.gameObject.layer == 8) {
+        if (c.gameObject.layer == Layers.Player) {
             playerInside = true;
 
             if (activated) return;
@@ -73,7 +73,7 @@ public class CounterUseOfAcelerometer : MonoBehaviour, IRespawn {
     }
 
     private void OnTriggerExit(Collider c) {
-        if (c.gameObject.layer == 8) {
+        if (c.gameObject.layer == Layers.Player) {
             playerInside = false;
             enabled = false;
         }

@@ -81,7 +81,7 @@ public class EstalactitaController : MonoBehaviour, IActivable, IRespawn {
         // harmless until the next respawn.
         if (activated) {
             // DontRequireReceiver avoids an error if the hit object has no PlayerKilled handler.
-            if (c.gameObject.layer == 8) c.gameObject.SendMessage("PlayerKilled", false, SendMessageOptions.DontRequireReceiver);
+            if (c.gameObject.layer == Layers.Player) c.gameObject.SendMessage("PlayerKilled", false, SendMessageOptions.DontRequireReceiver);
             if (platform) {
                 ActivePlatform();
             } else {

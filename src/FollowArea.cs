@@ -59,7 +59,7 @@ public class FollowArea : MonoBehaviour, IRespawn {
 
 	void OnTriggerEnter(Collider c)
 	{
-		if (c.gameObject.layer == 8)
+		if (c.gameObject.layer == Layers.Player)
 		{
 			if (cameraFollow)
 				enabled = true;
@@ -73,7 +73,7 @@ public class FollowArea : MonoBehaviour, IRespawn {
 
 	void OnTriggerExit(Collider c)
 	{
-		if (c.gameObject.layer == 8)
+		if (c.gameObject.layer == Layers.Player)
 		{
 			if (cameraFollow)
 				enabled = false;

@@ -22,7 +22,7 @@ public class LayerSwitcher : MonoBehaviour
 
     void OnTriggerEnter(Collider c)
     {
-        if (c.gameObject.layer == 8)
+        if (c.gameObject.layer == Layers.Player)
         {
             SetLayer(overlayLayer);
         }
@@ -30,7 +30,7 @@ public class LayerSwitcher : MonoBehaviour
 
     void OnTriggerExit(Collider c)
     {
-        if (c.gameObject.layer == 8)
+        if (c.gameObject.layer == Layers.Player)
         {
             SetLayer(defaultLayer);
         }

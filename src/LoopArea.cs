@@ -5,7 +5,7 @@ public class LoopArea : MonoBehaviour {
 	public Platform platform;
 	void OnTriggerEnter(Collider c)
 	{
-		if (c.gameObject.layer == 8)
+		if (c.gameObject.layer == Layers.Player)
 		{
 			// Player and camera keep their offsets from this trigger, now measured from
 			// loopPosition, so the wrap is seamless.
