@@ -44,10 +44,8 @@ public class ChangeMaterialAndAlpha : MonoBehaviour, IActivable
 		if (this.currentTime >= this.changeTime)
 		{
 			base.enabled = false;
-			Renderer[] array = this.rends;
-			for (int i = 0; i < array.Length; i++)
+			foreach (Renderer renderer in this.rends)
 			{
-				Renderer renderer = array[i];
 				renderer.material = this.nextMaterial;
 			}
 		}
@@ -63,10 +61,8 @@ public class ChangeMaterialAndAlpha : MonoBehaviour, IActivable
 		// A later activation fades again from the starting color.
 		this.currentTime = 0f;
 		this.currentMaterial.color = this.initCurrentColor;
-		Renderer[] array = this.rends;
-		for (int i = 0; i < array.Length; i++)
+		foreach (Renderer renderer in this.rends)
 		{
-			Renderer renderer = array[i];
 			renderer.material = this.currentMaterial;
 		}
 	}

@@ -41,10 +41,8 @@ public class MaterialController : MonoBehaviour, INotify
 		this.deactivatedColor = this.originalDeactivatedMaterial.color;
 		// The copy starts at the deactivated color, so the first start fades from it.
 		this.activatedMaterial.color = this.deactivatedColor;
-		Renderer[] array = this.rends;
-		for (int i = 0; i < array.Length; i++)
+		foreach (Renderer renderer in this.rends)
 		{
-			Renderer renderer = array[i];
 			renderer.material = this.activatedMaterial;
 		}
 		base.enabled = false;
@@ -99,10 +97,8 @@ public class MaterialController : MonoBehaviour, INotify
 	{
 		this.currentTime = 0f;
 		this.returning = ret;
-		Renderer[] array = this.rends;
-		for (int i = 0; i < array.Length; i++)
+		foreach (Renderer renderer in this.rends)
 		{
-			Renderer renderer = array[i];
 			renderer.material = this.activatedMaterial;
 		}
 		base.enabled = true;
@@ -113,10 +109,8 @@ public class MaterialController : MonoBehaviour, INotify
 		// Reset to the deactivated color so the next start fades from there.
 		this.activatedMaterial.color = this.originalDeactivatedMaterial.color;
 		base.enabled = false;
-		Renderer[] array = this.rends;
-		for (int i = 0; i < array.Length; i++)
+		foreach (Renderer renderer in this.rends)
 		{
-			Renderer renderer = array[i];
 			renderer.material = this.originalDeactivatedMaterial;
 		}
 	}
