@@ -38,10 +38,8 @@ public class ChangeMultipleMaterialAndAlpha : MonoBehaviour, IActivable
 		{
 			this.nextMaterial[j].renderQueue = this.nextQueue[j];
 		}
-		Renderer[] array = this.rends;
-		for (int k = 0; k < array.Length; k++)
+		foreach (Renderer renderer in this.rends)
 		{
-			Renderer renderer = array[k];
 			// sharedMaterials returns a copy of the array, so it is edited and assigned back;
 			// without that assignment nothing changes.
 			Material[] materials = renderer.sharedMaterials;
@@ -66,10 +64,8 @@ public class ChangeMultipleMaterialAndAlpha : MonoBehaviour, IActivable
 		this.currentTime += Time.deltaTime;
 		if (this.currentTime >= this.changeTime)
 		{
-			Renderer[] array = this.rends;
-			for (int i = 0; i < array.Length; i++)
+			foreach (Renderer renderer in this.rends)
 			{
-				Renderer renderer = array[i];
 				Material[] materials = renderer.sharedMaterials;
 				for (int j = 0; j < this.nextMaterial.Length; j++)
 				{
@@ -95,11 +91,11 @@ public class ChangeMultipleMaterialAndAlpha : MonoBehaviour, IActivable
 		Color result = from;
 		// Each channel moves at most deltaTime/time per frame. With time 2 at 60 fps the step is
 		// about 0.0083, so a full 0-to-1 change takes about 2 seconds.
-		float num = Time.deltaTime / time;
-		result.r = Mathf.MoveTowards(from.r, to.r, num);
-		result.g = Mathf.MoveTowards(from.g, to.g, num);
-		result.b = Mathf.MoveTowards(from.b, to.b, num);
-		result.a = Mathf.MoveTowards(from.a, to.a, num);
+		float maxDelta = Time.deltaTime / time;
+		result.r = Mathf.MoveTowards(from.r, to.r, maxDelta);
+		result.g = Mathf.MoveTowards(from.g, to.g, maxDelta);
+		result.b = Mathf.MoveTowards(from.b, to.b, maxDelta);
+		result.a = Mathf.MoveTowards(from.a, to.a, maxDelta);
 		return result;
 	}
 
@@ -108,10 +104,8 @@ public class ChangeMultipleMaterialAndAlpha : MonoBehaviour, IActivable
 		base.enabled = true;
 		// A later activation fades again from the starting colors.
 		this.currentTime = 0f;
-		Renderer[] array = this.rends;
-		for (int i = 0; i < array.Length; i++)
+		foreach (Renderer renderer in this.rends)
 		{
-			Renderer renderer = array[i];
 			Material[] materials = renderer.sharedMaterials;
 			for (int j = 0; j < this.currentMaterial.Length; j++)
 			{
