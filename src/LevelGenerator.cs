@@ -91,7 +91,7 @@ public class LevelGenerator : MonoBehaviour, IGameState {
         activeSector.transform.parent = RuntimeObjectHolder.instance;
         activeSector.Init(instancedGraphics[graphicIndex]);
 
-        // Inicializar primer mÃ³dulo
+        // Inicializar primer módulo
         activeSector.InitNextModule(startPoint.position);
     }
 
