@@ -108,12 +108,12 @@ public class GraphicModule : MonoBehaviour
 		}
 	}
 
-	void SetupLight(int layerMask, LightController l)
+	void SetupLight(int baseLayer, LightController l)
 	{
-		// layerMask is a base layer index, for example 8 plus Layer 2 gives layer 10.
-		int selectedLayer = layerMask + l.Layer;
+		// For example, base layer 8 plus Layer 2 gives layer 10.
+		int selectedLayer = baseLayer + l.Layer;
 		for (int i = 0, length = l.lights.Length; i < length; ++i)
-			l.lights[i].cullingMask = LayerMask.GetMask(LayerMask.LayerToName(selectedLayer)); ;
+			l.lights[i].cullingMask = LayerMask.GetMask(LayerMask.LayerToName(selectedLayer));
 		for (int i = 0, length = l.objects.Length; i < length; ++i)
 			l.objects[i].layer = selectedLayer;
 	}
