@@ -29,9 +29,7 @@ public class ColorEffect : MonoBehaviour {
         Color diff = finalColor - initialColor;
         float divider = Mathf.Sqrt(diff.r * diff.r + diff.b * diff.b + diff.g * diff.g + diff.a * diff.a);
         diff = finalColor - _material.color;
-        float value = (Mathf.Sqrt(diff.r * diff.r + diff.b * diff.b + diff.g * diff.g + diff.a * diff.a) / divider);
-
-        currentValue = value;
+        currentValue = Mathf.Sqrt(diff.r * diff.r + diff.b * diff.b + diff.g * diff.g + diff.a * diff.a) / divider;
         startLoop = false;
     }
 
