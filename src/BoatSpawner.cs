@@ -378,8 +378,7 @@ public class BoatSpawner : MonoBehaviour, IActivable, IRespawn {
 
                 v.y = curveY.Evaluate(value);
                 // Converts the handle's local z back into a world-unit key value.
-                float f = v.z * transform.localScale.z;
-                k.value = f;
+                k.value = v.z * transform.localScale.z;
                 curveZ.MoveKey(i, k);
 
                 t.localPosition = v;
@@ -402,8 +401,7 @@ public class BoatSpawner : MonoBehaviour, IActivable, IRespawn {
                 v.x = value;
 
                 v.z = curveZ.Evaluate(value) / transform.localScale.z;
-                float f = v.y;
-                k.value = f;
+                k.value = v.y;
                 curveY.MoveKey(i, k);
 
                 t.localPosition = v;
