@@ -54,7 +54,7 @@ public class Boat : MonoBehaviour {
 
         target = _spawner.transform.TransformPoint(target);
 
-        Vector3 position = Vector3.MoveTowards(transform.position, target, dist);
+        Vector3 newPosition = Vector3.MoveTowards(transform.position, target, dist);
 
         // The dist check skips LookRotation on a zero vector when deltaTime is 0.
         if (_spawner.followCurveDirection && dist != 0f) {
@@ -63,7 +63,7 @@ public class Boat : MonoBehaviour {
             transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(v), rotSpeed * Time.deltaTime);
         }
 
-        transform.position = position;
+        transform.position = newPosition;
 
         TryDespawn();
     }
