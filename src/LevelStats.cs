@@ -22,14 +22,14 @@ public class LevelStats : MonoBehaviour
 		hasPrevLevel = (bool)prevLevel;
 		hasNextLevel = (bool)nextLevel;
 
-		string prize = "Level" + levelNumber + "I";
+		string prizeKey = "Level" + levelNumber + "I";
 
 		// A level counts as reached once its "Level{n}T" key exists; prize i shows when
 		// "Level{n}I{i}" exists.
 		if (PlayerPrefs.HasKey ("Level" + levelNumber + "T")) {
 			isEnabled = true;
 			for (int i = 0, length = prizes.Length; i < length; i++) {
-				prizes [i].SetActive (PlayerPrefs.HasKey (prize + i));
+				prizes [i].SetActive (PlayerPrefs.HasKey (prizeKey + i));
 			}
 		} else {
 			isEnabled = false;
