@@ -83,7 +83,7 @@ public class FallTrapSpawner : MonoBehaviour, IRespawn
 		}
 		if(nextTrap != null)
 		{
-			Vector3 nextAcumPos = nextTrap.GetPosition();
+			Vector3 nextTrapPos = nextTrap.GetPosition();
 			prizePos = GetPosition();
 			distance = Mathf.Abs(nextTrap.transform.localPosition.y - transform.localPosition.y);
 			numToSpawn = (int)(distance / distanceBetweenPrize);
@@ -91,7 +91,7 @@ public class FallTrapSpawner : MonoBehaviour, IRespawn
 			// i=0 sits on this gap.
 			for(int i=0; i<numToSpawn; i++)
 			{
-				prizePos.x = Mathf.Lerp(GetPosition().x, nextAcumPos.x, (float)i / (float)numToSpawn);
+				prizePos.x = Mathf.Lerp(GetPosition().x, nextTrapPos.x, (float)i / (float)numToSpawn);
 
 				GameObject prize = LevelGenerator.pool.GetObject(prizePrefab);
 				spawnedPrizes.Add(prize);
