@@ -22,8 +22,7 @@ public class CounterUseOfAcelerometer : MonoBehaviour, IRespawn {
         // Gathers every IActivable from all listed objects. Duplicates are skipped so each one is
         // triggered once.
         foreach (GameObject go in activables) {
-            IActivable[] ary = go.GetComponents<IActivable>();
-            foreach (IActivable ac in ary) {
+            foreach (IActivable ac in go.GetComponents<IActivable>()) {
                 if (!activableScripts.Contains(ac)) activableScripts.Add(ac);
             }
         }
