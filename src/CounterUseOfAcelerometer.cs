@@ -22,8 +22,7 @@ public class CounterUseOfAcelerometer : MonoBehaviour, IRespawn {
         // Gathers every IActivable from all listed objects. Duplicates are skipped so each one is
         // triggered once.
         foreach (GameObject go in activables) {
-            IActivable[] ary = go.GetComponents<IActivable>();
-            foreach (IActivable ac in ary) {
+            foreach (IActivable ac in go.GetComponents<IActivable>()) {
                 if (!activableScripts.Contains(ac)) activableScripts.Add(ac);
             }
         }
@@ -60,7 +59,7 @@ public class CounterUseOfAcelerometer : MonoBehaviour, IRespawn {
 
     private void OnTriggerEnter(Collider c) {
         // Only colliders on layer 8 count.
-        if (c.gameObject.layer == 8) {
+        if (c.gameObject.layer == Layers.Player) {
             playerInside = true;
 
             if (activated) return;
@@ -73,7 +72,7 @@ public class CounterUseOfAcelerometer : MonoBehaviour, IRespawn {
     }
 
     private void OnTriggerExit(Collider c) {
-        if (c.gameObject.layer == 8) {
+        if (c.gameObject.layer == Layers.Player) {
             playerInside = false;
             enabled = false;
         }
