@@ -68,7 +68,7 @@ public class ModuleController : MonoBehaviour {
         // example, with the start at x=0 and the end at x=40 it is centred at x=20 with width 40.
         // CurrentModule on this box reports player entry.
         GameObject tempColliderGO = new GameObject (gameObject.name +" Collider");
-		tempColliderGO.layer = 11;
+		tempColliderGO.layer = Layers.Triggers;
 		tempColliderGO.AddComponent<Rigidbody> ().isKinematic = true;
 		BoxCollider tempCollider = tempColliderGO.AddComponent<BoxCollider> ();
 		tempCollider.isTrigger = true;
@@ -109,20 +109,20 @@ public class ModuleController : MonoBehaviour {
         VariationController variation = graphic.Get(backgroundType);
         for (int i = 0, l = graphicControllers.Length; i < l; i++)
         {
-            graphicControllers[i].Init(variation, graphicsMask ? 22 : 27);
+            graphicControllers[i].Init(variation, graphicsMask ? (int)GraphicController.GraphicLayer.Inside : (int)GraphicController.GraphicLayer.Outside);
             graphicsMask = !graphicsMask;
         }
 
         for (int i = 0, l = platforms.Length; i < l; i++)
         {
-            platforms[i].Init(variation, platformsMask ? 9 : 14);
+            platforms[i].Init(variation, platformsMask ? (int)Platform.PlatformLayer.Inside : (int)Platform.PlatformLayer.Outside);
             platformsMask = !platformsMask;
         }
 
         for (int i = 0, l = traps.Length; i < l; i++)
         {
             // Traps share the platform toggle and the platform layer pair 9/14.
-            traps[i].Init(variation, platformsMask ? 9 : 14);
+            traps[i].Init(variation, platformsMask ? (int)Platform.PlatformLayer.Inside : (int)Platform.PlatformLayer.Outside);
             platformsMask = !platformsMask;
         }
 

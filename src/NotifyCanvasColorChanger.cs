@@ -31,7 +31,7 @@ public class NotifyCanvasColorChanger : MonoBehaviour, INotify
         if (!enabled || isNotify)
             return;
 
-        if(c.gameObject.layer == 8)
+        if(c.gameObject.layer == Layers.Player)
         {
             StartChanger();
         }

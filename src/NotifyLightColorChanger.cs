@@ -29,7 +29,7 @@ public class NotifyLightColorChanger : MonoBehaviour, INotify
         if (!enabled || isNotify)
             return;
 
-        if(c.gameObject.layer == 8)
+        if(c.gameObject.layer == Layers.Player)
         {
             StartChanger();
         }

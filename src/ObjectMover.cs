@@ -106,7 +106,7 @@ public class ObjectMover : MonoBehaviour, IRespawn
 		if (enabled && !returning)
 			return;
 
-        if (triggerByPlayer && c.gameObject.layer == 8
+        if (triggerByPlayer && c.gameObject.layer == Layers.Player
             || triggerByCollider && c.Equals(activator))
         {
 		    OnEnter();
@@ -134,7 +134,7 @@ public class ObjectMover : MonoBehaviour, IRespawn
     {
         if (col)
         {
-            if (triggerByPlayer && c.gameObject.layer == 8)
+            if (triggerByPlayer && c.gameObject.layer == Layers.Player)
             {
                 if (triggerByCollider)
                 {
@@ -157,7 +157,7 @@ public class ObjectMover : MonoBehaviour, IRespawn
         }
         else
         {
-            if (triggerByPlayer && c.gameObject.layer == 8)
+            if (triggerByPlayer && c.gameObject.layer == Layers.Player)
             {
                 return true;
             }

@@ -45,7 +45,7 @@ public class PullPushArea : MonoBehaviour {
 			{
 				if (hit.collider.isTrigger)
 					continue;
-				if (hit.collider.gameObject.layer == 8)
+				if (hit.collider.gameObject.layer == Layers.Player)
 					continue;
 				canPass = false;
 				break;

@@ -47,7 +47,7 @@ public class PushOnCollide : MonoBehaviour, IRespawn
     {
         // Fires once until OnRespawn clears activated, and only for objects on layer 10.
         if (activated) return;
-        if (c.gameObject.layer == 10)
+        if (c.gameObject.layer == Layers.Activator)
         {
             Rigidbody rig = c.GetComponent<Rigidbody>();
             // Incoming velocity is added to the base force; no Rigidbody means the base force

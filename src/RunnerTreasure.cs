@@ -27,7 +27,7 @@ public class RunnerTreasure : MonoBehaviour, IRespawn
 	private void Reset()
 	{
 		GetComponent<BoxCollider>().isTrigger = true;
-		gameObject.layer = 11;
+		gameObject.layer = Layers.Triggers;
 	}
 
 	private void Start()
@@ -53,7 +53,7 @@ public class RunnerTreasure : MonoBehaviour, IRespawn
 
 	private void OnTriggerEnter(Collider c)
 	{
-		if(c.gameObject.layer == 8)
+		if(c.gameObject.layer == Layers.Player)
 		{
 			// Ignores touches before OnRespawn or after the pickup.
 			if(triggered || !spawned)

@@ -26,7 +26,7 @@ public class SlidingArea : MonoBehaviour {
 	}
 
 	void OnTriggerEnter(Collider c){
-		if(c.gameObject.layer == 8){
+		if(c.gameObject.layer == Layers.Player){
 			player = c.transform;
 
 			AddForce(enterForce);
@@ -35,7 +35,7 @@ public class SlidingArea : MonoBehaviour {
 	}
 
 	void OnTriggerExit(Collider c){
-		if(c.gameObject.layer == 8){
+		if(c.gameObject.layer == Layers.Player){
 			AddForce(exitForce);
 			player = null;
 		}

@@ -46,7 +46,7 @@ public class SwitchMechanism : MechanismBase {
 	private void OnTriggerEnter(Collider c)
 	{
 		// Layer 10 always triggers. Layer 8 triggers only when activatorOnly is off.
-		if ((c.gameObject.layer == 8 && !activatorOnly) || (c.gameObject.layer == 10))
+		if ((c.gameObject.layer == Layers.Player && !activatorOnly) || (c.gameObject.layer == Layers.Activator))
 		{
 			activated = true;
 		    
@@ -61,7 +61,7 @@ public class SwitchMechanism : MechanismBase {
 	{
 		if (deactivateOnExit)
 		{
-			if ((c.gameObject.layer == 8 && !activatorOnly) || (c.gameObject.layer == 10))
+			if ((c.gameObject.layer == Layers.Player && !activatorOnly) || (c.gameObject.layer == Layers.Activator))
 			{
 				activated = false;
 			}

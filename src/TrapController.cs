@@ -106,7 +106,7 @@ public class TrapController : MonoBehaviour, IActivable
 		GameObject go = new GameObject("Trap Trigger");
 		go.transform.parent = transform;
 		// The trigger notifies this controller's GameObject and resets on respawn.
-		go.layer = 11; // Envoke Layer
+		go.layer = Layers.Triggers; // Envoke Layer
 		
 		BoxCollider col = go.AddComponent<BoxCollider>();
 		// Lifts the unit box so its base sits at the trigger's origin.

@@ -87,7 +87,7 @@ public class Wind : MonoBehaviour, IActivable, ITriggerIdentifier{
 		if(rig && !rigs.Contains(rig))
 			rigs.Add(rig);
 
-		if(animateWind && c.gameObject.layer == 8){
+		if(animateWind && c.gameObject.layer == Layers.Player){
 			currentWind = this;
 			StartCoroutine(PlayerInside());
 		}
@@ -98,7 +98,7 @@ public class Wind : MonoBehaviour, IActivable, ITriggerIdentifier{
 		if(rig && rigs.Contains(rig))
 			rigs.Remove(rig);
 		
-		if(animateWind && c.gameObject.layer == 8)
+		if(animateWind && c.gameObject.layer == Layers.Player)
 			currentWind = null;
 	}
 
