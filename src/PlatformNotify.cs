@@ -27,20 +27,16 @@ public class PlatformNotify : MonoBehaviour, IRespawn, INotify
 
 	private void TogglePlatforms()
 	{
-		Platform[] array = this.platforms;
-		for (int i = 0; i < array.Length; i++)
+		foreach (Platform platform in this.platforms)
 		{
-			Platform platform = array[i];
 			platform.SetActive(this.enablePlatforms);
 		}
 	}
 
 	private void ReturnPlatforms()
 	{
-		Platform[] array = this.platforms;
-		for (int i = 0; i < array.Length; i++)
+		foreach (Platform platform in this.platforms)
 		{
-			Platform platform = array[i];
 			platform.SetActive(!this.enablePlatforms);
 		}
 	}
@@ -97,10 +93,8 @@ public class PlatformNotify : MonoBehaviour, IRespawn, INotify
 		{
 			// Cancels any pending toggle or return first, so it cannot fire after this reset.
 			base.CancelInvoke();
-			Platform[] array = this.platforms;
-			for (int i = 0; i < array.Length; i++)
+			foreach (Platform platform in this.platforms)
 			{
-				Platform platform = array[i];
 				// Respawn restores the same state ReturnPlatforms gives: the opposite of
 				// enablePlatforms.
 				platform.SetActive(!this.enablePlatforms);
