@@ -37,25 +37,25 @@ public class TransparencyController : MonoBehaviour, INotify
 	private void Update()
 	{
 		Color color = this.transparent.color;
-		float num = color.a;
+		float alpha = color.a;
 		if (this.hasEnded)
 		{
-			num += Time.deltaTime / this.alphaTime;
+			alpha += Time.deltaTime / this.alphaTime;
 		}
 		else
 		{
-			num -= Time.deltaTime / this.alphaTime;
+			alpha -= Time.deltaTime / this.alphaTime;
 		}
 		// The checks below compare with exactly 1 and 0. If maxAlpha is below 1, the fade-up never
 		// swaps to opaque; if minAlpha is above 0, the fade-down never stops Update.
-		num = Mathf.Clamp(num, this.minAlpha, this.maxAlpha);
-		color.a = num;
+		alpha = Mathf.Clamp(alpha, this.minAlpha, this.maxAlpha);
+		color.a = alpha;
 		this.transparent.color = color;
-		if (num >= 1f)
+		if (alpha >= 1f)
 		{
 			this.Deactivate();
 		}
-		else if (num <= 0f)
+		else if (alpha <= 0f)
 		{
 			base.enabled = false;
 		}
@@ -96,10 +96,8 @@ public class TransparencyController : MonoBehaviour, INotify
 	private void Activate()
 	{
 		base.enabled = true;
-		Renderer[] array = this.rends;
-		for (int i = 0; i < array.Length; i++)
+		foreach (Renderer renderer in this.rends)
 		{
-			Renderer renderer = array[i];
 			renderer.material = this.transparent;
 		}
 	}
@@ -110,10 +108,8 @@ public class TransparencyController : MonoBehaviour, INotify
 		color.a = 1f;
 		this.transparent.color = color;
 		base.enabled = false;
-		Renderer[] array = this.rends;
-		for (int i = 0; i < array.Length; i++)
+		foreach (Renderer renderer in this.rends)
 		{
-			Renderer renderer = array[i];
 			renderer.material = this.opaque;
 		}
 	}
