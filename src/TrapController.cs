@@ -87,12 +87,12 @@ public class TrapController : MonoBehaviour, IActivable
 			trap.name = child.name;
 			IActivable[] activables = child.GetComponentsInChildren<IActivable>();
 			List<MonoBehaviour> toAdd = new List<MonoBehaviour>();
-			for(int num = 0, count2 = activables.Length; num<count2;num++)
+			foreach(IActivable activable in activables)
 			{
 				// Skips this controller so it never activates itself when placed under the
 				// container.
-				if(activables[num].Equals(this)) continue;
-				toAdd.Add(activables[num] as MonoBehaviour);
+				if(activable.Equals(this)) continue;
+				toAdd.Add(activable as MonoBehaviour);
 			}
 			trap.trapActivables = toAdd.ToArray();
 
