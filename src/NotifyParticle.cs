@@ -27,15 +27,15 @@ public class NotifyParticle : MonoBehaviour, INotify
 
     void Update()
     {
-        bool pS = false;
+        bool anyPlaying = false;
 
         foreach (ParticleSystem p in particles)
         {
-            pS |= p.isPlaying;
+            anyPlaying |= p.isPlaying;
         }
 
         // Disables itself once no system is playing.
-        enabled = pS;
+        enabled = anyPlaying;
 
         if (!enabled && SoundController)
             SoundController.StopSound();
