@@ -157,13 +157,13 @@ public class SectorController : MonoBehaviour {
 
             while (true)
             {
-                // Despite its name, this flag is true when r is unused; it turns false on a clash.
-                bool encontroIgual = true;
+                // True while r is unused; it turns false on a clash.
+                bool isUnused = true;
                 for (int j = 0; j <= i; j++)
                     if (r == groupOrder[j] || (i == 0 && r == prevValue && groupCount > 1))
-                        encontroIgual = false;
+                        isUnused = false;
 
-                if (encontroIgual)
+                if (isUnused)
                     break;
                 else
                     r = Random.Range(0, groupCount);
