@@ -203,8 +203,8 @@ public class PlatformTrampolin : MonoBehaviour, IRespawn
 
                 // The activator's local x offset sets the direction and speed of the tilt, so
                 // standing at the centre leaves the angle unchanged.
-                float playerRegardsPlatform = transform.InverseTransformPoint(activator.transform.position).x;
-                currentAngleZ = currentAngleZ - playerRegardsPlatform * Time.deltaTime * rotationSpeed * (2);
+                float activatorOffsetX = transform.InverseTransformPoint(activator.transform.position).x;
+                currentAngleZ = currentAngleZ - activatorOffsetX * Time.deltaTime * rotationSpeed * 2;
                 if (fallAtLimit)
                 {
                     if (Mathf.Abs(currentAngleZ) > limitAngle.z)
