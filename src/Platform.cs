@@ -179,7 +179,7 @@ public class Platform : MonoBehaviour {
 	
 	public void Init(VariationController variation, int layerMask){
 		GameObject part = variation.GetRandomPlatform((int)platformType).gameObject;
-		GameObject obj = instancedGraphics = LevelGenerator.pool.GetObject(part);
+		GameObject graphic = instancedGraphics = LevelGenerator.pool.GetObject(part);
 		
 		// The holder is reused across Init calls and detached while it is rotated so the parent's
 		// scale and rotation do not leak in.
@@ -187,16 +187,16 @@ public class Platform : MonoBehaviour {
 		holder.SetParent(null);
 		holder.localScale = Vector3.one;
 		holder.rotation = Quaternion.identity;
-		obj.GetComponent<GraphicModule>().Init(variation, layerMask);
-		obj.transform.SetParent(holder);
-		obj.transform.localPosition = Vector3.zero;
+		graphic.GetComponent<GraphicModule>().Init(variation, layerMask);
+		graphic.transform.SetParent(holder);
+		graphic.transform.localPosition = Vector3.zero;
 		
-		Vector3 v = obj.transform.localScale;
+		Vector3 scale = graphic.transform.localScale;
 		// A platform turned more than 180 degrees about y mirrors its graphic on x.
 		if(transform.localEulerAngles.y > 180){
-			v.x = -v.x;
+			scale.x = -scale.x;
 		}
-		obj.transform.localScale = v;
+		graphic.transform.localScale = scale;
 
 		// The graphic faces along the camera rig's forward and keeps the platform's up.
 		holder.rotation = Quaternion.LookRotation(Camera.main.transform.parent.forward, transform.up);
@@ -205,14 +205,14 @@ public class Platform : MonoBehaviour {
 
 		// The movable part is moved under the holder, and Save must put it back before the graphic
 		// returns to the pool.
-		MovibleModulePart mmp = obj.GetComponent<MovibleModulePart>();
+		MovibleModulePart mmp = graphic.GetComponent<MovibleModulePart>();
 		if(mmp != null){
-			obj.transform.SetParent(RuntimeObjectHolder.instance);
+			graphic.transform.SetParent(RuntimeObjectHolder.instance);
 			movilePart = mmp.reparentable;
 			movilePart.SetParent(holder);
 		}
 
-		PlatformSoundSet pss = obj.GetComponent<PlatformSoundSet>();
+		PlatformSoundSet pss = graphic.GetComponent<PlatformSoundSet>();
 		if(pss){
 			soundSet = pss.SoundSet;
 		}
