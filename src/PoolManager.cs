@@ -48,10 +48,10 @@ public class PoolManager
     public void SaveObject(GameObject go)
     {
         int poolIndex;
-        int goIndex = go.GetInstanceID();
+        int instanceID = go.GetInstanceID();
         // An unknown object falls back to index 0 and is returned to the first pool.
-        indexPool.TryGetValue(goIndex, out poolIndex);
-        indexPool.Remove(goIndex);
+        indexPool.TryGetValue(instanceID, out poolIndex);
+        indexPool.Remove(instanceID);
         pools[poolIndex].SaveObject(go);
     }
 }
