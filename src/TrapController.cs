@@ -87,12 +87,12 @@ public class TrapController : MonoBehaviour, IActivable
 			trap.name = child.name;
 			IActivable[] activables = child.GetComponentsInChildren<IActivable>();
 			List<MonoBehaviour> toAdd = new List<MonoBehaviour>();
-			for(int num = 0, count2 = activables.Length; num<count2;num++)
+			foreach(IActivable activable in activables)
 			{
 				// Skips this controller so it never activates itself when placed under the
 				// container.
-				if(activables[num].Equals(this)) continue;
-				toAdd.Add(activables[num] as MonoBehaviour);
+				if(activable.Equals(this)) continue;
+				toAdd.Add(activable as MonoBehaviour);
 			}
 			trap.trapActivables = toAdd.ToArray();
 
@@ -106,7 +106,7 @@ public class TrapController : MonoBehaviour, IActivable
 		GameObject go = new GameObject("Trap Trigger");
 		go.transform.parent = transform;
 		// The trigger notifies this controller's GameObject and resets on respawn.
-		go.layer = 11; // Envoke Layer
+		go.layer = Layers.Triggers; // Envoke Layer
 		
 		BoxCollider col = go.AddComponent<BoxCollider>();
 		// Lifts the unit box so its base sits at the trigger's origin.
