@@ -276,7 +276,7 @@ public class FreezeBlur : PostEffectsBaseC, IActivable
         blurredTexture = RenderTexture.GetTemporary (rtW, rtH, 0, source.format);
  
         blurredTexture.filterMode = FilterMode.Bilinear;
-        Graphics.Blit (source, blurredTexture, blurMaterial, (int) 0);
+        Graphics.Blit (source, blurredTexture, blurMaterial, 0);
  
         // The SGX passes are the Standard pass numbers plus 2: Standard uses vertical 1 and
         // horizontal 2, SGX uses 3 and 4.
