@@ -1,5 +1,3 @@
-using System.Net.Sockets;
-
 /// <summary>
 /// Members are numbered 0 to 4 by position; inserting one renumbers the rest.
 /// </summary>

@@ -1,5 +1,3 @@
-using System.Net.Sockets;
-
 /// <summary>
 /// Byte-backed: Custom 0, Steam 1, Facebook 2, and None set apart at 255.
 /// </summary>

@@ -1,5 +1,3 @@
-using System.Net.Sockets;
-
 /// <summary>
 /// Value 1 is unused: SqlLobby is 2 and AsyncRandomLobby follows as 3.
 /// </summary>

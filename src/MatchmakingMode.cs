@@ -1,5 +1,3 @@
-using System.Net.Sockets;
-
 /// <summary>
 /// Byte-backed, and FillRoom is 0, so it is the default value.
 /// </summary>

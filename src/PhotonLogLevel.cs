@@ -1,5 +1,3 @@
-using System.Net.Sockets;
-
 /// <summary>
 /// ErrorsOnly is 0, so an unset value reads as ErrorsOnly.
 /// </summary>

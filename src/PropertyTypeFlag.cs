@@ -1,5 +1,4 @@
 using System;
-using System.Net.Sockets;
 
 /// <summary>
 /// GameAndActor is 3, the bitwise OR of Game and Actor.

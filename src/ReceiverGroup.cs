@@ -1,5 +1,3 @@
-using System.Net.Sockets;
-
 /// <summary>
 /// Byte-backed: Others 0, All 1, MasterClient 2.
 /// </summary>

@@ -1,5 +1,3 @@
-using System.Net.Sockets;
-
 /// <summary>
 /// Off is 0, so a field left unset reads as Off.
 /// </summary>

@@ -1,5 +1,4 @@
 using System;
-using System.Net.Sockets;
 using UnityEngine;
 
 namespace GooglePlayGames

@@ -1,5 +1,3 @@
-using System.Net.Sockets;
-
 namespace ExitGames.Client.Photon.Chat
 {
 	/// <summary>

@@ -1,4 +1,3 @@
-using System.Net.Sockets;
 using UnityEngine;
 
 namespace Com.Google.Android.Gms.Common.Api
