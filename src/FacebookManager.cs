@@ -76,13 +76,13 @@ public class FacebookManager : MonoBehaviour, IMultiplayerNotification
 			if (id != null) GetStats();
 		}
 
-		public void UpdateWL(int w, int l)
+		public void UpdateWL(int wins, int loses)
 		{
 			if (id != null) {
 				// Replaces a missing or too-short array so that both indexes can be written.
 				if (stats == null || stats.Length < 2) stats = new string[2];
-				stats[0] = w + string.Empty;
-				stats[1] = l + string.Empty;
+				stats[0] = wins + string.Empty;
+				stats[1] = loses + string.Empty;
 				PlayerPrefsX.SetStringArray(FRIENDS_KEY + id, stats);
 			} else Debug.Log("Amigo sin id");
 		}
@@ -307,7 +307,7 @@ public class FacebookManager : MonoBehaviour, IMultiplayerNotification
 				List < object > data = info ["data"] as List< object > ;
 				// Rebuilt on every poll, so deleted or accepted requests disappear from the map.
 				requests = new Dictionary<Friend, string>();
-				List<Request> fix = new List<Request>();
+				List<Request> roomRequests = new List<Request>();
 				for (int i = 0; i < data.Count; i++)
 				{
 					// Remembers the id before parsing the rest, so a request that fails to parse
@@ -317,26 +317,26 @@ public class FacebookManager : MonoBehaviour, IMultiplayerNotification
 						var dataInfo = data [i] as Dictionary < string, object > ;
 						var id = dataInfo ["id"] as string;
 						idToDelete = id;
-						var m_data = dataInfo ["data"] as string;
+						var roomName = dataInfo ["data"] as string;
 						// Requests without a room name in data are ignored and left on the server.
-						if (!string.IsNullOrEmpty(m_data) && !string.IsNullOrEmpty(id)) {
+						if (!string.IsNullOrEmpty(roomName) && !string.IsNullOrEmpty(id)) {
 							var fromObj = dataInfo["from"] as Dictionary < string, object >;
-							var id2 = fromObj["id"] as string;
-							Friend fr;
+							var senderId = fromObj["id"] as string;
+							Friend sender;
 							// An unknown sender gets a temporary Friend with no id; as keys
 							// compare by reference, two requests from the same unknown sender are
 							// not treated as duplicates.
-							if (friends == null || !friends.TryGetValue(id2, out fr)) 
+							if (friends == null || !friends.TryGetValue(senderId, out sender)) 
 							{
 								var friendName = fromObj["name"] as string;
-								fr = new Friend(friendName);
+								sender = new Friend(friendName);
 							}
 							
 							string req;
-							if (!requests.TryGetValue(fr, out req)) 
+							if (!requests.TryGetValue(sender, out req)) 
 							{
-								requests.Add(fr, id);
-								fix.Add(new Request(id, m_data, fr));
+								requests.Add(sender, id);
+								roomRequests.Add(new Request(id, roomName, sender));
 							}
 							else FB.API("/" + id, HttpMethod.DELETE, AutoDelete);
 						}
@@ -353,7 +353,7 @@ public class FacebookManager : MonoBehaviour, IMultiplayerNotification
 					NotificationMenu.HideNotification();
 					firstTime = false;
 				}
-				manager.AvaliableRooms(fix);
+				manager.AvaliableRooms(roomRequests);
 				// Schedules the next poll; CancelInvoke clears any pending poll first, here and on
 				// failure after the first poll, so only one stays scheduled.
 				CancelInvoke();

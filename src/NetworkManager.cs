@@ -255,14 +255,14 @@ public class NetworkManager : Photon.PunBehaviour, IMultiplayerNotification
 
 		for (int i = 0; i < requests.Count; i++)
 		{
-			RequestButton temporalItem = LevelGenerator.pool.GetObject(requestButtonPrefab).GetComponent<RequestButton> ();
-			temporalItem.transform.parent = requestsParent;
+			RequestButton button = LevelGenerator.pool.GetObject(requestButtonPrefab).GetComponent<RequestButton> ();
+			button.transform.parent = requestsParent;
 			// Stacks buttons downward, distanceBetweenButtons apart, and sizes the container to
 			// fit them.
-			temporalItem.transform.localPosition = startPosRequests.localPosition - Vector3.up * (distanceBetweenButtons * (i));
-			temporalItem.transform.localScale = Vector3.one;
-			temporalItem.SetUp(this, requests[i].from, requests[i].roomName);
-			requestButtons.Add(temporalItem);
+			button.transform.localPosition = startPosRequests.localPosition - Vector3.up * (distanceBetweenButtons * (i));
+			button.transform.localScale = Vector3.one;
+			button.SetUp(this, requests[i].from, requests[i].roomName);
+			requestButtons.Add(button);
 		}
 
 		containerRequests.SetDimensions((int)containerRequests.localSize.x, 
@@ -282,12 +282,12 @@ public class NetworkManager : Photon.PunBehaviour, IMultiplayerNotification
 
 		for (int i = 0; i < friends.Count; i++)
 		{
-			RequestButton temporalItem = LevelGenerator.pool.GetObject(friendButtonPrefab).GetComponent<RequestButton> ();
-			temporalItem.transform.parent = friendsParent;
-			temporalItem.transform.localPosition = startPosFriends.localPosition - Vector3.up * (distanceBetweenButtons * (i));
-			temporalItem.transform.localScale = Vector3.one;
-			temporalItem.SetUp(this, friends[i], null);
-			friendButtons.Add(temporalItem);
+			RequestButton button = LevelGenerator.pool.GetObject(friendButtonPrefab).GetComponent<RequestButton> ();
+			button.transform.parent = friendsParent;
+			button.transform.localPosition = startPosFriends.localPosition - Vector3.up * (distanceBetweenButtons * (i));
+			button.transform.localScale = Vector3.one;
+			button.SetUp(this, friends[i], null);
+			friendButtons.Add(button);
 		}
 		
 		containerFriends.SetDimensions((int)containerFriends.localSize.x, 
