@@ -54,9 +54,9 @@ public class PlayerScore: MonoBehaviour, IGameState, IRespawn {
 
 	public static int WhoWon {
 		get {
-			int s = (int)instance.score;
-			int o = (int)instance.otherPlayerScore;
-			return s>o? 1 : s<o? -1 : 0;
+			int mine = (int)instance.score;
+			int other = (int)instance.otherPlayerScore;
+			return mine>other? 1 : mine<other? -1 : 0;
 		}
 	}
 
@@ -94,8 +94,8 @@ public class PlayerScore: MonoBehaviour, IGameState, IRespawn {
 		StartCoroutine (MyUpdate ());
 	}
 
-	void OnCloudLoadComplete (bool s) {
-		if (s) {
+	void OnCloudLoadComplete (bool success) {
+		if (success) {
 			bestScore = CloudVariables.HighScore;
 			prize = CloudVariables.Coins;
 			unlockedSpeed = Mathf.Clamp (CloudVariables.UnlockedDifficulty, 0, 3);
@@ -144,11 +144,11 @@ public class PlayerScore: MonoBehaviour, IGameState, IRespawn {
 			move.y = Mathf.Abs(Mathf.Clamp(move.y, float.MinValue, 0));
 			// With the defaults, 10 units forward give 1 point, and 50 units of fall give 1 point
 			// while the player component is disabled.
-			float d = move.x / unitsToPointsInX;
+			float points = move.x / unitsToPointsInX;
 			if (!playerState.enabled)
-				d += move.y / unitsToPointsInY;
-			score += d;
-			diffScore += d;
+				points += move.y / unitsToPointsInY;
+			score += points;
+			diffScore += points;
 			#endregion
 
 			#region Text update
@@ -188,14 +188,14 @@ public class PlayerScore: MonoBehaviour, IGameState, IRespawn {
 
 			#region Max distance
 			if (score < bestScore) {
-				float d2 = bestScore-score;
+				float pointsToBest = bestScore-score;
 				Vector3 pos = maxDistanceTransform.position;
 				// The best-score marker is shown once, placed ahead of the player by the remaining
 				// points converted back into units. Only y and z follow the camera after that.
-				if (!maxDistanceTransform.gameObject.activeInHierarchy && bestScore > 100 && d2 < updateDistance) {
+				if (!maxDistanceTransform.gameObject.activeInHierarchy && bestScore > 100 && pointsToBest < updateDistance) {
 					maxScoreText.text = "" + bestScore;
 					maxDistanceTransform.gameObject.SetActive (true);
-					pos.x = player.position.x + d2 * unitsToPointsInX;
+					pos.x = player.position.x + pointsToBest * unitsToPointsInX;
 				}
 				pos.y = Camera.main.transform.parent.position.y + cameraDistance;
 				pos.z = 0;
@@ -294,10 +294,10 @@ public class PlayerScore: MonoBehaviour, IGameState, IRespawn {
 				label.text = "" + prize;
 		if (prizePercentageText != null)
 			prizePercentageText.text = "" + prize;
-		int r = Mathf.Min(500, prize);
+		int coins = Mathf.Min(500, prize);
 		for (int i = 0; i < prizeADN.Length; i ++)
 			if (prizeADN[i] != null)
-				prizeADN[i].SetActive(i <= r/50-1? true : false);
+				prizeADN[i].SetActive(i <= coins/50-1);
 	}
 
 	public static bool HasCoins (int coins) {
