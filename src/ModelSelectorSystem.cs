@@ -149,7 +149,7 @@ public class ModelSelectorSystem : Photon.PunBehaviour
     }
     if (otherPlayer)
     {
-      StartCoroutine(OtherPlayercolors(mats));
+      StartCoroutine(OtherPlayerColors(mats));
     }
     if (photonView != null && photonView.isMine)
     {
@@ -175,19 +175,19 @@ public class ModelSelectorSystem : Photon.PunBehaviour
   /// Hides the other player's model behind the invisible shader with zero alpha, waits until their
   /// score reaches 10, fades it in over about one second, then restores the original shaders.
   /// </summary>
-  IEnumerator OtherPlayercolors(Dictionary<int, Material> mats)
+  IEnumerator OtherPlayerColors(Dictionary<int, Material> mats)
   {
     var shaders = new System.Collections.Generic.List<Shader>();
     var max = mats.Count;
-    var matsX = System.Linq.Enumerable.ToArray(mats.Values);
+    var materials = System.Linq.Enumerable.ToArray(mats.Values);
     for (int a = 0; a < max; a++)
     {
-      shaders.Add(matsX[a].shader);
-      matsX[a].shader = invisibleShader;
-      var c = matsX[a].color;
+      shaders.Add(materials[a].shader);
+      materials[a].shader = invisibleShader;
+      var c = materials[a].color;
       c *= multiplyColor;
       c.a = 0;
-      matsX[a].color = c;
+      materials[a].color = c;
     }
     while (PlayerScore.OtherPlayerScore < 10)
     {
@@ -211,7 +211,7 @@ public class ModelSelectorSystem : Photon.PunBehaviour
 
     for (int a = 0; a < max; a++)
     {
-      matsX[a].shader = shaders[a];
+      materials[a].shader = shaders[a];
     }
   }
 
@@ -244,11 +244,11 @@ public class ModelSelectorSystem : Photon.PunBehaviour
 
   IEnumerator StartFadeModel()
   {
-    var matsX = System.Linq.Enumerable.ToArray(mats.Values);
-    var max = matsX.Length;
+    var materials = System.Linq.Enumerable.ToArray(mats.Values);
+    var max = materials.Length;
     for (int a = 0; a < max; a++)
     {
-      matsX[a].shader = invisibleShader;
+      materials[a].shader = invisibleShader;
     }
 
     var alpha = 1f;
