@@ -73,11 +73,11 @@ public class AlertYesNo : MonoBehaviour
 	/// <summary>
 	/// Ons the click.
 	/// </summary>
-	void OnClick(bool op)
+	void OnClick(bool yes)
 	{
 		if (caller != null)
 		{
-			if (op)
+			if (yes)
 				caller.OnClickYes ();
 			else
 				caller.OnClickNo ();

@@ -56,7 +56,7 @@ public class NotificationMenu : MonoBehaviour {
     /// If a notification is already up, the tweens are not replayed and the previous listener gets
     /// OnNoAction for the message it was shown with before it is replaced.
     /// </summary>
-    private void Show(NotificationMessage message, NotificationAction action, IMultiplayerNotification list) {
+    private void Show(NotificationMessage message, NotificationAction action, IMultiplayerNotification listener) {
         // A countdown left from an earlier notice, hidden or still up, must not hide this one.
         CancelInvoke();
         if (!showing) {
@@ -66,7 +66,7 @@ public class NotificationMenu : MonoBehaviour {
         } else {
             if (listner != null) listner.OnNoAction(showingMessage, showingAction);
         }
-        listner = list;
+        listner = listener;
 
         if (message.Equals(NotificationMessage.WaitingCustom)) {
             // Japanese puts the "WaitingFor" text after the name. The appended " </color>" closes
@@ -91,15 +91,15 @@ public class NotificationMenu : MonoBehaviour {
     }
 
     private void SwitchMessage(NotificationMessage message) {
-        int a = (int)showingMessage;
+        int index = (int)showingMessage;
         // Needs a range check because NotShowing is -1, and the messages array may be shorter than
         // the enum or contain null entries.
-        if (a > -1 && a < messages.Length && messages[a] != null) messages[a].SetActive(false);
+        if (index > -1 && index < messages.Length && messages[index] != null) messages[index].SetActive(false);
 
         showingMessage = message;
 
-        a = (int)showingMessage;
-        if (a > -1 && a < messages.Length && messages[a] != null) messages[a].SetActive(true);
+        index = (int)showingMessage;
+        if (index > -1 && index < messages.Length && messages[index] != null) messages[index].SetActive(true);
     }
 
     private void SwitchAction(NotificationAction action) {
