@@ -440,31 +440,31 @@ public class RunnerDeathUIController : Photon.MonoBehaviour, IGameState
         if (PlayerScore.Score < 50f)
             return false;
 
-        Vector2 v2 = PlayerPrefsX.GetVector2("6dfebd9fc5e36a9fa75bf79090db66496c27a436", Vector2.right);
+        Vector2 adCounter = PlayerPrefsX.GetVector2("6dfebd9fc5e36a9fa75bf79090db66496c27a436", Vector2.right);
 
-        v2.y++;
+        adCounter.y++;
 
         bool show = false;
-        if (v2.x > 0)
+        if (adCounter.x > 0)
         {
-            if (v2.y >= 2.9f)
+            if (adCounter.y >= 2.9f)
             {
-                v2.x = -1;
-                v2.y = 0;
+                adCounter.x = -1;
+                adCounter.y = 0;
                 show = true;
             }
         }
-        else if (v2.x < 0)
+        else if (adCounter.x < 0)
         {
-            if (v2.y >= 1.9f)
+            if (adCounter.y >= 1.9f)
             {
-                v2.x = 1;
-                v2.y = 0;
+                adCounter.x = 1;
+                adCounter.y = 0;
                 show = true;
             }
         }
 
-        PlayerPrefsX.SetVector2("6dfebd9fc5e36a9fa75bf79090db66496c27a436", v2);
+        PlayerPrefsX.SetVector2("6dfebd9fc5e36a9fa75bf79090db66496c27a436", adCounter);
 
         return show;
     }
