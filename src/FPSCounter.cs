@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 public class FPSCounter : MonoBehaviour 
 {
-    private Queue<UITexture> textStack = new Queue<UITexture>();
+    private Queue<UITexture> barQueue = new Queue<UITexture>();
 
     private int frames;
     private float timePassed;
@@ -24,7 +24,7 @@ public class FPSCounter : MonoBehaviour
     {
         foreach (UITexture t in textures)
         {
-            textStack.Enqueue(t);
+            barQueue.Enqueue(t);
         }
         ShowFPS();
     }
@@ -61,23 +61,23 @@ public class FPSCounter : MonoBehaviour
         {
             t.transform.localPosition += Vector3.right * 10;
         }
-        UITexture lastText = textStack.Dequeue();
-        lastText.transform.localPosition = Vector3.zero;
+        UITexture bar = barQueue.Dequeue();
+        bar.transform.localPosition = Vector3.zero;
         if (averageFrames < red)
         {
-            lastText.color = Color.red;
+            bar.color = Color.red;
         }
         else if (averageFrames < yellow)
         {
-            lastText.color = Color.yellow;
+            bar.color = Color.yellow;
         }
         else
         {
-            lastText.color = Color.green;
+            bar.color = Color.green;
         }
-        lastText.height = (int)(averageFrames * (40f / 24f));
+        bar.height = (int)(averageFrames * (40f / 24f));
 
-        textStack.Enqueue(lastText);
+        barQueue.Enqueue(bar);
 	}
 
     public void ToggleFPS()
