@@ -23,7 +23,7 @@ public class PrizeRotationController : MonoBehaviour
 	/// <summary>
 	/// -100 marks that no finger is tracked; only the first finger down rotates the prize.
 	/// </summary>
-	private int id = -100;
+	private int fingerId = -100;
 
 	void Awake ()
 	{
@@ -33,11 +33,11 @@ public class PrizeRotationController : MonoBehaviour
 	void Update ()
 	{
 		foreach (Touch touch in Input.touches) {
-			if (id != -100 && id != touch.fingerId)
+			if (fingerId != -100 && fingerId != touch.fingerId)
 				continue;
 			switch (touch.phase) {
 			case TouchPhase.Began :
-				id = touch.fingerId;
+				fingerId = touch.fingerId;
 				pressPosition = touch.position;
 				break;
 			case TouchPhase.Moved :
@@ -49,7 +49,7 @@ public class PrizeRotationController : MonoBehaviour
 				break;
 			case TouchPhase.Ended :
 			case TouchPhase.Canceled :
-				id = -100;
+				fingerId = -100;
 				break;
 			}
 		}
@@ -71,8 +71,8 @@ public class PrizeRotationController : MonoBehaviour
 		prize.transform.position = Vector3.Lerp (originalParent.TransformPoint (originalPosition), prizePosition.position, time);
 		// Converts the original scale into this space so the enlarged start matches its size
 		// before reparenting.
-		Vector3 a = transform.InverseTransformVector (originalParent.TransformVector (originalScale));
-		prize.transform.localScale = Vector3.Lerp (a, a * prizeSize, time);
+		Vector3 baseScale = transform.InverseTransformVector (originalParent.TransformVector (originalScale));
+		prize.transform.localScale = Vector3.Lerp (baseScale, baseScale * prizeSize, time);
 	}
 
 	public void EnableController(GameObject p)
