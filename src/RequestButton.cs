@@ -18,10 +18,10 @@ public class RequestButton : MonoBehaviour {
     /// roomName is used only when isRequest is set. If the picture is not loaded yet, this button
     /// registers for OnPictureLoaded.
     /// </summary>
-    public void SetUp(NetworkManager nwm, FacebookManager.Friend friend, string roomName = null) {
+    public void SetUp(NetworkManager networkManager, FacebookManager.Friend friend, string roomName = null) {
         gameObject.SetActive(true);
 
-        manager = nwm;
+        manager = networkManager;
 
         this.friend = friend;
         room = roomName;
