@@ -62,11 +62,11 @@ public class FacebookManager : MonoBehaviour, IMultiplayerNotification
 			picturesUI.Add(rb);
 		}
 
-		public Friend(string n, string i = null, string u = null)
+		public Friend(string friendName, string friendId = null, string pictureUrl = null)
 		{
-			name = n;
-			id = i;
-			url = u;
+			name = friendName;
+			id = friendId;
+			url = pictureUrl;
 			// Split() with no arguments splits on whitespace, so "Ana Maria Ruiz" gives shortName
 			// "Ana".
 			string[] words = name.Split();
@@ -231,18 +231,18 @@ public class FacebookManager : MonoBehaviour, IMultiplayerNotification
 					{
 						var dataInfo = data [i] as Dictionary < string, object > ;
 						var id = dataInfo ["id"] as string;
-						Friend old;
+						Friend cached;
 						// Existing friends keep their Friend object so loaded pictures and button
 						// listeners survive a refresh.
-						if (!friends.TryGetValue(id, out old))
+						if (!friends.TryGetValue(id, out cached))
 						{
 							var friendName = dataInfo["name"] as string;
 							var pictureObjects = dataInfo["picture"] as Dictionary < string, object >;
 							var pictureDataObjects = pictureObjects["data"] as Dictionary < string, object >;
 							var pictureURL = pictureDataObjects["url"] as string;
 
-							old = new Friend(friendName, id, pictureURL);
-							friends.Add(id, old);
+							cached = new Friend(friendName, id, pictureURL);
+							friends.Add(id, cached);
 						}
 					}
 					catch(System.Exception e)
