@@ -10,7 +10,7 @@ public class NetworkManager : Photon.PunBehaviour, IMultiplayerNotification
 	/// <summary>
 	/// Passed as the Photon game version; only clients with the same string are matched together.
 	/// </summary>
-	private const string MAX_GAME_VERSION = "v1.1.13";
+	private const string GAME_VERSION = "v1.1.13";
 	public Vector3 startPos;
 	public Vector3 startRot;
 	public bool connectOnStart = false;
@@ -55,7 +55,7 @@ public class NetworkManager : Photon.PunBehaviour, IMultiplayerNotification
 			return;
 		}
 		connecting = true;
-		PhotonNetwork.ConnectUsingSettings(MAX_GAME_VERSION);
+		PhotonNetwork.ConnectUsingSettings(GAME_VERSION);
 		NotificationMenu.ShowNotification(NotificationMenu.NotificationMessage.Connecting, NotificationMenu.NotificationAction.Cancel, this);
 	}
 
