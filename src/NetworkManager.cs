@@ -10,7 +10,7 @@ public class NetworkManager : Photon.PunBehaviour, IMultiplayerNotification
 	/// <summary>
 	/// Passed as the Photon game version; only clients with the same string are matched together.
 	/// </summary>
-	private const string MAX_GAME_VERSION = "v1.1.13";
+	private const string GAME_VERSION = "v1.1.13";
 	public Vector3 startPos;
 	public Vector3 startRot;
 	public bool connectOnStart = false;
@@ -55,7 +55,7 @@ public class NetworkManager : Photon.PunBehaviour, IMultiplayerNotification
 			return;
 		}
 		connecting = true;
-		PhotonNetwork.ConnectUsingSettings(MAX_GAME_VERSION);
+		PhotonNetwork.ConnectUsingSettings(GAME_VERSION);
 		NotificationMenu.ShowNotification(NotificationMenu.NotificationMessage.Connecting, NotificationMenu.NotificationAction.Cancel, this);
 	}
 
@@ -255,14 +255,14 @@ public class NetworkManager : Photon.PunBehaviour, IMultiplayerNotification
 
 		for (int i = 0; i < requests.Count; i++)
 		{
-			RequestButton temporalItem = LevelGenerator.pool.GetObject(requestButtonPrefab).GetComponent<RequestButton> ();
-			temporalItem.transform.parent = requestsParent;
+			RequestButton button = LevelGenerator.pool.GetObject(requestButtonPrefab).GetComponent<RequestButton> ();
+			button.transform.parent = requestsParent;
 			// Stacks buttons downward, distanceBetweenButtons apart, and sizes the container to
 			// fit them.
-			temporalItem.transform.localPosition = startPosRequests.localPosition - Vector3.up * (distanceBetweenButtons * (i));
-			temporalItem.transform.localScale = Vector3.one;
-			temporalItem.SetUp(this, requests[i].from, requests[i].roomName);
-			requestButtons.Add(temporalItem);
+			button.transform.localPosition = startPosRequests.localPosition - Vector3.up * (distanceBetweenButtons * (i));
+			button.transform.localScale = Vector3.one;
+			button.SetUp(this, requests[i].from, requests[i].roomName);
+			requestButtons.Add(button);
 		}
 
 		containerRequests.SetDimensions((int)containerRequests.localSize.x, 
@@ -282,12 +282,12 @@ public class NetworkManager : Photon.PunBehaviour, IMultiplayerNotification
 
 		for (int i = 0; i < friends.Count; i++)
 		{
-			RequestButton temporalItem = LevelGenerator.pool.GetObject(friendButtonPrefab).GetComponent<RequestButton> ();
-			temporalItem.transform.parent = friendsParent;
-			temporalItem.transform.localPosition = startPosFriends.localPosition - Vector3.up * (distanceBetweenButtons * (i));
-			temporalItem.transform.localScale = Vector3.one;
-			temporalItem.SetUp(this, friends[i], null);
-			friendButtons.Add(temporalItem);
+			RequestButton button = LevelGenerator.pool.GetObject(friendButtonPrefab).GetComponent<RequestButton> ();
+			button.transform.parent = friendsParent;
+			button.transform.localPosition = startPosFriends.localPosition - Vector3.up * (distanceBetweenButtons * (i));
+			button.transform.localScale = Vector3.one;
+			button.SetUp(this, friends[i], null);
+			friendButtons.Add(button);
 		}
 		
 		containerFriends.SetDimensions((int)containerFriends.localSize.x, 
